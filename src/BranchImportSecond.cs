@@ -64,7 +64,7 @@ namespace CALMEVIA
 
                             // Bluetooth is on, so the printer connection is opened here. The icon
                             // shows as connected only if the open succeeds.
-                            if (!JQSDK_ZH.JQSDK_JPL.jq_printer_open((uint)8, 115200))
+                            if (!JQSDK_ZH.JQSDK_JPL.jq_printer_open(8, 115200))
                             {
                                 pBBT.Image = Properties.Resources.calmevia_button_bt_closed;
                             }
@@ -111,7 +111,7 @@ namespace CALMEVIA
                         if (SEUIC.D300CS.D300SysUI.BTGetStatus() == 1)
                         {
 
-                            if (!JQSDK_ZH.JQSDK_JPL.jq_printer_open((uint)8, 115200))
+                            if (!JQSDK_ZH.JQSDK_JPL.jq_printer_open(8, 115200))
                             {
                                 pBBT.Image = Properties.Resources.calmevia_button_bt_closed;
                             }
@@ -588,7 +588,7 @@ namespace CALMEVIA
                 }
                 else
                 {
-                    if (!JQSDK_ZH.JQSDK_JPL.jq_printer_open((uint)8, 115200))
+                    if (!JQSDK_ZH.JQSDK_JPL.jq_printer_open(8, 115200))
                     {
                         pBBT.Image = Properties.Resources.calmevia_button_bt_closed;
                     }

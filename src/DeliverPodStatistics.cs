@@ -7,7 +7,7 @@ using System.Xml;
 
 using CALMEVIA.Properties;
 using JQSDK_ZH;
-using SEUIC;
+using D300CS = SEUIC.D300CS;
 
 namespace CALMEVIA
 {

@@ -1108,6 +1108,25 @@ namespace CALMEVIA
             }
         }
 
+        /// <summary>
+        /// Loads the chosen file on a worker thread and shows page 1 of it in the current filter.
+        /// A search made on the previous file is dropped. A read or parse error is shown in row 1.
+        /// </summary>
+        private void HttpStatisticsThread()
+        {
+            safeSetReturnCodeText(1, "    正在加载脱机数据，请稍候......");
+            bSearching = false;
+            iCurrentPage = 1;
+            try
+            {
+                RefrashData();
+            }
+            catch (Exception ex)
+            {
+                safeSetReturnCodeText(1, ex.Message);
+            }
+        }
+
         private void pbOfflineDataDown_Click(object sender, EventArgs e)
         {
             tBSearchOrder.Focus();
@@ -2829,6 +2848,107 @@ namespace CALMEVIA
                 }
             }
         }
+
+        #region 刷新数据源的当前页面
+        /// <summary>
+        /// Re-reads the selected log, because a successful upload splices text into it and moves
+        /// every later record. All lists, and the search lists for strSearchOrderNumber, are
+        /// rebuilt, then the current page of the current filter is redrawn, kept where it can be.
+        /// Controls are only touched through the safe setters, so the upload thread may call it.
+        /// </summary>
+        private void RefrashData()
+        {
+            FileStream fs = new FileStream(strOffLineDataDir + pstrOfflineDataFile[iSelectedFileIndex - 1], FileMode.Open);
+            byte[] byteTemp = new byte[fs.Length];
+            char[] charTemp = new char[fs.Length / 2];
+            fs.Read(byteTemp, 0, byteTemp.Length);
+            fs.Close();
+            Encoding.Unicode.GetDecoder().GetChars(byteTemp, 0, byteTemp.Length, charTemp, 0);
+            // Each CRLF-terminated record is "[state][code6][order][errorinfo]", the layout the
+            // upload writes assume: flag at address + 1, code at address + 4, error text at
+            // address + 14 + order length. Addresses count characters from the file start, so a
+            // leading byte-order mark is skipped but still counted.
+            int iAddress = (charTemp.Length > 0 && charTemp[0] == '\uFEFF') ? 1 : 0;
+            string[] pstrLine = new string(charTemp, iAddress, charTemp.Length - iAddress).Split(new string[] { "\r\n" }, StringSplitOptions.None);
+            int iNum = pstrLine.Length - 1;
+            // Every list is sized for all records; the counters say how much of each is used.
+            piOfflineDataIndex = new int[iNum]; piOfflineDataAddress = new int[iNum]; pstrOfflineData = new string[iNum]; pstrOfflineDataOrder = new string[iNum]; pstrOfflineDataState = new string[iNum]; pstrOfflineDataReturnCode = new string[iNum]; pstrOfflineDataErrorInfo = new string[iNum];
+            pstrSuccessOfflineDataOrder = new string[iNum]; pstrSuccessOfflineDataState = new string[iNum]; pstrSuccessOfflineDataErrorInfo = new string[iNum];
+            piFailOfflineDataIndex = new int[iNum]; piFailOfflineDataAddress = new int[iNum]; pstrFailOfflineDataOrder = new string[iNum]; pstrFailOfflineDataState = new string[iNum]; pstrFailOfflineDataErrorInfo = new string[iNum];
+            piNoRequestOfflineDataIndex = new int[iNum]; piNoRequestOfflineDataAddress = new int[iNum]; pstrNoRequestOfflineDataOrder = new string[iNum]; pstrNoRequestOfflineDataState = new string[iNum]; pstrNoRequestOfflineDataErrorInfo = new string[iNum];
+            piSearchOfflineDataIndex = new int[iNum]; piSearchOfflineDataAddress = new int[iNum]; pstrSearchOfflineDataOrder = new string[iNum]; pstrSearchOfflineDataState = new string[iNum]; pstrSearchOfflineDataReturnCode = new string[iNum]; pstrSearchOfflineDataErrorInfo = new string[iNum];
+            pstrSearchSuccessOfflineDataOrder = new string[iNum]; pstrSearchSuccessOfflineDataState = new string[iNum]; pstrSearchSuccessOfflineDataErrorInfo = new string[iNum];
+            piSearchFailOfflineDataIndex = new int[iNum]; piSearchFailOfflineDataAddress = new int[iNum]; pstrSearchFailOfflineDataOrder = new string[iNum]; pstrSearchFailOfflineDataState = new string[iNum]; pstrSearchFailOfflineDataErrorInfo = new string[iNum];
+            piSearchNoRequestOfflineDataIndex = new int[iNum]; piSearchNoRequestOfflineDataAddress = new int[iNum]; pstrSearchNoRequestOfflineDataOrder = new string[iNum]; pstrSearchNoRequestOfflineDataState = new string[iNum]; pstrSearchNoRequestOfflineDataErrorInfo = new string[iNum];
+            iSuccessNumber = 0; iFailNumber = 0; iNoRequestNumber = 0;
+            iSearchNumber = 0; iSearchSuccessNumber = 0; iSearchFailNumber = 0; iSearchNoRequestNumber = 0;
+            for (int i = 0; i < iNum; iAddress += pstrLine[i].Length + 2, i++)
+            {
+                // The error text ends the record, so the last "][" closes the order. An order that
+                // holds "][" is still cut right while its error text is empty.
+                int iTemp = pstrLine[i].LastIndexOf("][");
+                piOfflineDataIndex[i] = i;
+                piOfflineDataAddress[i] = iAddress;
+                pstrOfflineData[i] = pstrLine[i];
+                pstrOfflineDataState[i] = pstrLine[i].Substring(1, 1);
+                pstrOfflineDataReturnCode[i] = pstrLine[i].Substring(4, 6);
+                pstrOfflineDataOrder[i] = pstrLine[i].Substring(12, iTemp - 12);
+                pstrOfflineDataErrorInfo[i] = pstrLine[i].Substring(iTemp + 2, pstrLine[i].Length - iTemp - 3);
+                // Same match rule as the search button: the order itself, or the order and "|".
+                bool bMatch = pstrOfflineDataOrder[i] == strSearchOrderNumber || pstrOfflineDataOrder[i].IndexOf(strSearchOrderNumber + "|") == 0;
+                if (bMatch) { piSearchOfflineDataIndex[iSearchNumber] = i; piSearchOfflineDataAddress[iSearchNumber] = iAddress; pstrSearchOfflineDataOrder[iSearchNumber] = pstrOfflineDataOrder[i]; pstrSearchOfflineDataState[iSearchNumber] = pstrOfflineDataState[i]; pstrSearchOfflineDataReturnCode[iSearchNumber] = pstrOfflineDataReturnCode[i]; pstrSearchOfflineDataErrorInfo[iSearchNumber++] = pstrOfflineDataErrorInfo[i]; }
+                switch (pstrOfflineDataState[i])
+                {
+                    case "0":
+                        {
+                            piNoRequestOfflineDataIndex[iNoRequestNumber] = i; piNoRequestOfflineDataAddress[iNoRequestNumber] = iAddress; pstrNoRequestOfflineDataOrder[iNoRequestNumber] = pstrOfflineDataOrder[i]; pstrNoRequestOfflineDataState[iNoRequestNumber] = "0"; pstrNoRequestOfflineDataErrorInfo[iNoRequestNumber++] = pstrOfflineDataErrorInfo[i];
+                            if (bMatch) { piSearchNoRequestOfflineDataIndex[iSearchNoRequestNumber] = i; piSearchNoRequestOfflineDataAddress[iSearchNoRequestNumber] = iAddress; pstrSearchNoRequestOfflineDataOrder[iSearchNoRequestNumber] = pstrOfflineDataOrder[i]; pstrSearchNoRequestOfflineDataState[iSearchNoRequestNumber] = "0"; pstrSearchNoRequestOfflineDataErrorInfo[iSearchNoRequestNumber++] = pstrOfflineDataErrorInfo[i]; }
+                            break;
+                        }
+                    // As elsewhere, the success lists keep no index or address.
+                    case "S":
+                        {
+                            pstrSuccessOfflineDataOrder[iSuccessNumber] = pstrOfflineDataOrder[i]; pstrSuccessOfflineDataState[iSuccessNumber] = "S"; pstrSuccessOfflineDataErrorInfo[iSuccessNumber++] = pstrOfflineDataErrorInfo[i];
+                            if (bMatch) { pstrSearchSuccessOfflineDataOrder[iSearchSuccessNumber] = pstrOfflineDataOrder[i]; pstrSearchSuccessOfflineDataState[iSearchSuccessNumber] = "S"; pstrSearchSuccessOfflineDataErrorInfo[iSearchSuccessNumber++] = pstrOfflineDataErrorInfo[i]; }
+                            break;
+                        }
+                    case "F":
+                        {
+                            piFailOfflineDataIndex[iFailNumber] = i; piFailOfflineDataAddress[iFailNumber] = iAddress; pstrFailOfflineDataOrder[iFailNumber] = pstrOfflineDataOrder[i]; pstrFailOfflineDataState[iFailNumber] = "F"; pstrFailOfflineDataErrorInfo[iFailNumber++] = pstrOfflineDataErrorInfo[i];
+                            if (bMatch) { piSearchFailOfflineDataIndex[iSearchFailNumber] = i; piSearchFailOfflineDataAddress[iSearchFailNumber] = iAddress; pstrSearchFailOfflineDataOrder[iSearchFailNumber] = pstrOfflineDataOrder[i]; pstrSearchFailOfflineDataState[iSearchFailNumber] = "F"; pstrSearchFailOfflineDataErrorInfo[iSearchFailNumber++] = pstrOfflineDataErrorInfo[i]; }
+                            break;
+                        }
+                }
+            }
+            iDataNum = iNum;
+
+            int[] piNumber = bSearching ? new int[] { iSearchNumber, iSearchSuccessNumber, iSearchFailNumber, iSearchNoRequestNumber } : new int[] { iDataNum, iSuccessNumber, iFailNumber, iNoRequestNumber };
+            safeSetAllOrderNumberText("合计：" + piNumber[iSelectedStateIndex].ToString() + " 单");
+            if (piNumber[iSelectedStateIndex] > 0)
+            {
+                // Pages are rounded up, three rows each. The page buttons are left alone during an
+                // upload, which disables them until it ends.
+                iAllPage = (piNumber[iSelectedStateIndex] + 2) / 3;
+                if (iCurrentPage > iAllPage)
+                {
+                    iCurrentPage = iAllPage;
+                }
+                if (!bRequesting)
+                {
+                    safeSetPageUEnable(iCurrentPage > 1);
+                    safeSetPageDEnable(iCurrentPage < iAllPage);
+                }
+                TurnToPage(iCurrentPage);
+            }
+            else
+            {
+                safeSetPageUEnable(false);
+                safeSetPageDEnable(false);
+                safeSetPageNumberText("");
+                for (int i = 0; i < 3; i++) { iIndex[i] = 0; safeSetTimeText(i + 1, ""); safeSetOrderText(i + 1, ""); safeSetStateText(i + 1, ""); safeSetReturnCodeText(i + 1, ""); }
+            }
+        }
+        #endregion
 
         /// <summary>
         /// This shows any page from 1 to iAllPage and returns false for out-of-range values without

@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+using CALMEVIA;
+using Microsoft.Win32;
+
+namespace CALMEVIA.Tests
+{
+    // Runs every test body on one WinForms thread, with the server replacement on 127.0.0.1 and the
+    // installer's settings applied, and answers the program's dialogs as a user would.
+    public static class Ui
+    {
+        public const int Port = 18080;
+        public static CALMEVIA.Server.Server Server;
+        public static readonly List<string> Dialogs = new List<string>();
+        public static readonly Queue<Func<Form, bool>> Answers = new Queue<Func<Form, bool>>();
+        static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+
+        static Ui()
+        {
+            ApplySettings();
+            string dir = Path.GetDirectoryName(typeof(Ui).Assembly.Location);
+            Server = CALMEVIA.Server.Server.Start(Port, Path.Combine(dir, "data.xml"));
+            Thread t = new Thread(Loop);
+            t.IsBackground = true;
+            t.SetApartmentState(ApartmentState.STA);
+            t.Start();
+        }
+
+        public static void ApplySettings()
+        {
+            RegistryKey key = Registry.LocalMachine.CreateSubKey("Software\\CALMEVIA30");
+            string ini = Path.Combine(Path.GetDirectoryName(typeof(Ui).Assembly.Location), "settings.ini");
+            foreach (string line in File.ReadAllLines(ini))
+                if (line.Contains("=") && !line.StartsWith(";"))
+                    key.SetValue(line.Substring(0, line.IndexOf('=')), line.Substring(line.IndexOf('=') + 1));
+            key.Close();
+        }
+
+        static void Loop()
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 50;
+            timer.Tick += delegate { AnswerDialogs(); };
+            timer.Start();
+            foreach (Action a in work.GetConsumingEnumerable())
+                a();
+        }
+
+        // A MessageErrorInfoForm is read and answered with OK unless a test queued another answer;
+        // a queued answer may handle any other modal form (EnterNum, a list, ...) and returns true when done.
+        static void AnswerDialogs()
+        {
+            foreach (Form f in new List<Form>(FormsOpen()))
+            {
+                if (!f.Visible || !f.Modal) continue;
+                if (Answers.Count > 0 && Answers.Peek()(f)) { Answers.Dequeue(); continue; }
+                if (f is MessageErrorInfoForm)
+                {
+                    Dialogs.Add(Get<Label>(f, "lbErrorInfo").Text);
+                    Call(f, "pbInfoOK_Click", null, EventArgs.Empty);
+                }
+            }
+        }
+
+        static IEnumerable<Form> FormsOpen()
+        {
+            foreach (Form f in Application.OpenForms) yield return f;
+        }
+
+        // Runs body on the UI thread and rethrows what it threw.
+        public static void Run(Action body)
+        {
+            Exception error = null;
+            ManualResetEvent done = new ManualResetEvent(false);
+            work.Add(delegate
+            {
+                try { Dialogs.Clear(); Answers.Clear(); body(); }
+                catch (Exception e) { error = e; }
+                finally
+                {
+                    foreach (Form f in new List<Form>(FormsOpen())) if (!(f.Modal)) f.Dispose();
+                    done.Set();
+                }
+            });
+            if (!done.WaitOne(180000)) throw new TimeoutException("UI thread hung");
+            if (error != null) throw new Exception("on the UI thread: " + error.Message, error);
+        }
+
+        // Pumps the message loop until cond holds or the time is up.
+        public static bool Until(Func<bool> cond, int ms)
+        {
+            DateTime end = DateTime.Now.AddMilliseconds(ms);
+            while (!cond())
+            {
+                if (DateTime.Now > end) return false;
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return true;
+        }
+
+        public static void Pump(int ms) { Until(() => false, ms); }
+
+        public static T Show<T>(T form) where T : Form
+        {
+            form.Show();
+            Pump(300);
+            return form;
+        }
+
+        public static T Get<T>(object o, string field)
+        {
+            return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        }
+
+        public static void Set(object o, string field, object value)
+        {
+            o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
+        }
+
+        public static object Call(object o, string method, params object[] args)
+        {
+            try
+            {
+                return o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args);
+            }
+            catch (TargetInvocationException e) { throw e.InnerException; }
+        }
+
+        public static void Click(object form, string handler) { Call(form, handler, null, EventArgs.Empty); }
+
+        // Types text into a box and presses a key, through the form's own key handler.
+        public static void Key(Form form, string handler, string box, string text, Keys key)
+        {
+            if (box != null) Get<TextBox>(form, box).Text = text;
+            Call(form, handler, null, new KeyEventArgs(key));
+            Pump(200);
+        }
+
+        // Logs in through the program's own login request and returns the reply's tags.
+        public static Dictionary<string, string> Login(string user, string password)
+        {
+            Win32Api.strCompanyInfo = "CALMEVIA";
+            string reply = Win32Api.HttpSubmitLoginRequest("j_username=" + user + "&j_password=" + password, 60000);
+            XmlDocument doc = new XmlDocument();
+            doc.LoadXml(reply);
+            Dictionary<string, string> tags = new Dictionary<string, string>();
+            foreach (XmlNode n in doc.DocumentElement.ChildNodes) tags[n.Name] = n.InnerText;
+            return tags;
+        }
+    }
+}
