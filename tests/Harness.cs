@@ -59,12 +59,16 @@ namespace CALMEVIA.Tests
             foreach (Form f in new List<Form>(FormsOpen()))
             {
                 if (!f.Visible || !f.Modal) continue;
-                if (Answers.Count > 0 && Answers.Peek()(f)) { Answers.Dequeue(); continue; }
-                if (f is MessageErrorInfoForm)
+                Form form = f;
+                form.Invoke((MethodInvoker)delegate
                 {
-                    Dialogs.Add(Get<Label>(f, "lbErrorInfo").Text);
-                    Call(f, "pbInfoOK_Click", null, EventArgs.Empty);
-                }
+                    if (Answers.Count > 0 && Answers.Peek()(form)) Answers.Dequeue();
+                    else if (form is MessageErrorInfoForm)
+                    {
+                        Dialogs.Add(Get<Label>(form, "lbErrorInfo").Text);
+                        Click(form, "pbInfoOK_Click");
+                    }
+                });
             }
         }
 
@@ -84,7 +88,13 @@ namespace CALMEVIA.Tests
                 catch (Exception e) { error = e; }
                 finally
                 {
-                    foreach (Form f in new List<Form>(FormsOpen())) if (!(f.Modal)) f.Dispose();
+                    // Screens a failed test left open are ended the way the program ends them all.
+                    if (Application.OpenForms.Count > 0)
+                    {
+                        Win32Api.mQuitEvent.Set();
+                        Until(() => Application.OpenForms.Count == 0, 10000);
+                        Win32Api.mQuitEvent.Reset();
+                    }
                     done.Set();
                 }
             });
