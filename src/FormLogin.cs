@@ -942,6 +942,10 @@ namespace CALMEVIA
 
             Win32Api.ShowWindow(Win32Api.FindWindow("HHTaskBar", null), 0);
 
+            // Under Mono a hidden control's window belongs to the thread that first shows it, so the
+            // status line and progress bar get theirs here, before the update thread shows them.
+            IntPtr hStatusInfo = lbStatusInfo.Handle;
+            IntPtr hUpdateProgress = pbUpdateProgress.Handle;
             thTRD = new Thread(new ThreadStart(UpdateThread));
             thTRD.IsBackground = true;
             thTRD.Start();

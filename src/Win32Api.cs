@@ -78,7 +78,19 @@ namespace CALMEVIA
         [DllImport("coredll.dll")]
         public static extern bool SipShowIM(uint dwFlag);
         [DllImport("coredll.dll", EntryPoint = "SendMessageW")]
-        public static extern int SendMessage(IntPtr hWnd, int msg, int wParam, int lParam);
+        static extern int SendMessageNative(IntPtr hWnd, int msg, int wParam, int lParam);
+
+        // Mono draws its combo boxes itself, so the arrow pictures' CB_SHOWDROPDOWN opens the list here.
+        public static int SendMessage(IntPtr hWnd, int msg, int wParam, int lParam)
+        {
+            System.Windows.Forms.ComboBox cb = System.Windows.Forms.Control.FromHandle(hWnd) as System.Windows.Forms.ComboBox;
+            if (msg == CB_SHOWDROPDOWN && cb != null)
+            {
+                cb.DroppedDown = wParam != 0;
+                return 1;
+            }
+            return SendMessageNative(hWnd, msg, wParam, lParam);
+        }
         [DllImport("coredll.dll", EntryPoint = "PostMessageW")]
         public static extern bool PostMessage(IntPtr hWnd, uint msg, int wParam, IntPtr lParam);
         [DllImport("coredll.dll", EntryPoint = "FindWindowW", CharSet = CharSet.Unicode)]
@@ -87,8 +99,21 @@ namespace CALMEVIA
         public static extern bool ShowWindow(IntPtr hWnd, int nCmdShow);
         [DllImport("coredll.dll")]
         public static extern bool SetLocalTime(SystemTime st);
-        [DllImport("coredll.dll", CharSet = CharSet.Unicode)]
-        public static extern uint SetSystemPowerState(string psState, uint StateFlags, uint Options);
+        [DllImport("coredll.dll", CharSet = CharSet.Unicode, EntryPoint = "SetSystemPowerState")]
+        private static extern uint SetSystemPowerStateNative(string psState, uint StateFlags, uint Options);
+
+        // The device keeps its registry across a reset; Mono writes registry changes out lazily, so they
+        // are written before the power state changes.
+        public static uint SetSystemPowerState(string psState, uint StateFlags, uint Options)
+        {
+            Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30");
+            if (key != null)
+            {
+                key.Flush();
+                key.Close();
+            }
+            return SetSystemPowerStateNative(psState, StateFlags, Options);
+        }
         [DllImport("coredll.dll")]
         public static extern uint waveOutSetVolume(IntPtr hwo, uint dwVolume);
         [DllImport("coredll.dll")]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -76,6 +77,77 @@ namespace CALMEVIA.Tests
                 });
             }
             finally { Ui.ApplySettings(); }
+        }
+    
+        [Fact]
+        public void J2_NoUpdateServerLeavesOnlyTheRetryButton()
+        {
+            try
+            {
+                Ui.Run(delegate
+                {
+                    Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true).SetValue("UpdateUrlHeader", "http://127.0.0.1:1/dmp/uppda");
+                    Environment.SetEnvironmentVariable("CALMEVIA_DEVICE", "UROVO");
+                    List<string> states = new List<string>();
+                    FormLogin form = new FormLogin();
+                    Ui.Get<Label>(form, "lbStatusInfo").TextChanged += delegate (object s, EventArgs e) { states.Add(((Label)s).Text); };
+                    Ui.Show(form);
+                    Assert.True(Ui.Until(() => states.Contains("获取最新版本失败！") && Ui.Get<Control>(form, "pBLoginButton").Visible, 20000));
+                    Ui.Get<TextBox>(form, "tBUsername").Text = "admin";
+                    Ui.Get<TextBox>(form, "tBPassword").Text = "123456";
+                    int logins = Ui.Server.Log.Count;
+                    states.Clear();
+                    Ui.Get<Label>(form, "lbStatusInfo").Text = "";
+                    Ui.Click(form, "pBLoginButton_Click");
+                    Assert.True(Ui.Until(() => states.Contains("获取最新版本失败！"), 20000));
+                    Assert.Equal(logins, Ui.Server.Log.Count);
+                    Quit(form);
+                });
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("CALMEVIA_DEVICE", null);
+                Ui.ApplySettings();
+            }
+        }
+
+        [Fact]
+        public void J2_ANewerVersionIsDownloadedCheckedAndSwappedIn()
+        {
+            // The program ends itself with a reset after the swap, so it runs as its own process here.
+            const string dir = "/ResidentFlash/CALMEVIA30/";
+            string data = Path.GetTempFileName();
+            File.WriteAllText(data, File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(Ui).Assembly.Location), "data.xml"))
+                .Replace("<update version=\"1.0\"", "<update version=\"2.0\""));
+            CALMEVIA.Server.Server newer = null;
+            RegistryKey key = null;
+            Ui.Run(delegate
+            {
+                newer = CALMEVIA.Server.Server.Start(Ui.Port + 1, data, dir + "CALMEVIA30.exe");
+                key = Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true);
+                key.SetValue("UpdateUrlHeader", "http://127.0.0.1:" + (Ui.Port + 1) + "/dmp/uppda");
+                key.SetValue("CVersion", "1.0");
+                key.Flush();
+            });
+            try
+            {
+                ProcessStartInfo start = new ProcessStartInfo("mono", dir + "CALMEVIA30.exe") { UseShellExecute = false, WorkingDirectory = dir };
+                start.EnvironmentVariables["CALMEVIA_DEVICE"] = "UROVO";
+                Process program = Process.Start(start);
+                Assert.True(program.WaitForExit(60000), "the program did not reset itself after the update");
+                Assert.Contains("<value name=\"CVersion\" type=\"string\">2.0</value>",
+                    File.ReadAllText("/etc/mono/registry/LocalMachine/software/calmevia30/values.xml").Replace("\n", " ").Replace("\r", ""));
+                Assert.True(File.Exists(dir + "CALMEVIA30.exe.V1.0"));
+                Assert.False(File.Exists(dir + "CALMEVIA30.exe.V2.0"));
+            }
+            finally
+            {
+                newer.Stop();
+                File.Delete(dir + "CALMEVIA30.exe.V1.0");
+                key.SetValue("CVersion", "1.0");
+                Ui.ApplySettings();
+                key.Flush();
+            }
         }
     }
 }
