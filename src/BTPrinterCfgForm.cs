@@ -742,7 +742,7 @@ Win32Api.bSIP = false;
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
-            this.ClientSize = new System.Drawing.Size(238, 295);
+            this.ClientSize = new System.Drawing.Size(240, 320);
             this.Controls.Add(this.pBCaps);
             this.Controls.Add(this.pBWiFi);
             this.Controls.Add(this.lbTime);

@@ -331,7 +331,7 @@ namespace CALMEVIA
 			this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
 			this.AutoScroll = true;
-			this.ClientSize = new System.Drawing.Size(197, 80);
+			this.ClientSize = new System.Drawing.Size(199, 105);
 			this.Controls.Add(this.pbInfoQuit);
 			this.Controls.Add(this.btnQuit);
 			this.Controls.Add(this.btnCancel);

@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using Microsoft.Win32;
+using Xunit;
+
+namespace CALMEVIA.Tests
+{
+    // Bluetooth printer setup (the BT icon) and the system settings screen (P17).
+    public class DeviceSettingsTests
+    {
+        const string Dir = "/ResidentFlash/CALMEVIA30/";
+        const string Printer = "00:11:22:33:44:55";
+        static readonly string[] Names = { "SelectPlaySound", "SelectPrint", "SelectPrintFee", "PrintLength", "PrintWidth", "PrintCharCount" };
+
+        static SystemConfigForm OpenConfig()
+        {
+            Win32Api.strDeviceType = "SEUIC";
+            Dictionary<string, string> u = Ui.Login("admin", "123456");
+            return Ui.Show(new SystemConfigForm(u["username"], u["authtoken"], u["realname"], u["branchname"]));
+        }
+
+        static int Reg(string name)
+        {
+            return (int)Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30").GetValue(name);
+        }
+
+        // Runs body with the printer out of reach and the user's settings put back afterwards.
+        static void WithSettings(bool offline, Action body)
+        {
+            int[] kept = Names.Select(Reg).ToArray();
+            if (offline) Environment.SetEnvironmentVariable("JQ_PRINTER_OFFLINE", "1");
+            try { Ui.Run(body); }
+            finally
+            {
+                Environment.SetEnvironmentVariable("JQ_PRINTER_OFFLINE", null);
+                Ui.ApplySettings();
+                RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true);
+                for (int i = 0; i < Names.Length; i++) key.SetValue(Names[i], kept[i], RegistryValueKind.DWord);
+                key.Close();
+            }
+        }
+
+        static void Scan(BTPrinterCfgForm bt)
+        {
+            Ui.Click(bt, "pbScanPrinter_Click");
+            Assert.True(Ui.Until(() => Ui.Get<Control>(bt, "pbConnectPrinter").Visible, 10000));
+        }
+
+        static string Status(BTPrinterCfgForm bt) { return Ui.Get<Label>(bt, "lbStatus").Text; }
+
+        [Fact]
+        public void J6_TheBluetoothIconScansPairsAndConnectsThePrinter()
+        {
+            WithSettings(true, delegate
+            {
+                // The variable reaches the printer library's getenv in this process.
+                Assert.False(JQSDK_ZH.JQSDK_JPL.jq_printer_open(8, 115200));
+                SystemConfigForm config = OpenConfig();
+                string row = null, addr = null, status = null;
+                bool connected = false, scanning = false;
+                // Answered step by step as the dialog runs: scan, then pick the row and connect once found.
+                Ui.Answers.Enqueue(f =>
+                {
+                    BTPrinterCfgForm bt = f as BTPrinterCfgForm;
+                    if (bt == null) return false;
+                    if (!scanning) { scanning = true; Ui.Click(bt, "pbScanPrinter_Click"); return false; }
+                    if (!Ui.Get<Control>(bt, "pbConnectPrinter").Visible) return false;
+                    ListView list = Ui.Get<ListView>(bt, "listView1");
+                    row = list.Items.Count + ":" + list.Items[0].Text + " " + list.Items[0].SubItems[1].Text;
+                    list.Items[0].Selected = true;
+                    addr = Ui.Get<TextBox>(bt, "txtAddr").Text;
+                    Ui.Click(bt, "pbConnectPrinter_Click");
+                    status = Status(bt);
+                    Ui.Call(bt, "BTPrinterCfgForm_KeyDown", null, new KeyEventArgs(Keys.Escape));
+                    connected = bt.bConnected;
+                    return true;
+                });
+                Ui.Click(config, "pBBT_Click");
+                Assert.Equal("1:BT-PRINTER " + Printer, row);
+                Assert.Equal(Printer, addr);
+                Assert.Equal("蓝牙打印机连接成功！", status);
+                Assert.True(connected);
+                Ui.Key(config, "SystemConfigForm_KeyDown", null, null, Keys.Escape);
+                Assert.True(config.IsDisposed);
+            });
+        }
+
+        [Fact]
+        public void J6_AMissingPinOrAddressOrAnotherDeviceIsRefused()
+        {
+            WithSettings(false, delegate
+            {
+                // A printer already in reach: the form says so and does not search.
+                BTPrinterCfgForm bt = Ui.Show(new BTPrinterCfgForm());
+                Ui.Click(bt, "pbScanPrinter_Click");
+                Ui.Pump(2000);
+                Assert.Empty(Ui.Get<ListView>(bt, "listView1").Items);
+                Ui.Key(bt, "BTPrinterCfgForm_KeyDown", null, null, Keys.Escape);
+
+                Environment.SetEnvironmentVariable("JQ_PRINTER_OFFLINE", "1");
+                bt = Ui.Show(new BTPrinterCfgForm());
+                Scan(bt);
+                Ui.Get<ListView>(bt, "listView1").Items[0].Selected = true;
+                Ui.Get<TextBox>(bt, "txtPin").Text = "";
+                Ui.Click(bt, "pbConnectPrinter_Click");
+                Assert.Equal("请先输入打印机MAC地址或PIN码！", Status(bt));
+                Ui.Get<TextBox>(bt, "txtPin").Text = "0000";
+                Ui.Get<TextBox>(bt, "txtAddr").Text = "";
+                Ui.Click(bt, "pbConnectPrinter_Click");
+                Assert.Equal("请先输入打印机MAC地址或PIN码！", Status(bt));
+                Ui.Get<TextBox>(bt, "txtAddr").Text = "00:11:22:33:44:66";
+                Ui.Click(bt, "pbConnectPrinter_Click");
+                Assert.Equal("蓝牙打印机配对失败！", Status(bt));
+                Assert.False(bt.bConnected);
+                Ui.Key(bt, "BTPrinterCfgForm_KeyDown", null, null, Keys.Escape);
+                Assert.True(bt.IsDisposed);
+            });
+        }
+
+        static string[] ServerWavs()
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(Path.Combine(Path.GetDirectoryName(typeof(Ui).Assembly.Location), "data.xml"));
+            return doc.SelectSingleNode("/data/wavs").InnerText.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+        }
+
+        static void DownloadWavs(SystemConfigForm config)
+        {
+            Ui.Click(config, "pBUpdateWavFiles_Click");
+            Assert.True(Ui.Until(() => Ui.Dialogs.Count > 0 && !Ui.Get<bool>(config, "bDowningWavFiles"), 30000));
+        }
+
+        [Fact]
+        public void J7_SwitchesAndLabelSizeAreKeptAndTheServersWavFilesAreDownloaded()
+        {
+            WithSettings(false, delegate
+            {
+                RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true);
+                foreach (string n in Names.Take(3)) key.SetValue(n, 1, RegistryValueKind.DWord);
+                key.Close();
+                string[] wavs = ServerWavs();
+                foreach (string w in wavs.Where(w => w.StartsWith("c30"))) File.Delete(Dir + w);
+                SystemConfigForm config = OpenConfig();
+                Assert.True(Ui.Get<CheckBox>(config, "chbPlaySound").Checked);
+                Ui.Click(config, "pbSelectPlaySound_Click");
+                Ui.Click(config, "pbSelectPrintFee_Click");
+                Ui.Get<TextBox>(config, "tBL").Text = "5";
+                Ui.Get<TextBox>(config, "tBW").Text = "3";
+                Ui.Get<TextBox>(config, "tBC").Text = "10";
+                int sent = Ui.Server.Log.Count;
+                DownloadWavs(config);
+                Assert.Equal(new[] { "下载完毕，成功" + wavs.Length + "个，失败0个" }, Ui.Dialogs);
+                Assert.All(wavs, w => Assert.True(File.Exists(Dir + w), w));
+                Assert.Contains(Ui.Server.Log.Skip(sent), l => l.Contains(" admin selectwavfiles_submit ") && l.Contains("-> 000000"));
+                Assert.False(string.IsNullOrEmpty(Win32Api.hst["0_0_0_P17"] as string));
+                Ui.Key(config, "SystemConfigForm_KeyDown", null, null, Keys.Enter);
+                Assert.True(config.IsDisposed);
+                Assert.Equal(new[] { 0, 1, 0, 5, 3, 10 }, Names.Select(Reg).ToArray());
+
+                config = OpenConfig();
+                Assert.False(Ui.Get<CheckBox>(config, "chbPlaySound").Checked);
+                Assert.True(Ui.Get<CheckBox>(config, "chbPrint").Checked);
+                Assert.Equal("5", Ui.Get<TextBox>(config, "tBL").Text);
+                Ui.Key(config, "SystemConfigForm_KeyDown", null, null, Keys.Escape);
+            });
+        }
+
+        [Fact]
+        public void J7_CancelKeepsTheSwitchesAndOutOfRangeSizesAreCorrected()
+        {
+            WithSettings(false, delegate
+            {
+                int sound = Reg("SelectPlaySound");
+                SystemConfigForm config = OpenConfig();
+                Ui.Click(config, "pbSelectPlaySound_Click");
+                Ui.Get<TextBox>(config, "tBL").Text = "12";
+                Ui.Get<TextBox>(config, "tBW").Text = "x";
+                Ui.Get<TextBox>(config, "tBC").Text = "25";
+                Assert.Equal(new[] { "7", "4", "20" }, new[] { "tBL", "tBW", "tBC" }.Select(t => Ui.Get<TextBox>(config, t).Text).ToArray());
+                Ui.Key(config, "SystemConfigForm_KeyDown", null, null, Keys.Escape);
+                Assert.True(config.IsDisposed);
+                Assert.Equal(new[] { sound, 7, 4, 20 }, new[] { "SelectPlaySound", "PrintLength", "PrintWidth", "PrintCharCount" }.Select(Reg).ToArray());
+            });
+        }
+
+        [Fact]
+        public void J7_NoServerOrNoWavFilesAreReported()
+        {
+            WithSettings(false, delegate
+            {
+                SystemConfigForm config = OpenConfig();
+                RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true);
+                key.SetValue("UrlHeader", "http://127.0.0.1:1/dmp/submit");
+                key.Close();
+                DownloadWavs(config);
+                Assert.Equal(new[] { "请求文件列表失败" }, Ui.Dialogs);
+                Ui.ApplySettings();
+                Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true).SetValue("DownWavUrlHeader", "http://127.0.0.1:1/dmp");
+                Ui.Dialogs.Clear();
+                DownloadWavs(config);
+                Assert.Equal(new[] { "下载完毕，成功0个，失败" + ServerWavs().Length + "个" }, Ui.Dialogs);
+                Ui.Key(config, "SystemConfigForm_KeyDown", null, null, Keys.Escape);
+            });
+        }
+    }
+}
