@@ -88,7 +88,7 @@ namespace CALMEVIA
             this.AutoScaleDimensions = new SizeF(96F, 96F);
             this.AutoScaleMode = AutoScaleMode.Dpi;
             this.AutoScroll = true;
-            this.ClientSize = new Size(197, 117);
+            this.ClientSize = new Size(199, 142);
             this.Controls.Add(this.tBNum);
             this.Controls.Add(this.pbInfoCancel);
             this.Controls.Add(this.pbInfoOK);

@@ -106,6 +106,7 @@ namespace CALMEVIA
 			this.pBCheckAsyncUD=new PictureBox();
 			this.pBLoadOfflineData=new PictureBox();
 			base.SuspendLayout();
+			this.cbCustomer.DropDownStyle=ComboBoxStyle.DropDownList;
 			this.cbCustomer.Font=new Font("Microsoft Sans Serif",16F,FontStyle.Bold);
 			this.cbCustomer.ForeColor=Color.FromArgb(2, 51, 143);
 			this.cbCustomer.Items.Add("供应商");
@@ -115,6 +116,7 @@ namespace CALMEVIA
 			this.cbCustomer.TabIndex=5;
 			this.cbCustomer.SelectedIndexChanged+=new EventHandler(this.cbCustomer_SelectedIndexChanged);
 			this.cbCustomer.GotFocus+=new EventHandler(this.cbCustomer_GotFocus);
+			this.cbDriver.DropDownStyle=ComboBoxStyle.DropDownList;
 			this.cbDriver.Font=new Font("Microsoft Sans Serif",16F,FontStyle.Bold);
 			this.cbDriver.ForeColor=Color.FromArgb(2, 51, 143);
 			this.cbDriver.Items.Add("司机");
@@ -235,7 +237,7 @@ namespace CALMEVIA
 			this.AutoScaleDimensions=new SizeF(96F, 96F);
 			this.AutoScaleMode=AutoScaleMode.Dpi;
 			this.AutoScroll=true;
-			base.ClientSize=new Size(238,295);
+			base.ClientSize=new Size(240,320);
 			base.Controls.Add(this.pBLoadOfflineData);
 			base.Controls.Add(this.pBCheckAsyncUD);
 			base.Controls.Add(this.pBAsync);

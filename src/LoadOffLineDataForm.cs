@@ -971,7 +971,8 @@ namespace CALMEVIA
             // This builds the file list once. It adds a combo item and an array slot for each log
             // whose name starts with the operate type and "_" and that holds at least one
             // CRLF-terminated line.
-            string strDataDir = strOffLineDataDir;
+            // FileInfo.FullName is absolute, so the folder is compared in the same form.
+            string strDataDir = Path.GetFullPath(strOffLineDataDir);
             string strDate = "";
             string strTime = "";
 
@@ -1123,7 +1124,8 @@ namespace CALMEVIA
             }
             catch (Exception ex)
             {
-                safeSetReturnCodeText(1, ex.Message);
+                // Nothing is shown once the form is closed; the thread then just ends.
+                try { safeSetReturnCodeText(1, ex.Message); } catch (Exception) { }
             }
         }
 
@@ -3694,7 +3696,7 @@ namespace CALMEVIA
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
-            this.ClientSize = new System.Drawing.Size(238, 295);
+            this.ClientSize = new System.Drawing.Size(240, 320);
             this.Controls.Add(this.pBAllOrder);
             this.Controls.Add(this.pBSearchOrder);
             this.Controls.Add(this.tBSearchOrder);

@@ -146,6 +146,7 @@ namespace CALMEVIA
 			// 
 			// cbDestStation
 			// 
+			this.cbDestStation.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.cbDestStation.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
 			this.cbDestStation.ForeColor = System.Drawing.Color.FromArgb(2, 51, 143);
 			this.cbDestStation.Items.Add("站点");
@@ -286,7 +287,7 @@ namespace CALMEVIA
 			this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
 			this.AutoScroll = true;
-			this.ClientSize = new System.Drawing.Size(238, 295);
+			this.ClientSize = new System.Drawing.Size(240, 320);
 			this.Controls.Add(this.pBCaps);
 			this.Controls.Add(this.lbOrderNumber);
 			this.Controls.Add(this.tBSerialNumber);

@@ -135,6 +135,7 @@ namespace CALMEVIA
             this.tBSerialNumber.Name = "tBSerialNumber";
             this.tBSerialNumber.Size = new System.Drawing.Size(139, 26);
             this.tBSerialNumber.TabIndex = 24;
+            this.cbDriver.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbDriver.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbDriver.ForeColor = System.Drawing.Color.FromArgb(2, 51, 143);
             this.cbDriver.Items.Add("司机");
@@ -144,6 +145,7 @@ namespace CALMEVIA
             this.cbDriver.TabIndex = 23;
             this.cbDriver.SelectedIndexChanged += new System.EventHandler(this.cbDriver_SelectedIndexChanged);
             this.cbDriver.GotFocus += new System.EventHandler(this.cbDriver_GotFocus);
+            this.cbCustomer.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbCustomer.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbCustomer.ForeColor = System.Drawing.Color.FromArgb(2, 51, 143);
             this.cbCustomer.Items.Add("供应商");
@@ -240,7 +242,7 @@ namespace CALMEVIA
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
-            this.ClientSize = new System.Drawing.Size(238, 295);
+            this.ClientSize = new System.Drawing.Size(240, 320);
             this.Controls.Add(this.pBLoadOfflineData);
             this.Controls.Add(this.pBCheckAsyncUD);
             this.Controls.Add(this.pBAsync);

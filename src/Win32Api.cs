@@ -591,10 +591,9 @@ namespace CALMEVIA
 
         static void SetAsyncIndex(int iIndex)
         {
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey("Software\\CALMEVIA30"))
-            {
-                key.SetValue("AsyncIndex", iIndex, RegistryValueKind.DWord);
-            }
+            // Not closed: under Mono closing a writable handle voids every other writable handle to
+            // the key, such as the one SystemConfigForm keeps open while this thread uploads.
+            Registry.LocalMachine.CreateSubKey("Software\\CALMEVIA30").SetValue("AsyncIndex", iIndex, RegistryValueKind.DWord);
         }
 
         /// <summary>

@@ -410,7 +410,7 @@ namespace CALMEVIA.Server
                     return "，入" + Name("branch", w.At) + Carrier(dr, null); }) },
 
                 // label, sorting
-                { "warehouse_printbar_submit", q => Names(Scan(q, q["cwb"], "*", null, "打印标签", w => ""), q) },
+                { "warehouse_printbar_submit", q => Names(Scan(q, q["cwb"], "*", null, "打印标签", w => ""), q, true) },
                 { "warehouse_scancwbbranch_submit", q => Names(Scan(q, q["cwb"], Stocked, null, "理货扫描", w => "，目的站" + Name("branch", w.Dest)), q)
                     .T("nowbranchtype", Get("branch", q.U.Branch) == null ? "" : Get("branch", q.U.Branch).Type) },
 
@@ -505,12 +505,13 @@ namespace CALMEVIA.Server
         }
 
         // The destination branch and courier of a waybill (label print, sorting).
-        R Names(R r, Q q)
+        // A label printed at the waybill's own station names its courier instead of the station.
+        R Names(R r, Q q, bool label = false)
         {
             var w = Find(q["cwb"]);
-            var b = Get("branch", w.Dest);
             var c = Get("courier", w.Courier ?? w.Sorted);
-            return r.T("cwb", w.Cwb).T("cwbbranchname", b.Name).T("cwbbranchnamewav", "/wav/" + b.Wav)
+            var b = label && c != null && w.Dest == q.U.Branch ? null : Get("branch", w.Dest);
+            return r.T("cwb", w.Cwb).T("cwbbranchname", b == null ? "" : b.Name).T("cwbbranchnamewav", b == null ? "" : "/wav/" + b.Wav)
                 .T("cwbdelivername", c == null ? "" : c.Name).T("cwbdelivernamewav", c == null ? "" : "/wav/" + c.Wav).T("cwbreceivablefee", F(w.Fee));
         }
 

@@ -1,0 +1,287 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+namespace CALMEVIA.Tests
+{
+    // The async queue (a scan kept while the network is gone, sent later) and the offline batches
+    // (captured without login, uploaded from a scanning screen). Waybills 1000000101-129.
+    public class QueueOfflineTests
+    {
+        const string Load = "LoadOffLineDataForm_KeyDown", Capture = "OffLineOperateForm_KeyDown";
+
+        static string Token() { return Ui.Login("admin", "123456")["authtoken"]; }
+
+        // Submits go to a closed port until Ui.ApplySettings() restores the settings.
+        static void NetworkGone()
+        {
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey("Software\\CALMEVIA30"))
+                key.SetValue("UrlHeader", "http://127.0.0.1:1/dmp/submit");
+        }
+
+        static bool Sent(string cwb, string code)
+        {
+            return Ui.Server.Log.ToArray().Any(l => l.Contains("warehouse_scancwbbranch_submit " + cwb + " -> " + code));
+        }
+
+        static string Text(Form f, string control) { return Ui.Get<Control>(f, control).Text; }
+
+        static string[] Rows(Form f, string control)
+        {
+            return new[] { Text(f, control + "1"), Text(f, control + "2"), Text(f, control + "3") };
+        }
+
+        static WareHouseScanCwbBranchSubmit SortingScreen(string token)
+        {
+            return Ui.Show(new WareHouseScanCwbBranchSubmit("admin", token, "管理员", "总仓"));
+        }
+
+        static void Scan(Form f, string cwb) { Ui.Key(f, "WareHouseScanCwbBranchSubmit_KeyDown", "tbSerialNumber", cwb, Keys.Enter); }
+
+        // The sorting records of the queue, oldest first: time, waybill, state, info.
+        static string[][] SortingQueue()
+        {
+            int n = Win32Api.GetUploadOrderNumberByType("P04");
+            string[][] a = Enumerable.Range(0, 8).Select(i => new string[n]).ToArray();
+            n = Win32Api.GetUploadOrderNumberState("P04", a[0], a[1], a[2], a[3], a[4], a[5], a[6], a[7]);
+            return Enumerable.Range(0, n).Select(i => new[] { a[0][i], a[1][i], a[2][i], a[7][i] }).ToArray();
+        }
+
+        static string[] Queued(string cwb) { return SortingQueue().Last(r => r[1] == cwb); }
+
+        static string BatchFile(string type, string batch)
+        {
+            return (Win32Api.strDeviceType == "SEUIC" ? "/Storage Card" : "/ResidentFlash") + "/CALMEVIA30OFFLINELOG/"
+                + type + "_" + batch.Replace(':', '@').Replace('/', '-') + ".txt";
+        }
+
+        static string[] Batch(string type, string batch)
+        {
+            string s = File.ReadAllText(BatchFile(type, batch), Encoding.Unicode);
+            return s.Substring(0, s.Length - 2).Split(new[] { "\r\n" }, StringSplitOptions.None);
+        }
+
+        static LoadOffLineDataForm Loader(string token)
+        {
+            // The arguments the sorting screen's "load offline data" button passes.
+            return Ui.Show(new LoadOffLineDataForm("P04", "admin", token, "管理员", "总仓", "理货扫描-脱机版", "0_0_0_P04",
+                "&requestparam=warehouse_scancwbbranch_submit&cwb="));
+        }
+
+        // "Upload" of the loader, waiting for its upload thread to end.
+        static void Upload(LoadOffLineDataForm form)
+        {
+            Ui.Click(form, "pBUploadOfflineData_Click");
+            Assert.True(Ui.Until(() => !Ui.Get<Thread>(form, "thTRDRequest").IsAlive, 20000));
+        }
+
+        [Fact]
+        public void J31_AScanWhileTheNetworkIsGoneIsQueuedAndSentWhenItIsBack()
+        {
+            Ui.Run(delegate
+            {
+                string token = Token();
+                WareHouseScanCwbBranchSubmit form = SortingScreen(token);
+                try
+                {
+                    NetworkGone();
+                    Scan(form, "1000000101");
+                    Assert.Contains("网络断开,进入异步模式!", Ui.Dialogs);
+                    Assert.Equal("单号：1000000101已提交后台异步提交", Text(form, "lbOrderNumber"));
+                    Assert.True(Ui.Get<PictureBox>(form, "pBCheckAsyncUD").Visible);
+                    Assert.Equal("未上传", Queued("1000000101")[2]);
+                    // As the main menu does after login.
+                    Win32Api.strGlobalAuthToken = token;
+                    Win32Api.StartAsyncRequestThread();
+                    Ui.Pump(2000);
+                    Assert.Equal("未上传", Queued("1000000101")[2]);
+                    Assert.False(Sent("1000000101", ""));
+                }
+                finally { Ui.ApplySettings(); }
+                Assert.True(Ui.Until(() => Queued("1000000101")[2] == "成功", 20000));
+                Win32Api.StopAsyncRequestThread();
+                Assert.StartsWith("1000000101理货扫描成功，目的站东城站", Queued("1000000101")[3]);
+                Assert.True(Sent("1000000101", "000000"));
+                Assert.Contains("理货扫描", Ui.Server.Find("1000000101").History.Last().Text);
+                Ui.Key(form, "WareHouseScanCwbBranchSubmit_KeyDown", null, null, Keys.Escape);
+            });
+        }
+
+        [Fact]
+        public void J32_TheQueueScreenFiltersSearchesAndSendsAFailedRecordByHand()
+        {
+            Ui.Run(delegate
+            {
+                // No background uploader runs (as after logout), so only the hand upload sends.
+                Win32Api.StopAsyncRequestThread();
+                WareHouseScanCwbBranchSubmit scan = SortingScreen(Token());
+                Ui.Click(scan, "pBAsync_Click");
+                Scan(scan, "1000000102");
+                Scan(scan, "1000000103");
+                Assert.Equal("单号：1000000103已提交后台异步提交", Text(scan, "lbOrderNumber"));
+                Ui.Key(scan, "WareHouseScanCwbBranchSubmit_KeyDown", null, null, Keys.Escape);
+                string time = Queued("1000000102")[0];
+
+                // The arguments the sorting screen's "check async data" button passes.
+                CheckUploadDataForm form = Ui.Show(new CheckUploadDataForm("P04", "理货扫描-查看异步数据"));
+                // The records are loaded once the search button shows.
+                Assert.True(Ui.Until(() => Ui.Get<Control>(form, "pBSearchOrder").Visible, 5000));
+                Ui.Get<ComboBox>(form, "cbUploadDataState").SelectedIndex = 3;
+                Assert.Equal("合计：" + SortingQueue().Count(r => r[2] == "未上传") + " 单", Text(form, "lbAllOrderNumber"));
+                Assert.Contains("未上传", Rows(form, "bState"));
+                Assert.All(Rows(form, "bState"), s => Assert.Contains(s, new[] { "未上传", "" }));
+
+                Ui.Click(form, "pBAllOrder_Click");
+                Ui.Key(form, "CheckUploadDataForm_KeyDown", "tBSearchOrder", "1000000102", Keys.Enter);
+                Assert.All(Rows(form, "lbOrder"), s => Assert.Contains(s, new[] { "1000000102", "" }));
+                // Earlier runs left records of the same waybill; the newest is the last one.
+                for (int page = 0; page < 100 && !Rows(form, "tbTime").Contains(time); page++) Ui.Click(form, "btnPageD_Click");
+                int row = Array.IndexOf(Rows(form, "tbTime"), time) + 1;
+                Assert.Equal("未上传", Text(form, "bState" + row));
+
+                NetworkGone();
+                try { Ui.Click(form, "bState" + row + "_Click"); }
+                finally { Ui.ApplySettings(); }
+                Assert.Contains("是否手动上传？", Ui.Dialogs);
+                Assert.Equal("失败", Text(form, "bState" + row));
+                Assert.Equal("失败", Queued("1000000102")[2]);
+                Assert.False(Sent("1000000102", ""));
+
+                Ui.Click(form, "bState" + row + "_Click");
+                Assert.Equal("成功", Text(form, "bState" + row));
+                Assert.StartsWith("1000000102理货扫描成功，目的站西城站", Text(form, "lbReturnCode" + row));
+                Assert.Equal("成功", Queued("1000000102")[2]);
+                Assert.True(Sent("1000000102", "000000"));
+                Ui.Key(form, "CheckUploadDataForm_KeyDown", null, null, Keys.Escape);
+                Assert.True(form.IsDisposed);
+            });
+        }
+
+        [Fact]
+        public void J33_OfflineCaptureKeepsPlainAndBagScansInTheirBatches()
+        {
+            Ui.Run(delegate
+            {
+                OffLineOperateForm form = Ui.Show(new OffLineOperateForm());
+                ComboBox type = Ui.Get<ComboBox>(form, "cbOperateType");
+                type.SelectedIndex = type.Items.IndexOf("理货扫描");
+                string batch = Text(form, "tBBatchNumber");
+                Ui.Key(form, Capture, "tBSerialNumbers", "1000000105", Keys.Enter);
+                Assert.Equal("", Text(form, "tBSerialNumbers"));
+                Assert.Equal(new[] { "[0][------][1000000105][]" }, Batch("P04", batch));
+
+                type.SelectedIndex = type.Items.IndexOf("分站到货(包号)");
+                batch = Text(form, "tBBatchNumber");
+                Assert.True(Ui.Get<TextBox>(form, "tBBatchNumbers").Visible);
+                Ui.Key(form, Capture, "tBBatchNumbers", "8101", Keys.Enter);
+                Ui.Key(form, Capture, "tBSerialNumbers", "1000000106", Keys.Enter);
+                Ui.Key(form, Capture, "tBSerialNumbers", "1000000104", Keys.Enter);
+                Assert.Equal(new[] { "[0][------][1000000106|8101][]", "[0][------][1000000104|8101][]" }, Batch("P5B", batch));
+                Ui.Key(form, Capture, null, null, Keys.Escape);
+                Assert.True(form.IsDisposed);
+            });
+        }
+
+        [Fact]
+        public void J33_CaptureNeedsATypeAndABagThatIsNotZero()
+        {
+            Ui.Run(delegate
+            {
+                OffLineOperateForm form = Ui.Show(new OffLineOperateForm());
+                Ui.Key(form, Capture, "tBSerialNumbers", "1000000112", Keys.Enter);
+                Assert.Equal(new[] { "请选择操作类型" }, Ui.Dialogs);
+                ComboBox type = Ui.Get<ComboBox>(form, "cbOperateType");
+                type.SelectedIndex = type.Items.IndexOf("库房出库(包号)");
+                string batch = Text(form, "tBBatchNumber");
+                Ui.Key(form, Capture, "tBSerialNumbers", "1000000112", Keys.Enter);
+                Assert.Equal("", Text(form, "tBSerialNumbers"));
+                Ui.Key(form, Capture, "tBBatchNumbers", "0", Keys.Enter);
+                Assert.Contains("包号不能为0", Ui.Dialogs);
+                Assert.False(File.Exists(BatchFile("P3B", batch)));
+                Ui.Key(form, Capture, null, null, Keys.Escape);
+            });
+        }
+
+        [Fact]
+        public void J34_AnOfflineBatchIsPagedUploadedFilteredAndSearched()
+        {
+            Ui.Run(delegate
+            {
+                string batch = DateTime.Now.ToString("yyyy-M-d H:mm:ss");
+                foreach (string c in new[] { "1000000107", "1000000108", "1000000109", "1000000110", "1000000111" })
+                    Win32Api.SaveOffLineOperateTypeAndSerialNumber("P04", batch, c);
+                LoadOffLineDataForm form = Loader(Token());
+                ComboBox files = Ui.Get<ComboBox>(form, "cbOfflineData");
+                Ui.Call(form, "cbOfflineData_GotFocus", null, EventArgs.Empty);
+                files.SelectedIndex = files.Items.IndexOf(batch + ",共5");
+                Assert.True(Ui.Until(() => !Ui.Get<Thread>(form, "thTRDStatistics").IsAlive, 5000));
+                Assert.Equal("第1/2页", Text(form, "lbPageNumber"));
+                Assert.Equal("合计：5 单", Text(form, "lbAllOrderNumber"));
+                Assert.Equal(new[] { "1000000107", "1000000108", "1000000109" }, Rows(form, "lbOrder"));
+                Assert.Equal(new[] { "未上传", "未上传", "未上传" }, Rows(form, "bState"));
+                Ui.Click(form, "btnPageD_Click");
+                Assert.Equal(new[] { "1000000110", "1000000111", "" }, Rows(form, "lbOrder"));
+
+                // Uploading everything while the network is gone marks every record failed.
+                NetworkGone();
+                try
+                {
+                    Upload(form);
+                    Assert.True(Batch("P04", batch).All(l => l.StartsWith("[F]")));
+                }
+                finally { Ui.ApplySettings(); }
+                Assert.Equal(new[] { "失败", "失败", "" }, Rows(form, "bState"));
+
+                Ui.Click(form, "btnPageU_Click");
+                Ui.Click(form, "bState1_Click");
+                Assert.Contains("是否手动上传？", Ui.Dialogs);
+                Assert.Equal("成功", Text(form, "bState1"));
+                Assert.StartsWith("1000000107理货扫描成功，目的站东城站", Text(form, "lbReturnCode1"));
+
+                Ui.Get<ComboBox>(form, "cbUploadDataState").SelectedIndex = 2;
+                Assert.Equal("合计：4 单", Text(form, "lbAllOrderNumber"));
+                Upload(form);
+                Assert.Equal("合计：0 单", Text(form, "lbAllOrderNumber"));
+                string[] lines = Batch("P04", batch);
+                Assert.StartsWith("[S][000000][1000000107][1000000107理货扫描成功，目的站东城站", lines[0]);
+                Assert.StartsWith("[S][000000][1000000111][1000000111理货扫描成功，目的站西城站", lines[4]);
+                // The server answered but refused: the record is sent, with the server's code and reason.
+                Assert.Equal("[S][200003][1000000109][1000000109当前状态为已录入，不能理货扫描]", lines[2]);
+                Assert.True(Sent("1000000108", "000000") && Sent("1000000109", "200003"));
+
+                Ui.Get<ComboBox>(form, "cbUploadDataState").SelectedIndex = 0;
+                Ui.Key(form, Load, "tBSearchOrder", "1000000109", Keys.Enter);
+                Assert.Equal("合计：1 单", Text(form, "lbAllOrderNumber"));
+                Assert.Equal(new[] { "1000000109", "", "" }, Rows(form, "lbOrder"));
+                Assert.Equal("成功", Text(form, "bState1"));
+                Assert.Contains("不能理货扫描", Text(form, "lbReturnCode1"));
+                Ui.Key(form, Load, null, null, Keys.Escape);
+                Assert.True(form.IsDisposed);
+            });
+        }
+
+        [Fact]
+        public void J34_NothingIsUploadedWithoutABatchAndAnEmptyBatchIsNotListed()
+        {
+            Ui.Run(delegate
+            {
+                string batch = DateTime.Now.ToString("yyyy-M-d H:mm:ss") + "空";
+                Directory.CreateDirectory(Path.GetDirectoryName(BatchFile("P04", batch)));
+                File.WriteAllText(BatchFile("P04", batch), "");
+                LoadOffLineDataForm form = Loader(Token());
+                Ui.Click(form, "pBUploadOfflineData_Click");
+                Ui.Key(form, Load, "tBSearchOrder", "1000000107", Keys.Enter);
+                Assert.Equal(new[] { "请选择对应批次的订单！", "请选择脱机数据" }, Ui.Dialogs);
+                Ui.Call(form, "cbOfflineData_GotFocus", null, EventArgs.Empty);
+                Assert.DoesNotContain(Ui.Get<ComboBox>(form, "cbOfflineData").Items.Cast<string>(), s => s.StartsWith(batch));
+                Ui.Key(form, Load, null, null, Keys.Escape);
+                File.Delete(BatchFile("P04", batch));
+            });
+        }
+    }
+}
