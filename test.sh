@@ -1,14 +1,28 @@
 #!/bin/bash
-# Builds everything and runs the tests under Mono; needs a display (DISPLAY, e.g. Xvfb).
+# Builds everything and runs the tests under Mono; needs a display (DISPLAY, e.g. Xvfb). Each test class runs
+# in a process of its own (the program keeps its state in statics), unless xunit options are given.
 set -e
 cd "$(dirname "$0")"
 bash build.sh
 bash deploy.sh 18080
 runner=$(dotnet nuget locals global-packages --list | sed 's/^[^/]*//')xunit.runner.console/2.9.3/tools/net472/xunit.console.exe
 status=0
-MONO_IOMAP=all mono "$runner" tests/bin/Debug/net48/CALMEVIA.Tests.dll -parallel none -noshadow -xml /tmp/calmevia-tests.xml "$@" || status=$?
+rm -f /tmp/calmevia-tests-*.xml
+run() {
+    MONO_IOMAP=all mono "$runner" tests/bin/Debug/net48/CALMEVIA.Tests.dll -parallel none -noshadow -xml /tmp/calmevia-tests-$1.xml "${@:2}" || status=1
+}
+if [ $# -gt 0 ]; then
+    run 0 "$@"
+else
+    for f in tests/*Tests.cs; do
+        run "$(basename "$f" .cs)" -class "CALMEVIA.Tests.$(basename "$f" .cs)"
+    done
+fi
 python3 -c "
-import xml.etree.ElementTree as ET
-a = ET.parse('/tmp/calmevia-tests.xml').getroot().find('assembly')
-print('tests: %s passed, %d failed' % (a.get('passed'), int(a.get('failed')) + int(a.get('errors'))))"
+import glob, xml.etree.ElementTree as ET
+p = f = 0
+for x in glob.glob('/tmp/calmevia-tests-*.xml'):
+    a = ET.parse(x).getroot().find('assembly')
+    p += int(a.get('passed')); f += int(a.get('failed')) + int(a.get('errors'))
+print('tests: %d passed, %d failed' % (p, f))"
 exit $status

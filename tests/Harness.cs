@@ -84,7 +84,7 @@ namespace CALMEVIA.Tests
             ManualResetEvent done = new ManualResetEvent(false);
             work.Add(delegate
             {
-                try { Dialogs.Clear(); Answers.Clear(); body(); }
+                try { Dialogs.Clear(); Answers.Clear(); Win32Api.mQuitEvent.Reset(); body(); }
                 catch (Exception e) { error = e; }
                 finally
                 {
