@@ -570,9 +570,9 @@ namespace CALMEVIA
                 strOrderFlow = strOrderFlow + "\r\n----------------------\r\n" + node.InnerText + "\r\n----------------------\r\n";
             }
             strOrderFlow = strErrorInfo + "\r\n" + strOrderFlow;
-            // Turns bare LF into CRLF so the multiline TextBox breaks lines. Text that already had
-            // CRLF ends up as CR CR LF.
-            strOrderFlow = strOrderFlow.Replace("\n", "\r\n");
+            // Turns bare LF into CRLF so the multiline TextBox breaks lines; CRLF stays as it is
+            // (CR CR LF loses lines in Mono's TextBox).
+            strOrderFlow = strOrderFlow.Replace("\r\n", "\n").Replace("\n", "\r\n");
             safeSetOrderFlowText(strOrderFlow);
 
             xnList = xmldoc.GetElementsByTagName("printinfo");

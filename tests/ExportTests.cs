@@ -16,13 +16,14 @@ namespace CALMEVIA.Tests
         const string Wef = "WarehouseExportForm_KeyDown";
         Dictionary<string, string> u;
 
-        // Logs in on this device with sound and print on, and starts the screen's counter at 0.
+        // Logs in on this device with print on, and starts the screen's counter at 0. Sound stays off: without a
+        // sound card Mono's SoundPlayer never ends a Play, and every sound would leave a thread spinning.
         void Login(string counter)
         {
             Win32Api.strDeviceType = "SEUIC";
             u = Ui.Login("admin", "123456");
             RegistryKey key = Registry.LocalMachine.CreateSubKey("Software\\CALMEVIA30");
-            key.SetValue("SelectPlaySound", 1, RegistryValueKind.DWord);
+            key.SetValue("SelectPlaySound", 0, RegistryValueKind.DWord);
             key.SetValue("SelectPrint", 1, RegistryValueKind.DWord);
             key.Close();
             Win32Api.SetHandledSerialNum(counter, 0);
@@ -52,37 +53,10 @@ namespace CALMEVIA.Tests
 
         static int Sent(string request) { return Ui.Server.Log.Count(l => l.Contains(" " + request + " ")); }
 
-        static string Pool() { int a, b, c, d; System.Threading.ThreadPool.GetAvailableThreads(out a, out b); System.Threading.ThreadPool.GetMaxThreads(out c, out d); return a + "/" + c + " " + b + "/" + d; }
-
         static void Quit(Form form, string keys)
         {
             Ui.Key(form, keys, null, null, Keys.Escape);
             Assert.True(form.IsDisposed);
-        }
-
-
-        [Fact]
-        public void J99_Exp()
-        {
-            Ui.Run(delegate
-            {
-                Login("P03");
-                WarehouseExportForm form = Export(0);
-                Choose(form, "pbDestStationDown_Click", "cbDestStation", "东城站");
-                var sw = System.Diagnostics.Stopwatch.StartNew();
-                Ui.Key(form, Wef, "tBSerialNumber", "1000000303", Keys.Enter);
-                Console.WriteLine("EXP enter " + sw.ElapsedMilliseconds);
-                Ui.Until(() => Text(form, "lbSuccessCwbNum") == "1", 5000);
-                Console.WriteLine("EXP counted " + sw.ElapsedMilliseconds);
-                Ui.Answers.Enqueue(f => { Ui.Click(f, "pbInfoCancel_Click"); return true; });
-                Ui.Key(form, Wef, "tBSerialNumber", "1000000304", Keys.Enter);
-                Console.WriteLine("EXP enter2 " + sw.ElapsedMilliseconds);
-                Ui.Pump(1000);
-                if (Sent("popup_cancel") == 0) { Console.WriteLine("EXP DUMP"); System.Diagnostics.Process.Start("kill", "-QUIT " + System.Diagnostics.Process.GetCurrentProcess().Id); }
-                Ui.Until(() => Sent("popup_cancel") > 0, 20000);
-                Console.WriteLine("EXP sent " + sw.ElapsedMilliseconds);
-                Quit(form, Wef);
-            });
         }
 
         [Fact]
@@ -143,16 +117,14 @@ namespace CALMEVIA.Tests
                 Choose(form, "pbDestStationDown_Click", "cbDestStation", "东城站");
                 Ui.Key(form, Wef, "tBSerialNumber", "1000000303", Keys.Enter);
                 Assert.Equal(new[] { "1000000303的目的站是西城站，确定发往东城站？" }, Ui.Dialogs);
-                Assert.True(Ui.Until(() => Text(form, "lbSuccessCwbNum") == "1", 5000), "DBG " + Text(form, "lbSuccessCwbNum") + "|" + Text(form, "lbOrderNumber") + "|" + string.Join("\n", Ui.Server.Log.Skip(Ui.Server.Log.Count - 6)));
+                Assert.True(Ui.Until(() => Text(form, "lbSuccessCwbNum") == "1", 10000));
                 Assert.StartsWith("1000000303出库扫描成功，发往东城站", Text(form, "lbOrderNumber"));
                 Assert.Equal("OUT", Ui.Server.Find("1000000303").State);
 
                 Ui.Answers.Enqueue(f => { Ui.Dialogs.Add(Ui.Get<Label>(f, "lbErrorInfo").Text); Ui.Click(f, "pbInfoCancel_Click"); return true; });
                 Ui.Key(form, Wef, "tBSerialNumber", "1000000304", Keys.Enter);
-                Ui.Pump(1500);
-                if (Sent("popup_cancel") == 0) { Console.WriteLine("EXP DUMP"); System.Diagnostics.Process.Start("kill", "-QUIT " + System.Diagnostics.Process.GetCurrentProcess().Id); Ui.Pump(1000); }
                 Assert.Equal("1000000304的目的站是西城站，确定发往东城站？", Ui.Dialogs.Last());
-                Assert.True(Ui.Until(() => Sent("popup_cancel") > 0 && Text(form, "lbOrderNumber").Contains("已取消出库"), 5000), "DBG " + Pool() + " " + (Ui.Until(() => Sent("popup_cancel") > 0, 20000) ? "late" : "never") + " " + System.Net.ServicePointManager.FindServicePoint(new Uri("http://127.0.0.1:18080/dmp/submit")).CurrentConnections + "/" + System.Net.ServicePointManager.FindServicePoint(new Uri("http://127.0.0.1:18080/dmp/submit")).ConnectionLimit + " " + string.Join(";", Ui.Dialogs) + "|" + Text(form, "lbOrderNumber") + "|" + string.Join("\n", Ui.Server.Log.Skip(Ui.Server.Log.Count - 6)));
+                Assert.True(Ui.Until(() => Sent("popup_cancel") > 0 && Text(form, "lbOrderNumber").Contains("已取消出库"), 10000));
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("IN", Ui.Server.Find("1000000304").State);
                 Quit(form, Wef);

@@ -277,6 +277,7 @@ namespace CALMEVIA.Tests
                 Assert.Contains("订单录入，收件人丙六", flow);
                 Assert.Contains("总仓 提货扫描，供应商优品商城 操作人：管理员", flow);
                 Assert.Contains("总仓 入库扫描，入总仓 操作人：管理员", flow);
+                Assert.DoesNotContain("\r\r", flow);
                 Ui.Key(form, "CwbTrackForm_KeyDown", "tbSerialNumber", "1000000229", Keys.Enter);
                 Assert.Equal("1000000229单号不存在", Text(form, "tbOrderFlow"));
                 Quit(form, "CwbTrackForm_KeyDown");
