@@ -78,6 +78,7 @@ namespace CALMEVIA
             // 
             // cbCustomer
             // 
+            this.cbCustomer.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbCustomer.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbCustomer.ForeColor = System.Drawing.Color.FromArgb(2, 51, 143);
             this.cbCustomer.Items.Add("退货供应商");
@@ -164,7 +165,7 @@ namespace CALMEVIA
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
-            this.ClientSize = new System.Drawing.Size(238, 295);
+            this.ClientSize = new System.Drawing.Size(240, 320);
             this.Controls.Add(this.pBLoadOfflineData);
             this.Controls.Add(this.pBCheckAsyncUD);
             this.Controls.Add(this.pBAsync);

@@ -50,6 +50,7 @@ namespace CALMEVIA
             // 
             // cbTruck
             // 
+            this.cbTruck.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbTruck.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbTruck.ForeColor = System.Drawing.Color.FromArgb(2, 51, 143);
             this.cbTruck.Items.Add("班车");
@@ -62,6 +63,7 @@ namespace CALMEVIA
             // 
             // cbDriver
             // 
+            this.cbDriver.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbDriver.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbDriver.ForeColor = System.Drawing.Color.FromArgb(2, 51, 143);
             this.cbDriver.Items.Add("司机");
@@ -203,7 +205,7 @@ namespace CALMEVIA
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
-            this.ClientSize = new System.Drawing.Size(238, 295);
+            this.ClientSize = new System.Drawing.Size(240, 320);
             this.Controls.Add(this.pBLoadOfflineData);
             this.Controls.Add(this.pBCheckAsyncUD);
             this.Controls.Add(this.pBAsync);

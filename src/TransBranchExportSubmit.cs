@@ -1482,6 +1482,7 @@ namespace CALMEVIA
             // 
             // cbTruck
             // 
+            this.cbTruck.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbTruck.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbTruck.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(2)), ((System.Byte)(51)), ((System.Byte)(143)));
             this.cbTruck.Items.Add("班车");
@@ -1495,6 +1496,7 @@ namespace CALMEVIA
             // 
             // cbDriver
             // 
+            this.cbDriver.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbDriver.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbDriver.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(2)), ((System.Byte)(51)), ((System.Byte)(143)));
             this.cbDriver.Items.Add("司机");
@@ -1508,6 +1510,7 @@ namespace CALMEVIA
             // 
             // cbDestStation
             // 
+            this.cbDestStation.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbDestStation.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbDestStation.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(2)), ((System.Byte)(51)), ((System.Byte)(143)));
             this.cbDestStation.Items.Add("目的站");
@@ -1691,7 +1694,7 @@ namespace CALMEVIA
             this.MaximizeBox = false;
             this.Name = "TransBranchExportSubmit";
             this.AutoScroll = true;
-            this.ClientSize = new System.Drawing.Size(238, 295);
+            this.ClientSize = new System.Drawing.Size(240, 320);
             this.ResumeLayout(false);
         }
 
