@@ -15,6 +15,9 @@ namespace CALMEVIA.Tests
     {
         const string Load = "LoadOffLineDataForm_KeyDown", Capture = "OffLineOperateForm_KeyDown";
 
+        // This machine's login finds the SEUIC SDK, so the queue and the offline batches live on the storage card.
+        public QueueOfflineTests() { Win32Api.strDeviceType = "SEUIC"; }
+
         static string Token() { return Ui.Login("admin", "123456")["authtoken"]; }
 
         // Submits go to a closed port until Ui.ApplySettings() restores the settings.
