@@ -15,7 +15,8 @@ run() {
 if [ $# -gt 0 ]; then
     run 0 "$@"
 else
-    for f in tests/*Tests.cs; do
+    # StartTests first: on a new device the program's first start writes its default settings.
+    for f in tests/StartTests.cs $(ls tests/*Tests.cs | grep -v /StartTests.cs); do
         run "$(basename "$f" .cs)" -class "CALMEVIA.Tests.$(basename "$f" .cs)"
     done
 fi
