@@ -6,6 +6,7 @@ cd "$(dirname "$0")"
 bash build.sh
 bash deploy.sh 18080
 [ -e /dev/snd/controlC0 ] || export ALSA_CONFIG_PATH=$PWD/stubs/alsa-null.conf
+export FONTCONFIG_FILE=$PWD/stubs/fonts.conf
 mono stubs/server/bin/Debug/net48/CALMEVIA.Server.exe 18080 > /tmp/calmevia-server.log 2>&1 &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT

@@ -6,6 +6,7 @@ cd "$(dirname "$0")"
 bash build.sh
 bash deploy.sh 18080
 [ -e /dev/snd/controlC0 ] || export ALSA_CONFIG_PATH=$PWD/stubs/alsa-null.conf
+export FONTCONFIG_FILE=$PWD/stubs/fonts.conf
 runner=$(dotnet nuget locals global-packages --list | sed 's/^[^/]*//')xunit.runner.console/2.9.3/tools/net472/xunit.console.exe
 status=0
 rm -f /tmp/calmevia-tests-*.xml

@@ -73,6 +73,7 @@ namespace CALMEVIA
             this.cbDriver.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbDriver.ForeColor = System.Drawing.Color.FromArgb(2, 51, 143);
             this.cbDriver.Items.Add("司机");
+            this.cbDriver.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbDriver.Location = new System.Drawing.Point(75, 69);
             this.cbDriver.Name = "cbDriver";
             this.cbDriver.Size = new System.Drawing.Size(135, 31);
@@ -221,7 +222,7 @@ namespace CALMEVIA
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
-            this.ClientSize = new System.Drawing.Size(238, 295);
+            this.ClientSize = new System.Drawing.Size(240, 320);
             this.Controls.Add(this.pBLoadOfflineData);
             this.Controls.Add(this.pBCheckAsyncUD);
             this.Controls.Add(this.pBAsync);

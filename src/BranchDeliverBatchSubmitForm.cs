@@ -108,6 +108,7 @@ namespace CALMEVIA
             this.cbDeliver.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbDeliver.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(2)))), ((int)(((byte)(51)))), ((int)(((byte)(143)))));
             this.cbDeliver.Items.Add("小件员");
+            this.cbDeliver.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbDeliver.Location = new System.Drawing.Point(73, 68);
             this.cbDeliver.Name = "cbDeliver";
             this.cbDeliver.Size = new System.Drawing.Size(135, 31);
@@ -218,7 +219,7 @@ namespace CALMEVIA
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
-            this.ClientSize = new System.Drawing.Size(238, 295);
+            this.ClientSize = new System.Drawing.Size(240, 320);
             this.Controls.Add(this.pBCheckAsyncUD);
             this.Controls.Add(this.pBAsync);
             this.Controls.Add(this.pBSync);
@@ -469,7 +470,7 @@ namespace CALMEVIA
                 return;
             }
             //newline seperate replace to ","
-            strNos = strNos.Replace("\r\n", ",");
+            strNos = strNos.Replace("\r\n", ",").Replace("\n", ",");
             // Index 0 is the placeholder, so no courier has been chosen yet.
             if (cbDeliver.SelectedIndex == 0)
             {

@@ -42,6 +42,7 @@ namespace CALMEVIA
             this.cbDeliver.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbDeliver.ForeColor = System.Drawing.Color.FromArgb(2, 51, 143);
             this.cbDeliver.Items.Add("小件员");
+            this.cbDeliver.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbDeliver.Location = new System.Drawing.Point(75, 69);
             this.cbDeliver.Name = "cbDeliver";
             this.cbDeliver.Size = new System.Drawing.Size(135, 31);
@@ -64,7 +65,7 @@ namespace CALMEVIA
             this.lbOrderNumber.Font = new System.Drawing.Font("Tahoma", 12F, System.Drawing.FontStyle.Regular);
             this.lbOrderNumber.Location = new System.Drawing.Point(14, 149);
             this.lbOrderNumber.Name = "lbOrderNumber";
-            this.lbOrderNumber.Size = new System.Drawing.Size(212, 18);
+            this.lbOrderNumber.Size = new System.Drawing.Size(212, 19);
             // 
             // lbDeliver
             // 
@@ -73,7 +74,7 @@ namespace CALMEVIA
             this.lbDeliver.ForeColor = System.Drawing.Color.Black;
             this.lbDeliver.Location = new System.Drawing.Point(14, 178);
             this.lbDeliver.Name = "lbDeliver";
-            this.lbDeliver.Size = new System.Drawing.Size(212, 18);
+            this.lbDeliver.Size = new System.Drawing.Size(212, 19);
             // 
             // lbNameAndBranch
             // 
@@ -101,7 +102,7 @@ namespace CALMEVIA
             this.lbStatisticsInfo.ForeColor = System.Drawing.Color.Black;
             this.lbStatisticsInfo.Location = new System.Drawing.Point(14, 244);
             this.lbStatisticsInfo.Name = "lbStatisticsInfo";
-            this.lbStatisticsInfo.Size = new System.Drawing.Size(212, 18);
+            this.lbStatisticsInfo.Size = new System.Drawing.Size(212, 19);
             // 
             // lbSendNumScanNum
             // 
@@ -110,7 +111,7 @@ namespace CALMEVIA
             this.lbSendNumScanNum.ForeColor = System.Drawing.Color.Black;
             this.lbSendNumScanNum.Location = new System.Drawing.Point(14, 208);
             this.lbSendNumScanNum.Name = "lbSendNumScanNum";
-            this.lbSendNumScanNum.Size = new System.Drawing.Size(212, 18);
+            this.lbSendNumScanNum.Size = new System.Drawing.Size(212, 19);
             // 
             // pBAsync
             // 
@@ -188,7 +189,7 @@ namespace CALMEVIA
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
-            this.ClientSize = new System.Drawing.Size(238, 295);
+            this.ClientSize = new System.Drawing.Size(240, 320);
             this.Controls.Add(this.pBLoadOfflineData);
             this.Controls.Add(this.pBCheckAsyncUD);
             this.Controls.Add(this.pBAsync);

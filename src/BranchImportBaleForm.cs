@@ -859,10 +859,10 @@ namespace CALMEVIA
                             // Second stage: the bale number is locked until the finish button
                             // resets the form. The side button matches the mode: offline load when
                             // sync, async queue view when async.
-                            this.tbSerialNumber.Focus();
                             this.tbBaleNo.Enabled = false;
                             this.pbBranchImportBaleEnterSerialNumber.Visible = true;
                             this.tbSerialNumber.Visible = true;
+                            this.tbSerialNumber.Focus();
                             if (bSync)
                                 pBLoadOfflineData.Visible = true;
                             else
@@ -1425,6 +1425,7 @@ namespace CALMEVIA
             this.cbDriver.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbDriver.ForeColor = System.Drawing.Color.FromArgb(2, 51, 143);
             this.cbDriver.Items.Add("司机");
+            this.cbDriver.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbDriver.Location = new System.Drawing.Point(75, 67);
             this.cbDriver.Name = "cbDriver";
             this.cbDriver.Size = new System.Drawing.Size(135, 31);
@@ -1503,7 +1504,7 @@ namespace CALMEVIA
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
-            this.ClientSize = new System.Drawing.Size(238, 295);
+            this.ClientSize = new System.Drawing.Size(240, 320);
             this.Controls.Add(this.tbBaleNo);
             this.Controls.Add(this.pBLoadOfflineData);
             this.Controls.Add(this.pBCheckAsyncUD);

@@ -232,8 +232,8 @@ namespace CALMEVIA
                 return;
             }
             // Scanned or typed numbers arrive one per line. Joining them with commas gives the
-            // cwbs list, e.g. "A1\r\nA2" becomes "A1,A2".
-            strOperateSerialNumber = strOperateSerialNumber.Replace("\r\n", ",");
+            // cwbs list, e.g. "A1\r\nA2" (Mono's text box ends a typed line with "\n") becomes "A1,A2".
+            strOperateSerialNumber = strOperateSerialNumber.Replace("\r\n", ",").Replace("\n", ",");
             //考虑司机没有选择的状况
             if (cbDriver.SelectedIndex == 0)
             {
@@ -996,6 +996,7 @@ namespace CALMEVIA
             this.cbDriver.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbDriver.ForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(2)))), ((int)(((byte)(51)))), ((int)(((byte)(143)))));
             this.cbDriver.Items.Add("司机");
+            this.cbDriver.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbDriver.Location = new System.Drawing.Point(72, 66);
             this.cbDriver.Name = "cbDriver";
             this.cbDriver.Size = new System.Drawing.Size(135, 31);
@@ -1064,7 +1065,7 @@ namespace CALMEVIA
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
-            this.ClientSize = new System.Drawing.Size(238, 295);
+            this.ClientSize = new System.Drawing.Size(240, 320);
             this.Controls.Add(this.pBCheckAsyncUD);
             this.Controls.Add(this.pBAsync);
             this.Controls.Add(this.pBSync);

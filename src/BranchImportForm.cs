@@ -1318,6 +1318,7 @@ namespace CALMEVIA
             this.cbDriver.Font = new Font("Microsoft Sans Serif", 16F, FontStyle.Bold);
             this.cbDriver.ForeColor = Color.FromArgb(2, 51, 143);
             this.cbDriver.Items.Add("司机");
+            this.cbDriver.DropDownStyle = ComboBoxStyle.DropDownList;
             this.cbDriver.Location = new Point(75, 67);
             this.cbDriver.Name = "cbDriver";
             this.cbDriver.Size = new Size(135, 31);
@@ -1449,7 +1450,7 @@ namespace CALMEVIA
             this.AutoScaleDimensions = new SizeF(96F, 96F);
             this.AutoScaleMode = AutoScaleMode.Dpi;
             this.AutoScroll = true;
-            this.ClientSize = new Size(238, 295);
+            this.ClientSize = new Size(240, 320);
             this.Controls.Add(this.pBLoadOfflineData);
             this.Controls.Add(this.pBCheckAsyncUD);
             this.Controls.Add(this.pBAsync);

@@ -167,6 +167,7 @@ namespace CALMEVIA
             this.cbPodRemark.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbPodRemark.ForeColor = System.Drawing.Color.FromArgb(2, 51, 143);
             this.cbPodRemark.Items.Add("配送结果备注");
+            this.cbPodRemark.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbPodRemark.Location = new System.Drawing.Point(15, 233);
             this.cbPodRemark.Name = "cbPodRemark";
             this.cbPodRemark.Size = new System.Drawing.Size(209, 31);
@@ -180,6 +181,7 @@ namespace CALMEVIA
             this.cbLeavedReason.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbLeavedReason.ForeColor = System.Drawing.Color.FromArgb(2, 51, 143);
             this.cbLeavedReason.Items.Add("滞留原因");
+            this.cbLeavedReason.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbLeavedReason.Location = new System.Drawing.Point(15, 171);
             this.cbLeavedReason.Name = "cbLeavedReason";
             this.cbLeavedReason.Size = new System.Drawing.Size(209, 31);
@@ -193,6 +195,7 @@ namespace CALMEVIA
             this.cbBackReason.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbBackReason.ForeColor = System.Drawing.Color.FromArgb(2, 51, 143);
             this.cbBackReason.Items.Add("退货原因");
+            this.cbBackReason.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbBackReason.Location = new System.Drawing.Point(15, 171);
             this.cbBackReason.Name = "cbBackReason";
             this.cbBackReason.Size = new System.Drawing.Size(209, 31);
@@ -206,6 +209,7 @@ namespace CALMEVIA
             this.cbPodResult.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbPodResult.ForeColor = System.Drawing.Color.FromArgb(2, 51, 143);
             this.cbPodResult.Items.Add("配送结果");
+            this.cbPodResult.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbPodResult.Location = new System.Drawing.Point(15, 30);
             this.cbPodResult.Name = "cbPodResult";
             this.cbPodResult.Size = new System.Drawing.Size(209, 31);
@@ -221,7 +225,7 @@ namespace CALMEVIA
             this.lbOrderType.ForeColor = System.Drawing.Color.Black;
             this.lbOrderType.Location = new System.Drawing.Point(50, 66);
             this.lbOrderType.Name = "lbOrderType";
-            this.lbOrderType.Size = new System.Drawing.Size(176, 16);
+            this.lbOrderType.Size = new System.Drawing.Size(176, 19);
             this.lbOrderType.Visible = false;
             // 
             // lbOrderNumber
@@ -231,7 +235,7 @@ namespace CALMEVIA
             this.lbOrderNumber.ForeColor = System.Drawing.Color.Black;
             this.lbOrderNumber.Location = new System.Drawing.Point(50, 87);
             this.lbOrderNumber.Name = "lbOrderNumber";
-            this.lbOrderNumber.Size = new System.Drawing.Size(176, 16);
+            this.lbOrderNumber.Size = new System.Drawing.Size(176, 19);
             this.lbOrderNumber.Visible = false;
             // 
             // lbOrderPay
@@ -241,7 +245,7 @@ namespace CALMEVIA
             this.lbOrderPay.ForeColor = System.Drawing.Color.Black;
             this.lbOrderPay.Location = new System.Drawing.Point(50, 108);
             this.lbOrderPay.Name = "lbOrderPay";
-            this.lbOrderPay.Size = new System.Drawing.Size(176, 16);
+            this.lbOrderPay.Size = new System.Drawing.Size(176, 19);
             this.lbOrderPay.Visible = false;
             // 
             // cbPayWay
@@ -252,6 +256,7 @@ namespace CALMEVIA
             this.cbPayWay.Items.Add("POS");
             this.cbPayWay.Items.Add("支票");
             this.cbPayWay.Items.Add("其他");
+            this.cbPayWay.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbPayWay.Location = new System.Drawing.Point(15, 171);
             this.cbPayWay.Name = "cbPayWay";
             this.cbPayWay.Size = new System.Drawing.Size(94, 31);
@@ -442,7 +447,7 @@ namespace CALMEVIA
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
-            this.ClientSize = new System.Drawing.Size(238, 295);
+            this.ClientSize = new System.Drawing.Size(240, 320);
             this.Controls.Add(this.pBCaps);
             this.Controls.Add(this.pBInputMode);
             this.Controls.Add(this.lbTime);

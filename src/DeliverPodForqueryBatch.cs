@@ -723,7 +723,7 @@ namespace CALMEVIA
                 return;
             }
             // 字符替换：'\r\n'
-            strSerialNumbers = strSerialNumbers.Replace("\r\n", ",");
+            strSerialNumbers = strSerialNumbers.Replace("\r\n", ",").Replace("\n", ",");
 
             // 根据配送结果类型赋值strPodResultID
             if (rBSuccess.Checked)
@@ -1519,6 +1519,7 @@ namespace CALMEVIA
             this.cbPayWayID.Items.Add("POS");
             this.cbPayWayID.Items.Add("支票");
             this.cbPayWayID.Items.Add("其他");
+            this.cbPayWayID.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbPayWayID.Location = new System.Drawing.Point(12, 60);
             this.cbPayWayID.Name = "cbPayWayID";
             this.cbPayWayID.Size = new System.Drawing.Size(216, 31);
@@ -1540,6 +1541,7 @@ namespace CALMEVIA
             this.cbLeavedReasonID.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbLeavedReasonID.ForeColor = System.Drawing.Color.FromArgb(2, 51, 143);
             this.cbLeavedReasonID.Items.Add("滞留原因");
+            this.cbLeavedReasonID.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbLeavedReasonID.Location = new System.Drawing.Point(12, 60);
             this.cbLeavedReasonID.Name = "cbLeavedReasonID";
             this.cbLeavedReasonID.Size = new System.Drawing.Size(216, 31);
@@ -1561,6 +1563,7 @@ namespace CALMEVIA
             this.cbBackReasonID.Font = new System.Drawing.Font("Microsoft Sans Serif", 16F, System.Drawing.FontStyle.Bold);
             this.cbBackReasonID.ForeColor = System.Drawing.Color.FromArgb(2, 51, 143);
             this.cbBackReasonID.Items.Add("退货原因");
+            this.cbBackReasonID.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cbBackReasonID.Location = new System.Drawing.Point(12, 60);
             this.cbBackReasonID.Name = "cbBackReasonID";
             this.cbBackReasonID.Size = new System.Drawing.Size(216, 31);
@@ -1612,7 +1615,7 @@ namespace CALMEVIA
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
-            this.ClientSize = new System.Drawing.Size(238, 295);
+            this.ClientSize = new System.Drawing.Size(240, 320);
             this.Controls.Add(this.pBCaps);
             this.Controls.Add(this.pBInputMode);
             this.Controls.Add(this.lbTime);

@@ -91,7 +91,7 @@ namespace CALMEVIA
 					pbInfoOK.Location = new System.Drawing.Point(24, 70);
 				}
 			}
-			// Short messages of up to five characters get the large 28-point font; longer ones
+			// Short messages of up to five characters get the large 25-point font; longer ones
 			// drop to 12 points so they fit the 199 by 41 label.
 			if(lbErrorInfo.Text.Length > 5)
 			{
@@ -99,7 +99,7 @@ namespace CALMEVIA
 			}
 			else
 			{
-				lbErrorInfo.Font = new Font("方正兰亭黑_GB18030", 28, FontStyle.Bold);
+				lbErrorInfo.Font = new Font("方正兰亭黑_GB18030", 25, FontStyle.Bold);
 			}
 			// A log file is written only when a stack trace was supplied; an empty trace skips
 			// logging, and a null trace takes this branch.

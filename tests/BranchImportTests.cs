@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+namespace CALMEVIA.Tests
+{
+    // The arrival screens of the branch import menu (tile P05, P11, P13), each opened with the arguments its menu
+    // passes. Waybills 1000000401-424 (1000000424 is unknown).
+    public class BranchImportTests
+    {
+        const string Bif = "BranchImportForm_KeyDown";
+        Dictionary<string, string> u;
+
+        // Logs in on this device with print off and starts the screen's counter at 0. Sound stays off: without a
+        // sound card Mono's SoundPlayer never ends a Play.
+        void Login(string counter)
+        {
+            Win32Api.strDeviceType = "SEUIC";
+            u = Ui.Login("admin", "123456");
+            RegistryKey key = Registry.LocalMachine.CreateSubKey("Software\\CALMEVIA30");
+            key.SetValue("SelectPlaySound", 0, RegistryValueKind.DWord);
+            key.SetValue("SelectPrint", 0, RegistryValueKind.DWord);
+            key.Close();
+            Win32Api.SetHandledSerialNum(counter, 0);
+        }
+
+        T Open<T>(Func<string, string, string, string, T> screen) where T : Form
+        {
+            return Ui.Show(screen(u["username"], u["authtoken"], u["realname"], u["branchname"]));
+        }
+
+        static string Text(Form form, string control) { return Ui.Get<Control>(form, control).Text; }
+
+        static int Sent(string request) { return Ui.Server.Log.Count(l => l.Contains(" " + request + " ")); }
+
+        static void Quit(Form form, string keys)
+        {
+            Ui.Key(form, keys, null, null, Keys.Escape);
+            Assert.True(form.IsDisposed);
+        }
+
+        // The newest queued record of a type is uploaded as the background thread would.
+        static void Upload(string type, string cwb)
+        {
+            int n = Win32Api.GetUploadOrderNumberByType(type);
+            string[] time = new string[n], no = new string[n], x = new string[n];
+            Win32Api.GetUploadOrderNumberState(type, time, no, x, x, x, x, x, x);
+            int i = Array.LastIndexOf(no, cwb);
+            Assert.True(i >= 0);
+            Win32Api.UploadAsyncOrder(time[i]);
+        }
+
+        [Fact]
+        public void J21_ArrivalWithDriverCountsAndABatchShowsItsDetailList()
+        {
+            Ui.Run(delegate
+            {
+                Login("P05");
+                BranchImportForm form = Open((a, b, c, d) => new BranchImportForm(a, b, c, d));
+                Ui.Click(form, "pbDriverDown_Click");
+                ComboBox cb = Ui.Get<ComboBox>(form, "cbDriver");
+                cb.SelectedIndex = cb.Items.IndexOf("王师傅");
+                cb.DroppedDown = false;
+                Ui.Key(form, Bif, "tbSerialNumber", "1000000401", Keys.Enter);
+                Assert.StartsWith("1000000401到货成功，东城站，司机王师傅", Text(form, "lbOrderNumber"));
+                Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
+                Assert.Equal("", Text(form, "tbSerialNumber"));
+                Assert.Equal("AR", Ui.Server.Find("1000000401").State);
+                Assert.Equal("2", Ui.Server.Find("1000000401").At);
+                Quit(form, Bif);
+
+                BranchImportBatchSubmitForm batch = Open((a, b, c, d) => new BranchImportBatchSubmitForm(a, b, c, d));
+                string detail = null;
+                Ui.Answers.Enqueue(f =>
+                {
+                    if (!(f is DeliverPodForqueryBatchDetail)) return false;
+                    detail = Text(f, "tbPodForqueryBatchDetail");
+                    Ui.Call(f, "DeliverPodForqueryBatchDetail_KeyDown", null, new KeyEventArgs(Keys.Escape));
+                    return true;
+                });
+                Ui.Get<TextBox>(batch, "tBSerialNumbers").Text = "1000000402\n1000000403\n1000000404";
+                Ui.Click(batch, "pBOK_Click");
+                string[] lines = detail.Split(new[] { "\r\n" }, StringSplitOptions.None);
+                Assert.Equal(3, lines.Length);
+                Assert.StartsWith("1000000402 : 到货成功，东城站", lines[0]);
+                Assert.StartsWith("1000000403 : 到货成功，东城站", lines[1]);
+                Assert.StartsWith("1000000404 : 重复扫描，当前状态：已到站（东城站）", lines[2]);
+                Assert.Equal("", Text(batch, "tBSerialNumbers"));
+                Assert.Equal("AR", Ui.Server.Find("1000000403").State);
+                Quit(batch, "BranchImportBatchSubmitForm_KeyDown");
+            });
+        }
+
+        [Fact]
+        public void J21_BaleArrivalTakesABaleNumberThenOnlyItsWaybills()
+        {
+            Ui.Run(delegate
+            {
+                Login("P5B");
+                const string keys = "BranchImportBaleForm_KeyDown";
+                BranchImportBaleForm form = Open((a, b, c, d) => new BranchImportBaleForm(a, b, c, d));
+                Ui.Key(form, keys, "tbBaleNo", "0", Keys.Enter);
+                Assert.Equal(new[] { "包号不能为0" }, Ui.Dialogs);
+                Assert.False(Ui.Get<Control>(form, "tbSerialNumber").Visible);
+                Ui.Key(form, keys, "tbBaleNo", "8401", Keys.Enter);
+                Assert.False(Ui.Get<Control>(form, "tbBaleNo").Enabled);
+                Assert.True(Ui.Get<Control>(form, "tbSerialNumber").Visible);
+                Ui.Key(form, keys, "tbSerialNumber", "1000000405", Keys.Enter);
+                Assert.StartsWith("1000000405到货成功，东城站，包号8401", Text(form, "lbOrderNumber"));
+                Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
+                Assert.Equal("AR", Ui.Server.Find("1000000405").State);
+                Ui.Key(form, keys, "tbSerialNumber", "1000000407", Keys.Enter);
+                Assert.Equal("1000000407不在包号8401中", Text(form, "lbOrderNumber"));
+                Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
+                Assert.Equal("OUT", Ui.Server.Find("1000000407").State);
+                Ui.Click(form, "pBBranchFinishImportSubmit_Click");
+                Assert.Equal(0, Win32Api.GetHandledSerialNum("P5B"));
+                Assert.True(Ui.Get<Control>(form, "tbBaleNo").Enabled);
+                Quit(form, keys);
+            });
+        }
+
+        [Fact]
+        public void J21_EmptyOrUnknownWaybillIsNotCountedAndWithoutNetworkSingleAndBatchAreQueued()
+        {
+            Ui.Run(delegate
+            {
+                Login("P05");
+                BranchImportForm form = Open((a, b, c, d) => new BranchImportForm(a, b, c, d));
+                int sent = Sent("branchimport_submit");
+                Ui.Key(form, Bif, "tbSerialNumber", "", Keys.Enter);
+                Assert.Equal(sent, Sent("branchimport_submit"));
+                Ui.Key(form, Bif, "tbSerialNumber", "1000000424", Keys.Enter);
+                Assert.Equal("1000000424单号不存在", Text(form, "lbOrderNumber"));
+                Assert.Equal("0", Text(form, "lbSuccessCwbNum"));
+
+                BranchImportBatchSubmitForm batch = null;
+                try
+                {
+                    Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true).SetValue("UrlHeader", "http://127.0.0.1:1/dmp/submit");
+                    Ui.Key(form, Bif, "tbSerialNumber", "1000000410", Keys.Enter);
+                    Assert.Equal(new[] { "网络断开,进入异步模式!" }, Ui.Dialogs);
+                    Assert.Equal("单号：1000000410已提交后台异步提交", Text(form, "lbOrderNumber"));
+                    Assert.True(Ui.Get<Control>(form, "pBCheckAsyncUD").Visible);
+                    Quit(form, Bif);
+
+                    batch = Open((a, b, c, d) => new BranchImportBatchSubmitForm(a, b, c, d));
+                    Ui.Get<TextBox>(batch, "tBSerialNumbers").Text = "1000000411";
+                    Ui.Click(batch, "pBOK_Click");
+                }
+                finally { Ui.ApplySettings(); }
+                Assert.Equal(2, Ui.Dialogs.Count);
+                Assert.Equal("单号：1000000411已提交后台异步提交", Text(batch, "tBSerialNumbers"));
+                Assert.Equal("OUT", Ui.Server.Find("1000000410").State);
+                Assert.Equal("OUT", Ui.Server.Find("1000000411").State);
+                Upload("P05", "1000000410");
+                Upload("P98", "1000000411");
+                Assert.Equal("AR", Ui.Server.Find("1000000410").State);
+                Assert.Equal("AR", Ui.Server.Find("1000000411").State);
+                Quit(batch, "BranchImportBatchSubmitForm_KeyDown");
+            });
+        }
+
+        [Fact]
+        public void J22_ReturnCheckInTakesTheReturnIntoTheWarehouse()
+        {
+            Ui.Run(delegate
+            {
+                Login("P11");
+                BackBranchImportSubmit form = Open((a, b, c, d) => new BackBranchImportSubmit(a, b, c, d));
+                Ui.Key(form, "BackBranchImportSubmit_KeyDown", "tbSerialNumber", "1000000408", Keys.Enter);
+                Assert.StartsWith("1000000408退货入库成功，入总仓", Text(form, "lbOrderNumber"));
+                Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
+                Assert.Equal("BI", Ui.Server.Find("1000000408").State);
+                Assert.Equal("1", Ui.Server.Find("1000000408").At);
+                Quit(form, "BackBranchImportSubmit_KeyDown");
+            });
+        }
+
+        [Fact]
+        public void J23_TransitImportTakesTheWaybillInAtTheTransferStation()
+        {
+            Ui.Run(delegate
+            {
+                Login("P13");
+                TransBranchImportSubmit form = Open((a, b, c, d) => new TransBranchImportSubmit(a, b, c, d));
+                Ui.Key(form, "TransBranchImportSubmit_KeyDown", "tbSerialNumber", "1000000409", Keys.Enter);
+                Assert.StartsWith("1000000409中转入库成功，入中转站", Text(form, "lbOrderNumber"));
+                Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
+                Assert.Equal("TI", Ui.Server.Find("1000000409").State);
+                Quit(form, "TransBranchImportSubmit_KeyDown");
+            });
+        }
+    }
+}
