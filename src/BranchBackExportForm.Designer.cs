@@ -99,7 +99,7 @@ namespace CALMEVIA
             this.lbSuccessCwbNum.Font = new System.Drawing.Font("NSimSun", 12F, System.Drawing.FontStyle.Regular);
             this.lbSuccessCwbNum.Location = new System.Drawing.Point(98, 247);
             this.lbSuccessCwbNum.Name = "lbSuccessCwbNum";
-            this.lbSuccessCwbNum.Size = new System.Drawing.Size(130, 16);
+            this.lbSuccessCwbNum.Size = new System.Drawing.Size(130, 19);
             // 
             // lbOrderNumber
             // 

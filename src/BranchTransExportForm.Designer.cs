@@ -183,7 +183,7 @@ namespace CALMEVIA
             this.lbSuccessCwbNum.Font = new System.Drawing.Font("NSimSun", 12F, System.Drawing.FontStyle.Regular);
             this.lbSuccessCwbNum.Location = new System.Drawing.Point(95, 265);
             this.lbSuccessCwbNum.Name = "lbSuccessCwbNum";
-            this.lbSuccessCwbNum.Size = new System.Drawing.Size(134, 18);
+            this.lbSuccessCwbNum.Size = new System.Drawing.Size(134, 19);
             this.lbSuccessCwbNum.TextAlign = System.Drawing.ContentAlignment.TopCenter;
             // 
             // pBBranchFinishTransExportSubmit

@@ -210,7 +210,7 @@ namespace CALMEVIA
 			this.lbLessCwbNum.Font = new System.Drawing.Font("NSimSun", 12F, System.Drawing.FontStyle.Regular);
 			this.lbLessCwbNum.Location = new System.Drawing.Point(89, 272);
 			this.lbLessCwbNum.Name = "lbLessCwbNum";
-			this.lbLessCwbNum.Size = new System.Drawing.Size(137, 18);
+			this.lbLessCwbNum.Size = new System.Drawing.Size(137, 19);
 			this.lbLessCwbNum.TextAlign = System.Drawing.ContentAlignment.TopRight;
 			// 
 			// lbSuccessCwbNum
@@ -219,7 +219,7 @@ namespace CALMEVIA
 			this.lbSuccessCwbNum.Font = new System.Drawing.Font("NSimSun", 12F, System.Drawing.FontStyle.Regular);
 			this.lbSuccessCwbNum.Location = new System.Drawing.Point(89, 223);
 			this.lbSuccessCwbNum.Name = "lbSuccessCwbNum";
-			this.lbSuccessCwbNum.Size = new System.Drawing.Size(137, 18);
+			this.lbSuccessCwbNum.Size = new System.Drawing.Size(137, 19);
 			this.lbSuccessCwbNum.TextAlign = System.Drawing.ContentAlignment.TopRight;
 			// 
 			// lbMoreCwbNum
@@ -228,7 +228,7 @@ namespace CALMEVIA
 			this.lbMoreCwbNum.Font = new System.Drawing.Font("NSimSun", 12F, System.Drawing.FontStyle.Regular);
 			this.lbMoreCwbNum.Location = new System.Drawing.Point(89, 247);
 			this.lbMoreCwbNum.Name = "lbMoreCwbNum";
-			this.lbMoreCwbNum.Size = new System.Drawing.Size(137, 18);
+			this.lbMoreCwbNum.Size = new System.Drawing.Size(137, 19);
 			this.lbMoreCwbNum.TextAlign = System.Drawing.ContentAlignment.TopRight;
 			// 
 			// pBInputMode

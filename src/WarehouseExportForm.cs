@@ -2574,7 +2574,7 @@ namespace CALMEVIA
             this.lbSuccessCwbNum.Font = new System.Drawing.Font("NSimSun", 12F, System.Drawing.FontStyle.Regular);
             this.lbSuccessCwbNum.Location = new System.Drawing.Point(108, 265);
             this.lbSuccessCwbNum.Name = "lbSuccessCwbNum";
-            this.lbSuccessCwbNum.Size = new System.Drawing.Size(121, 18);
+            this.lbSuccessCwbNum.Size = new System.Drawing.Size(121, 19);
             // 
             // pBLoadOfflineData
             // 

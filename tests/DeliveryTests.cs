@@ -46,12 +46,6 @@ namespace CALMEVIA.Tests
 
         static bool Shown(Form form, string control) { return Ui.Get<Control>(form, control).Visible; }
 
-        // Mono's Label draws no line that does not fit whole, so a result label must be as tall as its font.
-        static void Readable(Form form, params string[] labels)
-        {
-            foreach (string l in labels) Assert.True(Ui.Get<Label>(form, l).Height >= Ui.Get<Label>(form, l).Font.Height, l);
-        }
-
         static int Sent(string request) { return Ui.Server.Log.Count(l => l.Contains(" " + request + " ")); }
 
         static void Quit(Form form, string keys)
@@ -108,7 +102,7 @@ namespace CALMEVIA.Tests
                 Assert.Equal("张三", Text(form, "lbDeliver"));
                 Assert.Equal("成功扫描 1", Text(form, "lbStatisticsInfo"));
                 Assert.Equal("", Text(form, "tBSerialNumber"));
-                Readable(form, "lbOrderNumber", "lbDeliver", "lbSendNumScanNum", "lbStatisticsInfo");
+                Ui.Readable(form, "lbOrderNumber", "lbDeliver", "lbSendNumScanNum", "lbStatisticsInfo");
                 Assert.True(File.Exists(Dir + "c301.wav"));
                 var w = Ui.Server.Find("1000000425");
                 Assert.Equal(new[] { "DL", "301" }, new[] { w.State, w.Courier });
@@ -221,7 +215,7 @@ namespace CALMEVIA.Tests
                 DeliverPodForquery form = Open((a, b, c, d) => new DeliverPodForquery(a, b, c, d));
                 Ui.Key(form, "DeliverPodForquery_KeyDown", "tbSerialNumber", "1000000430", Keys.Enter);
                 Assert.Equal(new[] { "1000000430", "配送", "应收100元 应退0元" }, new[] { Text(form, "lbOrderNumber"), Text(form, "lbOrderType"), Text(form, "lbOrderPay") });
-                Readable(form, "lbOrderNumber", "lbOrderType", "lbOrderPay");
+                Ui.Readable(form, "lbOrderNumber", "lbOrderType", "lbOrderPay");
                 Assert.Equal(new[] { true, true, true, true, false }, new[] { "pBSuccess", "pBBack", "pBPartBack", "pBLeaved", "pBNoBack" }.Select(b => Shown(form, b)));
                 Ui.Click(form, "pBSuccess_Click");
                 Ui.Get<TextBox>(form, "tBPayFee").Text = "60";

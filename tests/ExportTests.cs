@@ -98,6 +98,7 @@ namespace CALMEVIA.Tests
                     Assert.StartsWith("1000000302出库扫描成功，发往东城站，司机王师傅，车辆京A12345", Text(form, "lbOrderNumber"));
                     Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                     Assert.Equal("", Text(form, "tBSerialNumber"));
+                    Ui.Readable(form, "lbSuccessCwbNum");
                     Assert.Contains("东城站", File.ReadAllText(Printer));
                     var w = Ui.Server.Find("1000000302");
                     Assert.Equal(new[] { "OUT", "2", "21", "31" }, new[] { w.State, w.To, w.Driver, w.Truck });
@@ -216,6 +217,7 @@ namespace CALMEVIA.Tests
                 Assert.StartsWith("1000000308出库扫描成功，发往东城站，包号9301", Text(form, "lbOrderNumber"));
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("9301", Ui.Server.Find("1000000308").Bale);
+                Ui.Readable(form, "lbSuccessCwbNum");
                 Ui.Click(form, "pBWareHouseFinishExportSubmit_Click");
                 Assert.Equal(0, Win32Api.GetHandledSerialNum("P3B"));
                 Assert.True(Ui.Get<Control>(form, "tbBaleNo").Enabled);
@@ -235,6 +237,7 @@ namespace CALMEVIA.Tests
                 Assert.StartsWith("1000000309退货出站成功，发往总仓，司机赵师傅", Text(form, "lbOrderNumber"));
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("BO", Ui.Server.Find("1000000309").State);
+                Ui.Readable(form, "lbSuccessCwbNum");
                 Quit(form, "BranchBackExportForm_KeyDown");
             });
         }

@@ -143,6 +143,12 @@ namespace CALMEVIA.Tests
             catch (TargetInvocationException e) { throw e.InnerException; }
         }
 
+        // Mono's Label draws no line that does not fit whole, so a result label must be as tall as its font.
+        public static void Readable(Form form, params string[] labels)
+        {
+            foreach (string l in labels) Xunit.Assert.True(Get<Label>(form, l).Height >= Get<Label>(form, l).Font.Height, l);
+        }
+
         public static void Click(object form, string handler) { Call(form, handler, null, EventArgs.Empty); }
 
         // Types text into a box and presses a key, through the form's own key handler.

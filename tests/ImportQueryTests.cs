@@ -311,6 +311,7 @@ namespace CALMEVIA.Tests
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("1", Text(form, "lbMoreCwbNum"));
                 Assert.Equal((stock - 1).ToString(), Text(form, "lbLessCwbNum"));
+                Ui.Readable(form, "lbSuccessCwbNum", "lbMoreCwbNum", "lbLessCwbNum");
                 Assert.Equal("库存盘点扫描", Ui.Server.Find("1000000207").History.Last().Text);
                 Quit(form, "StockScanQuery_KeyDown");
             });
