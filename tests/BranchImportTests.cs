@@ -14,8 +14,8 @@ namespace CALMEVIA.Tests
         const string Bif = "BranchImportForm_KeyDown";
         Dictionary<string, string> u;
 
-        // Logs in on this device with print off and starts the screen's counter at 0. Sound stays off: without a
-        // sound card Mono's SoundPlayer never ends a Play.
+        // Logs in on this device with print off and starts the screen's counter at 0. Sound stays off: the
+        // voices are checked where the job's result is the sound (J8, J24, J30).
         void Login(string counter)
         {
             Win32Api.strDeviceType = "SEUIC";
@@ -191,6 +191,7 @@ namespace CALMEVIA.Tests
                 Assert.StartsWith("1000000409中转入库成功，入中转站", Text(form, "lbOrderNumber"));
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("TI", Ui.Server.Find("1000000409").State);
+                Ui.Readable(form, "lbOrderNumber", "lbSuccessCwbNum");
                 Quit(form, "TransBranchImportSubmit_KeyDown");
             });
         }

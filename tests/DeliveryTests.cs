@@ -17,8 +17,7 @@ namespace CALMEVIA.Tests
         const string Dir = "/ResidentFlash/CALMEVIA30/";
         Dictionary<string, string> u;
 
-        // Logs in on this device. Sound is on only where a test checks the voice fetched: without a sound card
-        // Mono's SoundPlayer never ends a Play.
+        // Logs in on this device. Sound is on only where a test checks the voice fetched.
         void Login(string user, int sound)
         {
             Win32Api.strDeviceType = "SEUIC";

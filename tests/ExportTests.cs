@@ -16,8 +16,8 @@ namespace CALMEVIA.Tests
         const string Wef = "WarehouseExportForm_KeyDown";
         Dictionary<string, string> u;
 
-        // Logs in on this device with print on, and starts the screen's counter at 0. Sound stays off: without a
-        // sound card Mono's SoundPlayer never ends a Play, and every sound would leave a thread spinning.
+        // Logs in on this device with print on, and starts the screen's counter at 0. Sound stays off: the
+        // voices are checked where the job's result is the sound (J8, J24, J30).
         void Login(string counter)
         {
             Win32Api.strDeviceType = "SEUIC";

@@ -88,7 +88,7 @@ namespace CALMEVIA.Tests
         {
             Ui.Run(delegate
             {
-                // Sound off: without a sound card Mono's SoundPlayer never ends a Play and starves the uploader.
+                // Sound off: the sorting voice is J30's concern.
                 Microsoft.Win32.Registry.LocalMachine.CreateSubKey("Software\\CALMEVIA30").SetValue("SelectPlaySound", 0, Microsoft.Win32.RegistryValueKind.DWord);
                 string token = Token();
                 WareHouseScanCwbBranchSubmit form = SortingScreen(token);
