@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
+using static CALMEVIA.Tests.Ui;
 
 namespace CALMEVIA.Tests
 {
@@ -30,27 +31,6 @@ namespace CALMEVIA.Tests
         T Open<T>(Func<string, string, string, string, T> screen) where T : Form
         {
             return Ui.Show(screen(u["username"], u["authtoken"], u["realname"], u["branchname"]));
-        }
-
-        static string Text(Form form, string control) { return Ui.Get<Control>(form, control).Text; }
-
-        static int Sent(string request) { return Ui.Server.Log.Count(l => l.Contains(" " + request + " ")); }
-
-        static void Quit(Form form, string keys)
-        {
-            Ui.Key(form, keys, null, null, Keys.Escape);
-            Assert.True(form.IsDisposed);
-        }
-
-        // The newest queued record of a type is uploaded as the background thread would.
-        static void Upload(string type, string cwb)
-        {
-            int n = Win32Api.GetUploadOrderNumberByType(type);
-            string[] time = new string[n], no = new string[n], x = new string[n];
-            Win32Api.GetUploadOrderNumberState(type, time, no, x, x, x, x, x, x);
-            int i = Array.LastIndexOf(no, cwb);
-            Assert.True(i >= 0);
-            Win32Api.UploadAsyncOrder(time[i]);
         }
 
         [Fact]

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
+using static CALMEVIA.Tests.Ui;
 
 namespace CALMEVIA.Tests
 {
@@ -33,30 +34,7 @@ namespace CALMEVIA.Tests
         }
 
         // The arrow picture fetches the list; the user then picks an item.
-        static void Choose(Form form, string arrow, string combo, string item)
-        {
-            Ui.Click(form, arrow);
-            ComboBox cb = Ui.Get<ComboBox>(form, combo);
-            cb.SelectedIndex = cb.Items.IndexOf(item);
-            cb.DroppedDown = false;
-        }
-
-        static string Text(Form form, string control) { return Ui.Get<Control>(form, control).Text; }
-
         static bool Shown(Form form, string control) { return Ui.Get<Control>(form, control).Visible; }
-
-        static int Sent(string request) { return Ui.Server.Log.Count(l => l.Contains(" " + request + " ")); }
-
-        static void Quit(Form form, string keys)
-        {
-            Ui.Key(form, keys, null, null, Keys.Escape);
-            Assert.True(form.IsDisposed);
-        }
-
-        static void NetworkGone()
-        {
-            Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true).SetValue("UrlHeader", "http://127.0.0.1:1/dmp/submit");
-        }
 
         // Submits a batch with OK; the detail list it opens is read and closed with Escape. Returns its text.
         static string Batch(Form form, string box, string cwbs)
@@ -73,17 +51,6 @@ namespace CALMEVIA.Tests
             Ui.Click(form, "pBOK_Click");
             Assert.NotNull(detail);
             return detail;
-        }
-
-        // Replays the queued record of a waybill as the background uploader would.
-        static void Upload(string type, string cwb)
-        {
-            int n = Win32Api.GetUploadOrderNumberByType(type);
-            string[] time = new string[n], no = new string[n], x = new string[n];
-            Win32Api.GetUploadOrderNumberState(type, time, no, x, x, x, x, x, x);
-            int i = Array.LastIndexOf(no, cwb);
-            Assert.True(i >= 0);
-            Win32Api.UploadAsyncOrder(time[i]);
         }
 
         [Fact]

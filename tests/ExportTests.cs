@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
+using static CALMEVIA.Tests.Ui;
 
 namespace CALMEVIA.Tests
 {
@@ -38,25 +39,6 @@ namespace CALMEVIA.Tests
         WarehouseExportForm Export(int mode)
         {
             return Open((a, b, c, d) => new WarehouseExportForm(a, b, c, d, mode));
-        }
-
-        // The arrow picture fetches the list; the user then picks an item.
-        static void Choose(Form form, string arrow, string combo, string item)
-        {
-            Ui.Click(form, arrow);
-            ComboBox cb = Ui.Get<ComboBox>(form, combo);
-            cb.SelectedIndex = cb.Items.IndexOf(item);
-            cb.DroppedDown = false;
-        }
-
-        static string Text(Form form, string control) { return Ui.Get<Control>(form, control).Text; }
-
-        static int Sent(string request) { return Ui.Server.Log.Count(l => l.Contains(" " + request + " ")); }
-
-        static void Quit(Form form, string keys)
-        {
-            Ui.Key(form, keys, null, null, Keys.Escape);
-            Assert.True(form.IsDisposed);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -141,6 +142,43 @@ namespace CALMEVIA.Tests
                 return o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args);
             }
             catch (TargetInvocationException e) { throw e.InnerException; }
+        }
+
+        // The arrow picture fetches the list; the user then picks an item.
+        public static void Choose(Form form, string arrow, string combo, string item)
+        {
+            Click(form, arrow);
+            ComboBox cb = Get<ComboBox>(form, combo);
+            cb.SelectedIndex = cb.Items.IndexOf(item);
+            cb.DroppedDown = false;
+        }
+
+        public static string Text(Form form, string control) { return Get<Control>(form, control).Text; }
+
+        public static int Sent(string request) { return Server.Log.ToArray().Count(l => l.Contains(" " + request + " ")); }
+
+        // Escape, as the user leaves a screen.
+        public static void Quit(Form form, string keys)
+        {
+            Key(form, keys, null, null, Keys.Escape);
+            Xunit.Assert.True(form.IsDisposed);
+        }
+
+        // Submits go to a closed port until ApplySettings() restores the settings.
+        public static void NetworkGone()
+        {
+            Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true).SetValue("UrlHeader", "http://127.0.0.1:1/dmp/submit");
+        }
+
+        // Replays the newest queued record of a waybill as the background uploader would.
+        public static void Upload(string type, string cwb)
+        {
+            int n = Win32Api.GetUploadOrderNumberByType(type);
+            string[] time = new string[n], no = new string[n], x = new string[n];
+            Win32Api.GetUploadOrderNumberState(type, time, no, x, x, x, x, x, x);
+            int i = Array.LastIndexOf(no, cwb);
+            Xunit.Assert.True(i >= 0);
+            Win32Api.UploadAsyncOrder(time[i]);
         }
 
         // Mono's Label draws no line that does not fit whole, so a result label must be as tall as its font.

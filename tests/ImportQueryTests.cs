@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
+using static CALMEVIA.Tests.Ui;
 
 namespace CALMEVIA.Tests
 {
@@ -40,29 +41,7 @@ namespace CALMEVIA.Tests
             return Ui.Show(screen(u["username"], u["authtoken"], u["realname"], u["branchname"]));
         }
 
-        // The arrow picture fetches the list; the user then picks an item.
-        static void Choose(Form form, string arrow, string combo, string item)
-        {
-            Ui.Click(form, arrow);
-            ComboBox cb = Ui.Get<ComboBox>(form, combo);
-            cb.SelectedIndex = cb.Items.IndexOf(item);
-            cb.DroppedDown = false;
-        }
-
-        static string Text(Form form, string label) { return Ui.Get<Control>(form, label).Text; }
-
         static string Printed() { return File.Exists(Printer) ? File.ReadAllText(Printer) : ""; }
-
-        static void Quit(Form form, string keys)
-        {
-            Ui.Key(form, keys, null, null, Keys.Escape);
-            Assert.True(form.IsDisposed);
-        }
-
-        static void NetworkGone()
-        {
-            Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true).SetValue("UrlHeader", "http://127.0.0.1:1/dmp/submit");
-        }
 
         static void WithPrinter(Action body)
         {
