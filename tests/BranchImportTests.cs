@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Microsoft.Win32;
 using Xunit;
 using static CALMEVIA.Tests.Ui;
 
@@ -19,18 +18,10 @@ namespace CALMEVIA.Tests
         // voices are checked where the job's result is the sound (J8, J24, J30).
         void Login(string counter)
         {
-            Win32Api.strDeviceType = "SEUIC";
             u = Ui.Login("admin", "123456");
-            RegistryKey key = Registry.LocalMachine.CreateSubKey("Software\\CALMEVIA30");
-            key.SetValue("SelectPlaySound", 0, RegistryValueKind.DWord);
-            key.SetValue("SelectPrint", 0, RegistryValueKind.DWord);
-            key.Close();
+            Switch("SelectPlaySound", 0);
+            Switch("SelectPrint", 0);
             Win32Api.SetHandledSerialNum(counter, 0);
-        }
-
-        T Open<T>(Func<string, string, string, string, T> screen) where T : Form
-        {
-            return Ui.Show(screen(u["username"], u["authtoken"], u["realname"], u["branchname"]));
         }
 
         [Fact]
@@ -39,7 +30,7 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 Login("P05");
-                BranchImportForm form = Open((a, b, c, d) => new BranchImportForm(a, b, c, d));
+                BranchImportForm form = Open(u, (a, b, c, d) => new BranchImportForm(a, b, c, d));
                 Ui.Click(form, "pbDriverDown_Click");
                 ComboBox cb = Ui.Get<ComboBox>(form, "cbDriver");
                 cb.SelectedIndex = cb.Items.IndexOf("王师傅");
@@ -52,7 +43,7 @@ namespace CALMEVIA.Tests
                 Assert.Equal("2", Ui.Server.Find("1000000401").At);
                 Quit(form, Bif);
 
-                BranchImportBatchSubmitForm batch = Open((a, b, c, d) => new BranchImportBatchSubmitForm(a, b, c, d));
+                BranchImportBatchSubmitForm batch = Open(u, (a, b, c, d) => new BranchImportBatchSubmitForm(a, b, c, d));
                 string detail = null;
                 Ui.Answers.Enqueue(f =>
                 {
@@ -81,7 +72,7 @@ namespace CALMEVIA.Tests
             {
                 Login("P5B");
                 const string keys = "BranchImportBaleForm_KeyDown";
-                BranchImportBaleForm form = Open((a, b, c, d) => new BranchImportBaleForm(a, b, c, d));
+                BranchImportBaleForm form = Open(u, (a, b, c, d) => new BranchImportBaleForm(a, b, c, d));
                 Ui.Key(form, keys, "tbBaleNo", "0", Keys.Enter);
                 Assert.Equal(new[] { "包号不能为0" }, Ui.Dialogs);
                 Assert.False(Ui.Get<Control>(form, "tbSerialNumber").Visible);
@@ -109,7 +100,7 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 Login("P05");
-                BranchImportForm form = Open((a, b, c, d) => new BranchImportForm(a, b, c, d));
+                BranchImportForm form = Open(u, (a, b, c, d) => new BranchImportForm(a, b, c, d));
                 int sent = Sent("branchimport_submit");
                 Ui.Key(form, Bif, "tbSerialNumber", "", Keys.Enter);
                 Assert.Equal(sent, Sent("branchimport_submit"));
@@ -120,14 +111,14 @@ namespace CALMEVIA.Tests
                 BranchImportBatchSubmitForm batch = null;
                 try
                 {
-                    Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true).SetValue("UrlHeader", "http://127.0.0.1:1/dmp/submit");
+                    NetworkGone();
                     Ui.Key(form, Bif, "tbSerialNumber", "1000000410", Keys.Enter);
                     Assert.Equal(new[] { "网络断开,进入异步模式!" }, Ui.Dialogs);
                     Assert.Equal("单号：1000000410已提交后台异步提交", Text(form, "lbOrderNumber"));
                     Assert.True(Ui.Get<Control>(form, "pBCheckAsyncUD").Visible);
                     Quit(form, Bif);
 
-                    batch = Open((a, b, c, d) => new BranchImportBatchSubmitForm(a, b, c, d));
+                    batch = Open(u, (a, b, c, d) => new BranchImportBatchSubmitForm(a, b, c, d));
                     Ui.Get<TextBox>(batch, "tBSerialNumbers").Text = "1000000411";
                     Ui.Click(batch, "pBOK_Click");
                 }
@@ -150,7 +141,7 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 Login("P11");
-                BackBranchImportSubmit form = Open((a, b, c, d) => new BackBranchImportSubmit(a, b, c, d));
+                BackBranchImportSubmit form = Open(u, (a, b, c, d) => new BackBranchImportSubmit(a, b, c, d));
                 Ui.Key(form, "BackBranchImportSubmit_KeyDown", "tbSerialNumber", "1000000408", Keys.Enter);
                 Assert.StartsWith("1000000408退货入库成功，入总仓", Text(form, "lbOrderNumber"));
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
@@ -166,7 +157,7 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 Login("P13");
-                TransBranchImportSubmit form = Open((a, b, c, d) => new TransBranchImportSubmit(a, b, c, d));
+                TransBranchImportSubmit form = Open(u, (a, b, c, d) => new TransBranchImportSubmit(a, b, c, d));
                 Ui.Key(form, "TransBranchImportSubmit_KeyDown", "tbSerialNumber", "1000000409", Keys.Enter);
                 Assert.StartsWith("1000000409中转入库成功，入中转站", Text(form, "lbOrderNumber"));
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Microsoft.Win32;
 using Xunit;
 using static CALMEVIA.Tests.Ui;
 
@@ -21,19 +20,10 @@ namespace CALMEVIA.Tests
         // Logs in on this device. Sound is on only where a test checks the voice fetched.
         void Login(string user, int sound)
         {
-            Win32Api.strDeviceType = "SEUIC";
             u = Ui.Login(user, "123456");
-            RegistryKey key = Registry.LocalMachine.CreateSubKey("Software\\CALMEVIA30");
-            key.SetValue("SelectPlaySound", sound, RegistryValueKind.DWord);
-            key.Close();
+            Switch("SelectPlaySound", sound);
         }
 
-        T Open<T>(Func<string, string, string, string, T> screen) where T : Form
-        {
-            return Ui.Show(screen(u["username"], u["authtoken"], u["realname"], u["branchname"]));
-        }
-
-        // The arrow picture fetches the list; the user then picks an item.
         static bool Shown(Form form, string control) { return Ui.Get<Control>(form, control).Visible; }
 
         // Submits a batch with OK; the detail list it opens is read and closed with Escape. Returns its text.
@@ -60,7 +50,7 @@ namespace CALMEVIA.Tests
             {
                 Login("zhan", 1);
                 File.Delete(Dir + "c301.wav");
-                BranchDeliverForm form = Open((a, b, c, d) => new BranchDeliverForm(a, b, c, d));
+                BranchDeliverForm form = Open(u, (a, b, c, d) => new BranchDeliverForm(a, b, c, d));
                 Choose(form, "pbDeliverDown_Click", "cbDeliver", "张三");
                 Assert.Equal(new[] { "小件员", "张三", "李四" }, Ui.Get<ComboBox>(form, "cbDeliver").Items.Cast<string>());
                 Ui.Key(form, "BranchDeliverForm_KeyDown", "tBSerialNumber", "1000000425", Keys.Enter);
@@ -82,7 +72,7 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 Login("zhan", 0);
-                BranchDeliverForm form = Open((a, b, c, d) => new BranchDeliverForm(a, b, c, d));
+                BranchDeliverForm form = Open(u, (a, b, c, d) => new BranchDeliverForm(a, b, c, d));
                 int sent = Sent("branchdeliver_submit");
                 Ui.Key(form, "BranchDeliverForm_KeyDown", "tBSerialNumber", "", Keys.Enter);
                 Ui.Key(form, "BranchDeliverForm_KeyDown", "tBSerialNumber", "1000000426", Keys.Enter);
@@ -112,7 +102,7 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 Login("zhan", 0);
-                BranchDeliverForm form = Open((a, b, c, d) => new BranchDeliverForm(a, b, c, d));
+                BranchDeliverForm form = Open(u, (a, b, c, d) => new BranchDeliverForm(a, b, c, d));
                 Choose(form, "pbDeliverDown_Click", "cbDeliver", "张三");
                 try
                 {
@@ -128,7 +118,7 @@ namespace CALMEVIA.Tests
                 Assert.Equal("301", Ui.Server.Find("1000000427").Courier);
                 Quit(form, "BranchDeliverForm_KeyDown");
 
-                BranchDeliverBatchSubmitForm batch = Open((a, b, c, d) => new BranchDeliverBatchSubmitForm(a, b, c, d));
+                BranchDeliverBatchSubmitForm batch = Open(u, (a, b, c, d) => new BranchDeliverBatchSubmitForm(a, b, c, d));
                 Choose(batch, "pbDeliverDown_Click", "cbDeliver", "张三");
                 Ui.Get<TextBox>(batch, "tBSerialNumbers").Text = "1000000444";
                 try
@@ -152,7 +142,7 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 Login("zhan", 0);
-                BranchDeliverBatchSubmitForm form = Open((a, b, c, d) => new BranchDeliverBatchSubmitForm(a, b, c, d));
+                BranchDeliverBatchSubmitForm form = Open(u, (a, b, c, d) => new BranchDeliverBatchSubmitForm(a, b, c, d));
                 int sent = Sent("branchdeliverbatch_submit");
                 Ui.Get<TextBox>(form, "tBSerialNumbers").Text = "1000000428";
                 Ui.Click(form, "pBOK_Click");
@@ -178,7 +168,7 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 Login("zhangsan", 0);
-                DeliverPodForquery form = Open((a, b, c, d) => new DeliverPodForquery(a, b, c, d));
+                DeliverPodForquery form = Open(u, (a, b, c, d) => new DeliverPodForquery(a, b, c, d));
                 Ui.Key(form, "DeliverPodForquery_KeyDown", "tbSerialNumber", "1000000430", Keys.Enter);
                 Assert.Equal(new[] { "1000000430", "配送", "应收100元 应退0元" }, new[] { Text(form, "lbOrderNumber"), Text(form, "lbOrderType"), Text(form, "lbOrderPay") });
                 Ui.Readable(form, "lbOrderNumber", "lbOrderType", "lbOrderPay");
@@ -220,7 +210,7 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 Login("zhangsan", 0);
-                DeliverPodForquery form = Open((a, b, c, d) => new DeliverPodForquery(a, b, c, d));
+                DeliverPodForquery form = Open(u, (a, b, c, d) => new DeliverPodForquery(a, b, c, d));
                 int sent = Sent("deliverpod_forquery");
                 Ui.Key(form, "DeliverPodForquery_KeyDown", "tbSerialNumber", "", Keys.Enter);
                 Assert.Equal(sent, Sent("deliverpod_forquery"));
@@ -258,7 +248,7 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 Login("zhangsan", 0);
-                DeliverPodForqueryBatch form = Open((a, b, c, d) => new DeliverPodForqueryBatch(a, b, c, d));
+                DeliverPodForqueryBatch form = Open(u, (a, b, c, d) => new DeliverPodForqueryBatch(a, b, c, d));
                 int sent = Sent("deliverpod_submit_batch");
                 Ui.Get<TextBox>(form, "tBSerialNubmers").Text = "1000000436";
                 Ui.Click(form, "pBOK_Click");
@@ -294,7 +284,7 @@ namespace CALMEVIA.Tests
         // Opens the statistics as the menu does, waits for its figures and closes it; the 14 figures in screen order.
         double[] Statistics()
         {
-            DeliverPodStatistics form = Open((a, b, c, d) => new DeliverPodStatistics(a, b, c, d));
+            DeliverPodStatistics form = Open(u, (a, b, c, d) => new DeliverPodStatistics(a, b, c, d));
             Assert.True(Ui.Until(() => Text(form, "lbPodNoConfirmAmount") != "" && !Shown(form, "pBDeliverPodStatisticsSubmit"), 10000));
             double[] v = new[] { "lbDeliverCwbNum", "lbDeliverCwbAmount", "lbLeavedNoPodCwbNum", "lbLeavedNoPodCwbAmount", "lbAllCwbNum", "lbAllCwbAmount",
                 "lbSuccessCwbNum", "lbSuccessCwbAmount", "lbBackCwbNum", "lbBackCwbAmount", "lbLeavedCwbNum", "lbLeavedCwbAmount",

@@ -18,7 +18,6 @@ namespace CALMEVIA.Tests
 
         static SystemConfigForm OpenConfig()
         {
-            Win32Api.strDeviceType = "SEUIC";
             Dictionary<string, string> u = Ui.Login("admin", "123456");
             return Ui.Show(new SystemConfigForm(u["username"], u["authtoken"], u["realname"], u["branchname"]));
         }
@@ -193,9 +192,7 @@ namespace CALMEVIA.Tests
             WithSettings(false, delegate
             {
                 SystemConfigForm config = OpenConfig();
-                RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true);
-                key.SetValue("UrlHeader", "http://127.0.0.1:1/dmp/submit");
-                key.Close();
+                Ui.NetworkGone();
                 DownloadWavs(config);
                 Assert.Equal(new[] { "请求文件列表失败" }, Ui.Dialogs);
                 Ui.ApplySettings();

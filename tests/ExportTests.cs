@@ -3,7 +3,6 @@ using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Microsoft.Win32;
 using Xunit;
 using static CALMEVIA.Tests.Ui;
 
@@ -21,24 +20,16 @@ namespace CALMEVIA.Tests
         // voices are checked where the job's result is the sound (J8, J24, J30).
         void Login(string counter)
         {
-            Win32Api.strDeviceType = "SEUIC";
             u = Ui.Login("admin", "123456");
-            RegistryKey key = Registry.LocalMachine.CreateSubKey("Software\\CALMEVIA30");
-            key.SetValue("SelectPlaySound", 0, RegistryValueKind.DWord);
-            key.SetValue("SelectPrint", 1, RegistryValueKind.DWord);
-            key.Close();
+            Switch("SelectPlaySound", 0);
+            Switch("SelectPrint", 1);
             Win32Api.SetHandledSerialNum(counter, 0);
             File.Delete(Printer);
         }
 
-        T Open<T>(Func<string, string, string, string, T> screen) where T : Form
-        {
-            return Ui.Show(screen(u["username"], u["authtoken"], u["realname"], u["branchname"]));
-        }
-
         WarehouseExportForm Export(int mode)
         {
-            return Open((a, b, c, d) => new WarehouseExportForm(a, b, c, d, mode));
+            return Open(u, (a, b, c, d) => new WarehouseExportForm(a, b, c, d, mode));
         }
 
         [Fact]
@@ -130,7 +121,7 @@ namespace CALMEVIA.Tests
 
                 try
                 {
-                    Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true).SetValue("UrlHeader", "http://127.0.0.1:1/dmp/submit");
+                    NetworkGone();
                     Ui.Key(form, Wef, "tBSerialNumber", "1000000314", Keys.Enter);
                 }
                 finally { Ui.ApplySettings(); }
@@ -189,7 +180,7 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 Login("P3B");
-                WarehouseExportBaleForm form = Open((a, b, c, d) => new WarehouseExportBaleForm(a, b, c, d));
+                WarehouseExportBaleForm form = Open(u, (a, b, c, d) => new WarehouseExportBaleForm(a, b, c, d));
                 Ui.Key(form, "WarehouseExportBaleForm_KeyDown", "tbBaleNo", "0", Keys.Enter);
                 Assert.Equal(new[] { "包号不能为0" }, Ui.Dialogs);
                 Ui.Key(form, "WarehouseExportBaleForm_KeyDown", "tbBaleNo", "9301", Keys.Enter);
@@ -213,7 +204,7 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 Login("P09");
-                BranchBackExportForm form = Open((a, b, c, d) => new BranchBackExportForm(a, b, c, d));
+                BranchBackExportForm form = Open(u, (a, b, c, d) => new BranchBackExportForm(a, b, c, d));
                 Choose(form, "pbDriverDown_Click", "cbDriver", "赵师傅");
                 Ui.Key(form, "BranchBackExportForm_KeyDown", "tBSerialNumber", "1000000309", Keys.Enter);
                 Assert.StartsWith("1000000309退货出站成功，发往总仓，司机赵师傅", Text(form, "lbOrderNumber"));
@@ -248,7 +239,7 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 Login("P12");
-                BackBranchExportSubmit form = Open((a, b, c, d) => new BackBranchExportSubmit(a, b, c, d));
+                BackBranchExportSubmit form = Open(u, (a, b, c, d) => new BackBranchExportSubmit(a, b, c, d));
                 Ui.Key(form, "BackBranchExportSubmit_KeyDown", "tBSerialNumber", "1000000311", Keys.Enter);
                 Assert.Equal(new[] { "请选择站点！" }, Ui.Dialogs);
                 Choose(form, "pbDestStationDown_Click", "cbDestStation", "西城站");
@@ -266,7 +257,7 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 Login("P14");
-                TransBranchExportSubmit form = Open((a, b, c, d) => new TransBranchExportSubmit(a, b, c, d));
+                TransBranchExportSubmit form = Open(u, (a, b, c, d) => new TransBranchExportSubmit(a, b, c, d));
                 Ui.Key(form, "TransBranchExportSubmit_KeyDown", "tBSerialNumber", "1000000312", Keys.Enter);
                 Assert.Equal(new[] { "请选择站点！" }, Ui.Dialogs);
                 Choose(form, "pbDestStationDown_Click", "cbDestStation", "南城站");
@@ -286,7 +277,7 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 Login("P18");
-                BackToCustomerExportSubmit form = Open((a, b, c, d) => new BackToCustomerExportSubmit(a, b, c, d));
+                BackToCustomerExportSubmit form = Open(u, (a, b, c, d) => new BackToCustomerExportSubmit(a, b, c, d));
                 Choose(form, "pbCustomerDown_Click", "cbCustomer", "家居直销");
                 Ui.Key(form, "BackToCustomerExportSubmit_KeyDown", "tBSerialNumber", "1000000313", Keys.Enter);
                 Assert.Equal("1000000313不是家居直销的订单", Text(form, "lbOrderNumber"));

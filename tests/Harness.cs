@@ -153,6 +153,20 @@ namespace CALMEVIA.Tests
             cb.DroppedDown = false;
         }
 
+        // Opens a screen with the arguments its menu passes for the user logged in as u.
+        public static T Open<T>(Dictionary<string, string> u, Func<string, string, string, string, T> screen) where T : Form
+        {
+            return Show(screen(u["username"], u["authtoken"], u["realname"], u["branchname"]));
+        }
+
+        // A switch the user keeps in the system settings (SelectPlaySound, SelectPrint, SelectPrintFee).
+        public static void Switch(string name, int value)
+        {
+            RegistryKey key = Registry.LocalMachine.CreateSubKey("Software\\CALMEVIA30");
+            key.SetValue(name, value, RegistryValueKind.DWord);
+            key.Close();
+        }
+
         public static string Text(Form form, string control) { return Get<Control>(form, control).Text; }
 
         public static int Sent(string request) { return Server.Log.ToArray().Count(l => l.Contains(" " + request + " ")); }
@@ -197,9 +211,11 @@ namespace CALMEVIA.Tests
             Pump(200);
         }
 
-        // Logs in through the program's own login request and returns the reply's tags.
+        // Logs in on this device (its login finds the SEUIC SDK) through the program's own login request and
+        // returns the reply's tags.
         public static Dictionary<string, string> Login(string user, string password)
         {
+            Win32Api.strDeviceType = "SEUIC";
             Win32Api.strCompanyInfo = "CALMEVIA";
             string reply = Win32Api.HttpSubmitLoginRequest("j_username=" + user + "&j_password=" + password, 60000);
             XmlDocument doc = new XmlDocument();

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Microsoft.Win32;
 using Xunit;
 using static CALMEVIA.Tests.Ui;
 
@@ -21,7 +20,6 @@ namespace CALMEVIA.Tests
         // Logs in on this device with the switches the user keeps in the system settings.
         void Login(string user, int sound, int print, int fee)
         {
-            Win32Api.strDeviceType = "SEUIC";
             u = Ui.Login(user, "123456");
             Switches(sound, print, fee);
             File.Delete(Printer);
@@ -29,16 +27,9 @@ namespace CALMEVIA.Tests
 
         static void Switches(int sound, int print, int fee)
         {
-            RegistryKey key = Registry.LocalMachine.CreateSubKey("Software\\CALMEVIA30");
-            key.SetValue("SelectPlaySound", sound, RegistryValueKind.DWord);
-            key.SetValue("SelectPrint", print, RegistryValueKind.DWord);
-            key.SetValue("SelectPrintFee", fee, RegistryValueKind.DWord);
-            key.Close();
-        }
-
-        T Open<T>(Func<string, string, string, string, T> screen) where T : Form
-        {
-            return Ui.Show(screen(u["username"], u["authtoken"], u["realname"], u["branchname"]));
+            Switch("SelectPlaySound", sound);
+            Switch("SelectPrint", print);
+            Switch("SelectPrintFee", fee);
         }
 
         static string Printed() { return File.Exists(Printer) ? File.ReadAllText(Printer) : ""; }
@@ -62,7 +53,7 @@ namespace CALMEVIA.Tests
                 Login("admin", 1, 1, 1);
                 Win32Api.SetHandledSerialNum("P01", 0);
                 File.Delete(Dir + "success.wav");
-                WareHouseCatchCargoSubmit form = Open((a, b, c, d) => new WareHouseCatchCargoSubmit(a, b, c, d));
+                WareHouseCatchCargoSubmit form = Open(u, (a, b, c, d) => new WareHouseCatchCargoSubmit(a, b, c, d));
                 Choose(form, "pbCustomerDown_Click", "cbCustomer", "优品商城");
                 Choose(form, "pbDriverDown_Click", "cbDriver", "王师傅");
                 Ui.Key(form, "WareHouseCatchCargoSubmit_KeyDown", "tBSerialNumber", "1000000201", Keys.Enter);
@@ -85,7 +76,7 @@ namespace CALMEVIA.Tests
             {
                 Login("admin", 1, 0, 1);
                 Win32Api.SetHandledSerialNum("P01", 0);
-                WareHouseCatchCargoSubmit form = Open((a, b, c, d) => new WareHouseCatchCargoSubmit(a, b, c, d));
+                WareHouseCatchCargoSubmit form = Open(u, (a, b, c, d) => new WareHouseCatchCargoSubmit(a, b, c, d));
                 int sent = Ui.Server.Log.Count;
                 Ui.Key(form, "WareHouseCatchCargoSubmit_KeyDown", "tBSerialNumber", "", Keys.Enter);
                 Ui.Key(form, "WareHouseCatchCargoSubmit_KeyDown", "tBSerialNumber", "1000000212", Keys.Enter);
@@ -110,7 +101,7 @@ namespace CALMEVIA.Tests
             {
                 Login("admin", 1, 1, 1);
                 Win32Api.SetHandledSerialNum("P02", 0);
-                ImportSubmitForm form = Open((a, b, c, d) => new ImportSubmitForm(a, b, c, d));
+                ImportSubmitForm form = Open(u, (a, b, c, d) => new ImportSubmitForm(a, b, c, d));
                 Choose(form, "pbCustomerDown_Click", "cbCustomer", "乐购网");
                 Choose(form, "pbDriverDown_Click", "cbDriver", "赵师傅");
                 Ui.Key(form, "ImportSubmitForm_KeyDown", "tBSerialNumber", "1000000202", Keys.Enter);
@@ -136,13 +127,13 @@ namespace CALMEVIA.Tests
                     Ui.Server.Find("1000000202").History.Skip(2).Select(e => e.Text));
                 Quit(form, "ImportSubmitForm_KeyDown");
 
-                form = Open((a, b, c, d) => new ImportSubmitForm(a, b, c, d));
+                form = Open(u, (a, b, c, d) => new ImportSubmitForm(a, b, c, d));
                 Assert.Equal(new[] { "上次操作未完成，是否继续？" }, Ui.Dialogs);
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Quit(form, "ImportSubmitForm_KeyDown");
 
                 Ui.Answers.Enqueue(f => { Ui.Click(f, "pbInfoCancel_Click"); return true; });
-                form = Open((a, b, c, d) => new ImportSubmitForm(a, b, c, d));
+                form = Open(u, (a, b, c, d) => new ImportSubmitForm(a, b, c, d));
                 Assert.Equal("0", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal(0, Win32Api.GetHandledSerialNum("P02"));
                 Quit(form, "ImportSubmitForm_KeyDown");
@@ -155,7 +146,7 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 Login("admin", 1, 1, 1);
-                ImportSubmitForm form = Open((a, b, c, d) => new ImportSubmitForm(a, b, c, d));
+                ImportSubmitForm form = Open(u, (a, b, c, d) => new ImportSubmitForm(a, b, c, d));
                 Choose(form, "pbCustomerDown_Click", "cbCustomer", "家居直销");
                 try
                 {
@@ -185,7 +176,7 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 Login("admin", 1, 1, 1);
-                CustomerBackImportSubmit form = Open((a, b, c, d) => new CustomerBackImportSubmit(a, b, c, d));
+                CustomerBackImportSubmit form = Open(u, (a, b, c, d) => new CustomerBackImportSubmit(a, b, c, d));
                 Ui.Key(form, "CustomerBackImportSubmit_KeyDown", "tbSerialNumber", "1000000203", Keys.Enter);
                 Assert.StartsWith("1000000203供应商拒收返库成功，入总仓", Text(form, "lbOrderNumber"));
                 Assert.Equal("SR", Ui.Server.Find("1000000203").State);
@@ -199,7 +190,7 @@ namespace CALMEVIA.Tests
             WithPrinter(delegate
             {
                 Login("admin", 1, 1, 1);
-                WareHousePrintBarSubmit form = Open((a, b, c, d) => new WareHousePrintBarSubmit(a, b, c, d));
+                WareHousePrintBarSubmit form = Open(u, (a, b, c, d) => new WareHousePrintBarSubmit(a, b, c, d));
                 Ui.Key(form, "WareHousePrintBarSubmit_KeyDown", "tbSerialNumber", "1000000204", Keys.Enter);
                 Assert.Equal("1000000204(成功扫描)", Text(form, "lbOrderNumber"));
                 Assert.Equal("成功扫描 1", Text(form, "lbStatisticsInfo"));
@@ -209,7 +200,7 @@ namespace CALMEVIA.Tests
                 Quit(form, "WareHousePrintBarSubmit_KeyDown");
 
                 Login("zhan", 1, 1, 0);
-                form = Open((a, b, c, d) => new WareHousePrintBarSubmit(a, b, c, d));
+                form = Open(u, (a, b, c, d) => new WareHousePrintBarSubmit(a, b, c, d));
                 Ui.Key(form, "WareHousePrintBarSubmit_KeyDown", "tbSerialNumber", "1000000205", Keys.Enter);
                 Assert.Contains("李四", Printed());
                 Assert.DoesNotContain("东城站", Printed());
@@ -224,7 +215,7 @@ namespace CALMEVIA.Tests
             WithPrinter(delegate
             {
                 Login("admin", 1, 1, 1);
-                WareHousePrintBarSubmit form = Open((a, b, c, d) => new WareHousePrintBarSubmit(a, b, c, d));
+                WareHousePrintBarSubmit form = Open(u, (a, b, c, d) => new WareHousePrintBarSubmit(a, b, c, d));
                 Ui.Key(form, "WareHousePrintBarSubmit_KeyDown", "tbSerialNumber", "1000000229", Keys.Enter);
                 Assert.Equal("1000000229(异常扫描)", Text(form, "lbOrderNumber"));
                 Assert.Equal(Color.Red, Ui.Get<Label>(form, "lbOrderNumber").ForeColor);
@@ -249,7 +240,7 @@ namespace CALMEVIA.Tests
                 Login("admin", 1, 1, 1);
                 Win32Api.HttpSubmitRequest("11_0_-1_P01", u["authtoken"], "&requestparam=warehouse_catchcargo_submit&cwb=1000000206&customerid=11&driverid=-1", 10000, true);
                 Win32Api.HttpSubmitRequest("11_0__P02", u["authtoken"], "&requestparam=warehouseimport_submit&cwb=1000000206&customerid=11&driverid=", 10000, true);
-                CwbTrackForm form = Open((a, b, c, d) => new CwbTrackForm(a, b, c, d));
+                CwbTrackForm form = Open(u, (a, b, c, d) => new CwbTrackForm(a, b, c, d));
                 Ui.Key(form, "CwbTrackForm_KeyDown", "tbSerialNumber", "1000000206", Keys.Enter);
                 string flow = Text(form, "tbOrderFlow");
                 Assert.StartsWith("1000000206 丙六，目的站南城站，当前状态：已入库（总仓）", flow);
@@ -269,7 +260,7 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 Login("admin", 1, 1, 1);
-                StockScanQuery form = Open((a, b, c, d) => new StockScanQuery(a, b, c, d));
+                StockScanQuery form = Open(u, (a, b, c, d) => new StockScanQuery(a, b, c, d));
                 int sent = Ui.Server.Log.Count;
                 Ui.Click(form, "pBStockScanQuery_Click");
                 Assert.Equal(new[] { "请选择站点！" }, Ui.Dialogs);
@@ -303,7 +294,7 @@ namespace CALMEVIA.Tests
             {
                 Login("admin", 1, 1, 1);
                 File.Delete(Dir + "b4.wav");
-                WareHouseScanCwbBranchSubmit form = Open((a, b, c, d) => new WareHouseScanCwbBranchSubmit(a, b, c, d));
+                WareHouseScanCwbBranchSubmit form = Open(u, (a, b, c, d) => new WareHouseScanCwbBranchSubmit(a, b, c, d));
                 Ui.Key(form, "WareHouseScanCwbBranchSubmit_KeyDown", "tbSerialNumber", "1000000210", Keys.Enter);
                 Assert.Equal("1000000210(成功扫描)", Text(form, "lbOrderNumber"));
                 Assert.Equal("南城站_", Text(form, "lbNextStation"));

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using Microsoft.Win32;
 using Xunit;
 
 namespace CALMEVIA.Tests
@@ -19,13 +18,6 @@ namespace CALMEVIA.Tests
         public QueueOfflineTests() { Win32Api.strDeviceType = "SEUIC"; }
 
         static string Token() { return Ui.Login("admin", "123456")["authtoken"]; }
-
-        // Submits go to a closed port until Ui.ApplySettings() restores the settings.
-        static void NetworkGone()
-        {
-            using (RegistryKey key = Registry.LocalMachine.CreateSubKey("Software\\CALMEVIA30"))
-                key.SetValue("UrlHeader", "http://127.0.0.1:1/dmp/submit");
-        }
 
         static bool Sent(string cwb, string code)
         {
@@ -89,12 +81,12 @@ namespace CALMEVIA.Tests
             Ui.Run(delegate
             {
                 // Sound off: the sorting voice is J30's concern.
-                Microsoft.Win32.Registry.LocalMachine.CreateSubKey("Software\\CALMEVIA30").SetValue("SelectPlaySound", 0, Microsoft.Win32.RegistryValueKind.DWord);
+                Ui.Switch("SelectPlaySound", 0);
                 string token = Token();
                 WareHouseScanCwbBranchSubmit form = SortingScreen(token);
                 try
                 {
-                    NetworkGone();
+                    Ui.NetworkGone();
                     Scan(form, "1000000101");
                     Assert.Contains("网络断开,进入异步模式!", Ui.Dialogs);
                     Assert.Equal("单号：1000000101已提交后台异步提交", Text(form, "lbOrderNumber"));
@@ -149,7 +141,7 @@ namespace CALMEVIA.Tests
                 int row = Array.IndexOf(Rows(form, "tbTime"), time) + 1;
                 Assert.Equal("未上传", Text(form, "bState" + row));
 
-                NetworkGone();
+                Ui.NetworkGone();
                 try { Ui.Click(form, "bState" + row + "_Click"); }
                 finally { Ui.ApplySettings(); }
                 Assert.Contains("是否手动上传？", Ui.Dialogs);
@@ -233,7 +225,7 @@ namespace CALMEVIA.Tests
                 Assert.Equal(new[] { "1000000110", "1000000111", "" }, Rows(form, "lbOrder"));
 
                 // Uploading everything while the network is gone marks every record failed.
-                NetworkGone();
+                Ui.NetworkGone();
                 try
                 {
                     Upload(form);
