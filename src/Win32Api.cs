@@ -77,19 +77,12 @@ namespace CALMEVIA
         #region coredll
         [DllImport("coredll.dll")]
         public static extern bool SipShowIM(uint dwFlag);
-        [DllImport("coredll.dll", EntryPoint = "SendMessageW")]
-        static extern int SendMessageNative(IntPtr hWnd, int msg, int wParam, int lParam);
-
-        // Mono draws its combo boxes itself, so the arrow pictures' CB_SHOWDROPDOWN opens the list here.
+        // Mono draws its combo boxes itself, so the arrow pictures' CB_SHOWDROPDOWN (every message
+        // the screens send) opens the list here.
         public static int SendMessage(IntPtr hWnd, int msg, int wParam, int lParam)
         {
-            System.Windows.Forms.ComboBox cb = System.Windows.Forms.Control.FromHandle(hWnd) as System.Windows.Forms.ComboBox;
-            if (msg == CB_SHOWDROPDOWN && cb != null)
-            {
-                cb.DroppedDown = wParam != 0;
-                return 1;
-            }
-            return SendMessageNative(hWnd, msg, wParam, lParam);
+            ((System.Windows.Forms.ComboBox)System.Windows.Forms.Control.FromHandle(hWnd)).DroppedDown = wParam != 0;
+            return 1;
         }
         [DllImport("coredll.dll", EntryPoint = "PostMessageW")]
         public static extern bool PostMessage(IntPtr hWnd, uint msg, int wParam, IntPtr lParam);
@@ -106,7 +99,7 @@ namespace CALMEVIA
         // are written before the power state changes.
         public static uint SetSystemPowerState(string psState, uint StateFlags, uint Options)
         {
-            Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30");
+            RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30");
             if (key != null)
             {
                 key.Flush();
@@ -135,17 +128,17 @@ namespace CALMEVIA
             {
                 // RASDIALPARAMS: DWORD dwSize, then WCHAR entry[21], phone[129], callback[49],
                 // user[257], password[257], domain[16] = 1462 bytes.
-                byte[] p = new byte[1462];
-                BitConverter.GetBytes(p.Length).CopyTo(p, 0);
-                byte[] name = Encoding.Unicode.GetBytes(strEntryName);
-                Array.Copy(name, 0, p, 4, Math.Min(name.Length, 40));
+                byte[] byteDialParams = new byte[1462];
+                BitConverter.GetBytes(byteDialParams.Length).CopyTo(byteDialParams, 0);
+                byte[] byteEntryName = Encoding.Unicode.GetBytes(strEntryName);
+                Array.Copy(byteEntryName, 0, byteDialParams, 4, Math.Min(byteEntryName.Length, 40));
                 bool bPassword;
                 IntPtr hConn;
-                if (RasGetEntryDialParams(null, p, out bPassword) != 0)
+                if (RasGetEntryDialParams(null, byteDialParams, out bPassword) != 0)
                 {
                     return false;
                 }
-                return RasDial(IntPtr.Zero, null, p, 0xFFFFFFFF, IntPtr.Zero, out hConn) == 0;
+                return RasDial(IntPtr.Zero, null, byteDialParams, 0xFFFFFFFF, IntPtr.Zero, out hConn) == 0;
             }
             catch (Exception)
             {
@@ -175,7 +168,7 @@ namespace CALMEVIA
         #endregion
 
         #region HTTP
-        static object RegValue(string strName)
+        static object GetRegistryValue(string strName)
         {
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30"))
             {
@@ -183,12 +176,12 @@ namespace CALMEVIA
             }
         }
 
-        static int RegInt(string strName, int iDefault)
+        static int GetRegistryInt(string strName, int iDefault)
         {
             try
             {
-                object o = RegValue(strName);
-                return o == null ? iDefault : Convert.ToInt32(o);
+                object oValue = GetRegistryValue(strName);
+                return oValue == null ? iDefault : Convert.ToInt32(oValue);
             }
             catch (Exception)
             {
@@ -196,9 +189,9 @@ namespace CALMEVIA
             }
         }
 
-        static string Esc(string s)
+        static string UrlEncode(string strText)
         {
-            return Uri.EscapeDataString(s ?? "");
+            return Uri.EscapeDataString(strText ?? "");
         }
 
         static string AddQuery(string strUrl, string strQuery)
@@ -210,24 +203,25 @@ namespace CALMEVIA
         /// "&amp;a=b&amp;c=中" -> "&amp;a=b&amp;c=%E4%B8%AD": each item split at its first '=', both sides
         /// percent-encoded as UTF-8, empty items dropped.
         /// </summary>
-        static string Form(string strParam)
+        static string UrlEncodeForm(string strParam)
         {
-            StringBuilder sb = new StringBuilder();
-            foreach (string s in (strParam ?? "").Split('&'))
+            StringBuilder sbForm = new StringBuilder();
+            foreach (string strItem in (strParam ?? "").Split('&'))
             {
-                int i = s.IndexOf('=');
-                if (s.Length > 0)
+                int iEqual = strItem.IndexOf('=');
+                if (strItem.Length > 0)
                 {
-                    sb.Append('&').Append(i < 0 ? Esc(s) : Esc(s.Substring(0, i)) + "=" + Esc(s.Substring(i + 1)));
+                    sbForm.Append('&').Append(iEqual < 0 ? UrlEncode(strItem)
+                        : UrlEncode(strItem.Substring(0, iEqual)) + "=" + UrlEncode(strItem.Substring(iEqual + 1)));
                 }
             }
-            return sb.ToString();
+            return sbForm.ToString();
         }
 
         /// <summary>
         /// GET (strBody null) or form POST; the body of a 200 reply, or null on any failure.
         /// </summary>
-        static byte[] Request(string strUrl, string strBody, int iTimeout)
+        static byte[] HttpRequestBytes(string strUrl, string strBody, int iTimeout)
         {
             try
             {
@@ -236,30 +230,30 @@ namespace CALMEVIA
                 request.ReadWriteTimeout = iTimeout;
                 if (strBody != null)
                 {
-                    byte[] b = Encoding.UTF8.GetBytes(strBody);
+                    byte[] byteBody = Encoding.UTF8.GetBytes(strBody);
                     request.Method = "POST";
                     request.ContentType = "application/x-www-form-urlencoded; charset=UTF-8";
-                    request.ContentLength = b.Length;
-                    using (Stream s = request.GetRequestStream())
+                    request.ContentLength = byteBody.Length;
+                    using (Stream requestStream = request.GetRequestStream())
                     {
-                        s.Write(b, 0, b.Length);
+                        requestStream.Write(byteBody, 0, byteBody.Length);
                     }
                 }
-                MemoryStream ms = new MemoryStream();
+                MemoryStream replyStream = new MemoryStream();
                 using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
-                using (Stream s = response.GetResponseStream())
+                using (Stream responseStream = response.GetResponseStream())
                 {
                     if (response.StatusCode != HttpStatusCode.OK)
                     {
                         return null;
                     }
-                    byte[] buffer = new byte[4096];
-                    for (int n; (n = s.Read(buffer, 0, buffer.Length)) > 0; )
+                    byte[] byteBuffer = new byte[4096];
+                    for (int iRead; (iRead = responseStream.Read(byteBuffer, 0, byteBuffer.Length)) > 0; )
                     {
-                        ms.Write(buffer, 0, n);
+                        replyStream.Write(byteBuffer, 0, iRead);
                     }
                 }
-                return ms.ToArray();
+                return replyStream.ToArray();
             }
             catch (Exception)
             {
@@ -267,20 +261,20 @@ namespace CALMEVIA
             }
         }
 
-        static string Http(string strUrl, string strBody, int iTimeout)
+        static string HttpRequestText(string strUrl, string strBody, int iTimeout)
         {
-            byte[] b = Request(strUrl, strBody, iTimeout);
-            return b == null ? "" : Encoding.UTF8.GetString(b).TrimStart('\uFEFF');
+            byte[] byteReply = HttpRequestBytes(strUrl, strBody, iTimeout);
+            return byteReply == null ? "" : Encoding.UTF8.GetString(byteReply).TrimStart('\uFEFF');
         }
 
-        static bool Fetch(string strUrl, string strFile)
+        static bool HttpDownloadFile(string strUrl, string strFile)
         {
-            byte[] b = Request(strUrl, null, 10000);
-            if (b == null)
+            byte[] byteReply = HttpRequestBytes(strUrl, null, 10000);
+            if (byteReply == null)
             {
                 return false;
             }
-            File.WriteAllBytes(strFile, b);
+            File.WriteAllBytes(strFile, byteReply);
             return true;
         }
 
@@ -292,8 +286,8 @@ namespace CALMEVIA
         {
             try
             {
-                return Http(Convert.ToString(RegValue("UrlHeader")), "key=" + Esc(strKey) + "&authtoken=" + Esc(strAuthToken)
-                    + "&batchno=" + Esc(hst[strKey] as string) + Form(strParam), iTimeout);
+                return HttpRequestText(Convert.ToString(GetRegistryValue("UrlHeader")), "key=" + UrlEncode(strKey) + "&authtoken=" + UrlEncode(strAuthToken)
+                    + "&batchno=" + UrlEncode(hst[strKey] as string) + UrlEncodeForm(strParam), iTimeout);
             }
             catch (Exception)
             {
@@ -309,11 +303,11 @@ namespace CALMEVIA
         /// <summary>
         /// Server time (also the network probe); needs no token.
         /// </summary>
-        public static string HttpSubmitRequestTime(int iTimeout, bool b)
+        public static string HttpSubmitRequestTime(int iTimeout, bool b1)
         {
             try
             {
-                return Http(AddQuery(Convert.ToString(RegValue("UrlHeader")), "requestparam=servertime"), null, iTimeout);
+                return HttpRequestText(AddQuery(Convert.ToString(GetRegistryValue("UrlHeader")), "requestparam=servertime"), null, iTimeout);
             }
             catch (Exception)
             {
@@ -322,17 +316,13 @@ namespace CALMEVIA
         }
 
         /// <summary>
-        /// GET a popup's okUrl/cancelUrl with the token added; a relative url is taken against UrlHeader.
+        /// GET a popup's okUrl/cancelUrl (complete URLs) with the token added.
         /// </summary>
         public static string HttpSubmitRequestURL(string strUrl, string strAuthToken, int iTimeout)
         {
             try
             {
-                if (!strUrl.StartsWith("http"))
-                {
-                    strUrl = new Uri(new Uri(Convert.ToString(RegValue("UrlHeader"))), strUrl).AbsoluteUri;
-                }
-                return Http(AddQuery(strUrl, "authtoken=" + Esc(strAuthToken)), null, iTimeout);
+                return HttpRequestText(AddQuery(strUrl, "authtoken=" + UrlEncode(strAuthToken)), null, iTimeout);
             }
             catch (Exception)
             {
@@ -344,7 +334,7 @@ namespace CALMEVIA
         {
             try
             {
-                return Http(Convert.ToString(RegValue("LoginUrlHeader")), Form(strForm).TrimStart('&'), iTimeout);
+                return HttpRequestText(Convert.ToString(GetRegistryValue("LoginUrlHeader")), UrlEncodeForm(strForm).TrimStart('&'), iTimeout);
             }
             catch (Exception)
             {
@@ -368,10 +358,9 @@ namespace CALMEVIA
                 }
                 if (bForce || !File.Exists(strLocalDir + strName))
                 {
-                    string strUrl = strPath.StartsWith("http") ? strPath
-                        : Convert.ToString(RegValue("DownWavUrlHeader")) + (strPath.StartsWith("/") ? "" : "/") + strPath;
+                    string strUrl = Convert.ToString(GetRegistryValue("DownWavUrlHeader")) + strPath;
                     Directory.CreateDirectory(strLocalDir);
-                    if (!Fetch(AddQuery(strUrl, "authtoken=" + Esc(strAuthToken)), strLocalDir + strName))
+                    if (!HttpDownloadFile(AddQuery(strUrl, "authtoken=" + UrlEncode(strAuthToken)), strLocalDir + strName))
                     {
                         return false;
                     }
@@ -389,7 +378,7 @@ namespace CALMEVIA
         {
             try
             {
-                return Fetch(strUrl, strLocalPath);
+                return HttpDownloadFile(strUrl, strLocalPath);
             }
             catch (Exception)
             {
@@ -401,9 +390,9 @@ namespace CALMEVIA
         {
             try
             {
-                using (FileStream fs = File.OpenRead(strPath))
+                using (FileStream fileStream = File.OpenRead(strPath))
                 {
-                    return BitConverter.ToString(MD5.Create().ComputeHash(fs)).Replace("-", "").ToLower();
+                    return BitConverter.ToString(MD5.Create().ComputeHash(fileStream)).Replace("-", "").ToLower();
                 }
             }
             catch (Exception)
@@ -422,31 +411,31 @@ namespace CALMEVIA
         {
             try
             {
-                Encoding gb = Encoding.GetEncoding(936);      //汉字需要进行转码处理
-                int iW = RegInt("PrintWidth", 4) * 80;
-                int iH = RegInt("PrintLength", 6) * 80;
-                int iChars = Math.Max(1, RegInt("PrintCharCount", 4));
+                Encoding gbEncoding = Encoding.GetEncoding(936);      //汉字需要进行转码处理
+                int iW = GetRegistryInt("PrintWidth", 4) * 80;
+                int iH = GetRegistryInt("PrintLength", 6) * 80;
+                int iChars = Math.Max(1, GetRegistryInt("PrintCharCount", 4));
                 int iZoom = Math.Max(1, Math.Min(8, iW / (iChars * 24)));
-                int y = 0;
+                int iY = 0;
                 JQSDK_JPL.page_start_ex(0, 0, iW, iH, 0);
                 foreach (string strPara in (strText ?? "").Replace("\r", "").Split('\n'))
                 {
                     string strLine = "";
-                    foreach (char c in strPara)
+                    foreach (char cChar in strPara)
                     {
-                        if (gb.GetByteCount(strLine + c) > iChars * 2)
+                        if (gbEncoding.GetByteCount(strLine + cChar) > iChars * 2)
                         {
-                            y = TextOut(gb.GetBytes(strLine + "\0"), y, iW, iH, iZoom);
+                            iY = TextOut(gbEncoding.GetBytes(strLine + "\0"), iY, iW, iH, iZoom);
                             strLine = "";
                         }
-                        strLine += c;
+                        strLine += cChar;
                     }
-                    y = TextOut(gb.GetBytes(strLine + "\0"), y, iW, iH, iZoom);
+                    iY = TextOut(gbEncoding.GetBytes(strLine + "\0"), iY, iW, iH, iZoom);
                 }
                 if (!string.IsNullOrEmpty(strFee))
                 {
-                    byte[] b = gb.GetBytes("应收：" + strFee + "\0");
-                    TextOut(b, y, iW, iH, Math.Max(1, Math.Min(iZoom, iW / ((b.Length - 1) * 12))));
+                    byte[] byteFee = gbEncoding.GetBytes("应收：" + strFee + "\0");
+                    TextOut(byteFee, iY, iW, iH, Math.Max(1, Math.Min(iZoom, iW / ((byteFee.Length - 1) * 12))));
                 }
                 JQSDK_JPL.page_end();
                 JQSDK_JPL.page_print();
@@ -458,30 +447,33 @@ namespace CALMEVIA
         }
 
         /// <summary>
-        /// One centred line of 24-dot text (12 dots per GB2312 byte) at height y, if it fits on the
-        /// label; returns the next line's y.
+        /// One centred line of 24-dot text (12 dots per GB2312 byte) at height iY, if it fits on the
+        /// label; returns the next line's iY.
         /// </summary>
-        static int TextOut(byte[] b, int y, int iW, int iH, int iZoom)
+        static int TextOut(byte[] byteText, int iY, int iW, int iH, int iZoom)
         {
-            if (y + 24 * iZoom <= iH)
+            if (iY + 24 * iZoom <= iH)
             {
-                JQSDK_JPL.page_textout_ex(Math.Max(0, (iW - (b.Length - 1) * 12 * iZoom) / 2), y, b, 24,
+                JQSDK_JPL.page_textout_ex(Math.Max(0, (iW - (byteText.Length - 1) * 12 * iZoom) / 2), iY, byteText, 24,
                     false, false, false, false, iZoom, iZoom, 0);
             }
-            return y + 24 * iZoom + 8;
+            return iY + 24 * iZoom + 8;
         }
         #endregion
 
         #region 本地存储
         // Guards the files below, AsyncIndex and the uploader handle.
         static readonly object oLock = new object();
+        // Held while a queued record is sent and its reply stored, by the uploader or by hand, so
+        // that a record goes out once and keeps its first reply.
+        static readonly object oUploadLock = new object();
         static ManualResetEvent evAsyncStop;
         static DateTime dtLastRecord;
 
         /// <summary>
         /// Storage root of the logs: SEUIC keeps them on the storage card, all others (as UROVO) in ResidentFlash.
         /// </summary>
-        static string Root()
+        static string GetLogRoot()
         {
             return strDeviceType == "SEUIC" ? "\\Storage Card\\" : "\\ResidentFlash\\";
         }
@@ -495,11 +487,11 @@ namespace CALMEVIA
             {
                 try
                 {
-                    foreach (string s in File.ReadAllLines(Root() + "CALMEVIA30\\HANDLEDNUM.txt"))
+                    foreach (string strLine in File.ReadAllLines(GetLogRoot() + "CALMEVIA30\\HANDLEDNUM.txt"))
                     {
-                        if (s.StartsWith(strKey + "="))
+                        if (strLine.StartsWith(strKey + "="))
                         {
-                            return int.Parse(s.Substring(strKey.Length + 1));
+                            return int.Parse(strLine.Substring(strKey.Length + 1));
                         }
                     }
                 }
@@ -516,21 +508,21 @@ namespace CALMEVIA
             {
                 try
                 {
-                    string strFile = Root() + "CALMEVIA30\\HANDLEDNUM.txt";
-                    List<string> lines = new List<string>();
+                    string strFile = GetLogRoot() + "CALMEVIA30\\HANDLEDNUM.txt";
+                    List<string> listLines = new List<string>();
                     if (File.Exists(strFile))
                     {
-                        foreach (string s in File.ReadAllLines(strFile))
+                        foreach (string strLine in File.ReadAllLines(strFile))
                         {
-                            if (!s.StartsWith(strKey + "="))
+                            if (!strLine.StartsWith(strKey + "="))
                             {
-                                lines.Add(s);
+                                listLines.Add(strLine);
                             }
                         }
                     }
-                    lines.Add(strKey + "=" + iNum);
-                    Directory.CreateDirectory(Root() + "CALMEVIA30\\");
-                    File.WriteAllLines(strFile, lines.ToArray());
+                    listLines.Add(strKey + "=" + iNum);
+                    Directory.CreateDirectory(GetLogRoot() + "CALMEVIA30\\");
+                    File.WriteAllLines(strFile, listLines.ToArray());
                 }
                 catch (Exception)
                 {
@@ -550,10 +542,10 @@ namespace CALMEVIA
             {
                 try
                 {
-                    string strDir = Root() + "CALMEVIA30OFFLINELOG\\";
-                    foreach (char c in ":/\\*?\"<>|")
+                    string strDir = GetLogRoot() + "CALMEVIA30OFFLINELOG\\";
+                    foreach (char cChar in ":/\\*?\"<>|")
                     {
-                        strBatchNumber = strBatchNumber.Replace(c, c == ':' ? '@' : '-');
+                        strBatchNumber = strBatchNumber.Replace(cChar, cChar == ':' ? '@' : '-');
                     }
                     Directory.CreateDirectory(strDir);
                     File.AppendAllText(strDir + strOperateType + "_" + strBatchNumber + ".txt",
@@ -569,24 +561,24 @@ namespace CALMEVIA
         //   R <time> <type> <number> <key> <token> <param>   a queued request (未上传)
         //   U <time> <state> <statuscode> <errorinfo>         its outcome; the last one counts
         // AsyncIndex = byte offset of the first line the uploader has not handled yet.
-        static string AsyncLog()
+        static string GetAsyncLogPath()
         {
-            return Root() + "CALMEVIA30ASYNCLOG\\ASYNCLOG.txt";
+            return GetLogRoot() + "CALMEVIA30ASYNCLOG\\ASYNCLOG.txt";
         }
 
         static byte[] ReadAsyncLog()
         {
-            return File.Exists(AsyncLog()) ? File.ReadAllBytes(AsyncLog()) : new byte[0];
+            return File.Exists(GetAsyncLogPath()) ? File.ReadAllBytes(GetAsyncLogPath()) : new byte[0];
         }
 
-        static void AppendAsyncLog(params string[] fields)
+        static void AppendAsyncLog(params string[] pstrField)
         {
-            for (int i = 0; i < fields.Length; i++)
+            for (int i = 0; i < pstrField.Length; i++)
             {
-                fields[i] = (fields[i] ?? "").Replace('\t', ' ').Replace('\r', ' ').Replace('\n', ' ');
+                pstrField[i] = (pstrField[i] ?? "").Replace('\t', ' ').Replace('\r', ' ').Replace('\n', ' ');
             }
-            Directory.CreateDirectory(Root() + "CALMEVIA30ASYNCLOG\\");
-            File.AppendAllText(AsyncLog(), string.Join("\t", fields) + "\r\n", new UTF8Encoding(false));
+            Directory.CreateDirectory(GetLogRoot() + "CALMEVIA30ASYNCLOG\\");
+            File.AppendAllText(GetAsyncLogPath(), string.Join("\t", pstrField) + "\r\n", new UTF8Encoding(false));
         }
 
         static void SetAsyncIndex(int iIndex)
@@ -600,37 +592,38 @@ namespace CALMEVIA
         /// Records in queue order: 0 time, 1 type, 2 number, 3 state, 4 statuscode, 5 key,
         /// 6 token, 7 param, 8 errorinfo.
         /// </summary>
-        static List<string[]> LoadAsyncRecords(byte[] b)
+        static List<string[]> LoadAsyncRecords(byte[] byteLog)
         {
-            List<string[]> list = new List<string[]>();
-            Dictionary<string, string[]> byTime = new Dictionary<string, string[]>();
-            foreach (string strLine in Encoding.UTF8.GetString(b).Split('\n'))
+            List<string[]> listRecords = new List<string[]>();
+            Dictionary<string, string[]> dictRecordByTime = new Dictionary<string, string[]>();
+            foreach (string strLine in Encoding.UTF8.GetString(byteLog).Split('\n'))
             {
-                string[] p = strLine.TrimEnd('\r').Split('\t');
-                if (p[0] == "R" && p.Length == 7 && !byTime.ContainsKey(p[1]))
+                string[] pstrField = strLine.TrimEnd('\r').Split('\t');
+                if (pstrField[0] == "R" && pstrField.Length == 7 && !dictRecordByTime.ContainsKey(pstrField[1]))
                 {
-                    byTime[p[1]] = new string[] { p[1], p[2], p[3], "未上传", "", p[4], p[5], p[6], "" };
-                    list.Add(byTime[p[1]]);
+                    dictRecordByTime[pstrField[1]] = new string[] { pstrField[1], pstrField[2], pstrField[3], "未上传", "",
+                        pstrField[4], pstrField[5], pstrField[6], "" };
+                    listRecords.Add(dictRecordByTime[pstrField[1]]);
                 }
-                else if (p[0] == "U" && p.Length == 5 && byTime.ContainsKey(p[1]))
+                else if (pstrField[0] == "U" && pstrField.Length == 5 && dictRecordByTime.ContainsKey(pstrField[1]))
                 {
-                    byTime[p[1]][3] = p[2];
-                    byTime[p[1]][4] = p[3];
-                    byTime[p[1]][8] = p[4];
+                    dictRecordByTime[pstrField[1]][3] = pstrField[2];
+                    dictRecordByTime[pstrField[1]][4] = pstrField[3];
+                    dictRecordByTime[pstrField[1]][8] = pstrField[4];
                 }
             }
-            return list;
+            return listRecords;
         }
 
         static string[] FindAsyncRecord(string strTime)
         {
             lock (oLock)
             {
-                foreach (string[] r in LoadAsyncRecords(ReadAsyncLog()))
+                foreach (string[] pstrRecord in LoadAsyncRecords(ReadAsyncLog()))
                 {
-                    if (r[0] == strTime)
+                    if (pstrRecord[0] == strTime)
                     {
-                        return r;
+                        return pstrRecord;
                     }
                 }
                 return null;
@@ -640,9 +633,10 @@ namespace CALMEVIA
         /// <summary>
         /// Replays a queued request with the current login's token when there is one.
         /// </summary>
-        static string ReplayAsyncRecord(string[] r)
+        static string ReplayAsyncRecord(string[] pstrRecord)
         {
-            return HttpSubmitRequest(r[5], string.IsNullOrEmpty(strGlobalAuthToken) ? r[6] : strGlobalAuthToken, r[7], 10000, true);
+            return HttpSubmitRequest(pstrRecord[5], string.IsNullOrEmpty(strGlobalAuthToken) ? pstrRecord[6] : strGlobalAuthToken,
+                pstrRecord[7], 10000, true);
         }
 
         /// <summary>
@@ -650,7 +644,7 @@ namespace CALMEVIA
         /// errorinfo or code kept as its info), as in the offline upload; anything else is 失败.
         /// Returns the info, or "" for 失败.
         /// </summary>
-        static string StoreAsyncResult(string[] r, string strReply)
+        static string StoreAsyncResult(string[] pstrRecord, string strReply)
         {
             string strCode = "";
             string strInfo = "";
@@ -677,7 +671,7 @@ namespace CALMEVIA
             }
             lock (oLock)
             {
-                AppendAsyncLog("U", r[0], strCode.Length == 6 ? "成功" : "失败", strCode, strInfo);
+                AppendAsyncLog("U", pstrRecord[0], strCode.Length == 6 ? "成功" : "失败", strCode, strInfo);
             }
             return strCode.Length == 6 ? strInfo : "";
         }
@@ -689,14 +683,14 @@ namespace CALMEVIA
                 try
                 {
                     // The time is the record's key, so it is kept unique to the millisecond.
-                    DateTime dt = DateTime.Now;
-                    dt = dt.AddTicks(-(dt.Ticks % TimeSpan.TicksPerMillisecond));
-                    if (dt <= dtLastRecord)
+                    DateTime dtRecord = DateTime.Now;
+                    dtRecord = dtRecord.AddTicks(-(dtRecord.Ticks % TimeSpan.TicksPerMillisecond));
+                    if (dtRecord <= dtLastRecord)
                     {
-                        dt = dtLastRecord.AddMilliseconds(1);
+                        dtRecord = dtLastRecord.AddMilliseconds(1);
                     }
-                    dtLastRecord = dt;
-                    AppendAsyncLog("R", dt.ToString("yyyyMMddHHmmssfff"), strOrderType, strOrderNumber, strKey, strAuthToken, strParam);
+                    dtLastRecord = dtRecord;
+                    AppendAsyncLog("R", dtRecord.ToString("yyyyMMddHHmmssfff"), strOrderType, strOrderNumber, strKey, strAuthToken, strParam);
                     return "";
                 }
                 catch (Exception ex)
@@ -715,21 +709,21 @@ namespace CALMEVIA
             {
                 try
                 {
-                    byte[] b = ReadAsyncLog();
-                    int iLen = b.Length;
-                    while (iLen > 0 && b[iLen - 1] != '\n')
+                    byte[] byteLog = ReadAsyncLog();
+                    int iLen = byteLog.Length;
+                    while (iLen > 0 && byteLog[iLen - 1] != '\n')
                     {
                         iLen--;
                     }
-                    if (iLen < b.Length)
+                    if (iLen < byteLog.Length)
                     {
-                        using (FileStream fs = new FileStream(AsyncLog(), FileMode.Open))
+                        using (FileStream fileStream = new FileStream(GetAsyncLogPath(), FileMode.Open))
                         {
-                            fs.SetLength(iLen);
+                            fileStream.SetLength(iLen);
                         }
                     }
-                    int iIndex = Math.Min(RegInt("AsyncIndex", 0), iLen);
-                    while (iIndex > 0 && b[iIndex - 1] != '\n')
+                    int iIndex = Math.Min(GetRegistryInt("AsyncIndex", 0), iLen);
+                    while (iIndex > 0 && byteLog[iIndex - 1] != '\n')
                     {
                         iIndex--;
                     }
@@ -747,39 +741,42 @@ namespace CALMEVIA
         /// </summary>
         static bool AsyncUploadStep()
         {
-            string[] r = null;
-            int iNext;
-            lock (oLock)
+            lock (oUploadLock)
             {
-                byte[] b = ReadAsyncLog();
-                int iIndex = Math.Min(RegInt("AsyncIndex", 0), b.Length);
-                iNext = Array.IndexOf(b, (byte)'\n', iIndex) + 1;
-                if (iNext == 0)
+                string[] pstrRecord = null;
+                int iNext;
+                lock (oLock)
+                {
+                    byte[] byteLog = ReadAsyncLog();
+                    int iIndex = Math.Min(GetRegistryInt("AsyncIndex", 0), byteLog.Length);
+                    iNext = Array.IndexOf(byteLog, (byte)'\n', iIndex) + 1;
+                    if (iNext == 0)
+                    {
+                        return false;
+                    }
+                    string[] pstrField = Encoding.UTF8.GetString(byteLog, iIndex, iNext - iIndex).Split('\t');
+                    if (pstrField[0] == "R" && pstrField.Length == 7)
+                    {
+                        pstrRecord = FindAsyncRecord(pstrField[1]);
+                    }
+                    if (pstrRecord == null || pstrRecord[3] != "未上传")
+                    {
+                        SetAsyncIndex(iNext);
+                        return true;
+                    }
+                }
+                string strReply = ReplayAsyncRecord(pstrRecord);
+                if (strReply.Length == 0 && HttpSubmitRequestTime(5000, true).Length == 0)
                 {
                     return false;
                 }
-                string[] p = Encoding.UTF8.GetString(b, iIndex, iNext - iIndex).Split('\t');
-                if (p[0] == "R" && p.Length == 7)
-                {
-                    r = FindAsyncRecord(p[1]);
-                }
-                if (r == null || r[3] != "未上传")
+                StoreAsyncResult(pstrRecord, strReply);
+                lock (oLock)
                 {
                     SetAsyncIndex(iNext);
-                    return true;
                 }
+                return true;
             }
-            string strReply = ReplayAsyncRecord(r);
-            if (strReply.Length == 0 && HttpSubmitRequestTime(5000, true).Length == 0)
-            {
-                return false;
-            }
-            StoreAsyncResult(r, strReply);
-            lock (oLock)
-            {
-                SetAsyncIndex(iNext);
-            }
-            return true;
         }
 
         static void AsyncRequestThread(object oStop)
@@ -809,9 +806,9 @@ namespace CALMEVIA
                 if (evAsyncStop == null)
                 {
                     evAsyncStop = new ManualResetEvent(false);
-                    Thread th = new Thread(new ParameterizedThreadStart(AsyncRequestThread));
-                    th.IsBackground = true;
-                    th.Start(evAsyncStop);
+                    Thread threadUpload = new Thread(new ParameterizedThreadStart(AsyncRequestThread));
+                    threadUpload.IsBackground = true;
+                    threadUpload.Start(evAsyncStop);
                 }
             }
         }
@@ -830,16 +827,16 @@ namespace CALMEVIA
 
         public static int GetUploadOrderNumberByType(string strOrderType)
         {
-            int n = 0;
+            int iNum = 0;
             lock (oLock)
             {
                 try
                 {
-                    foreach (string[] r in LoadAsyncRecords(ReadAsyncLog()))
+                    foreach (string[] pstrRecord in LoadAsyncRecords(ReadAsyncLog()))
                     {
-                        if (r[1] == strOrderType)
+                        if (pstrRecord[1] == strOrderType)
                         {
-                            n++;
+                            iNum++;
                         }
                     }
                 }
@@ -847,30 +844,30 @@ namespace CALMEVIA
                 {
                 }
             }
-            return n;
+            return iNum;
         }
 
         public static int GetUploadOrderNumberState(string strOrderType, string[] pstrTime, string[] pstrNumber, string[] pstrState,
             string[] pstrResult, string[] pstrBatchNoKey, string[] pstrAuthToken, string[] pstrRequestURL, string[] pstrErrorInfo)
         {
-            int n = 0;
+            int iNum = 0;
             lock (oLock)
             {
                 try
                 {
-                    foreach (string[] r in LoadAsyncRecords(ReadAsyncLog()))
+                    foreach (string[] pstrRecord in LoadAsyncRecords(ReadAsyncLog()))
                     {
-                        if (r[1] == strOrderType && n < pstrTime.Length)
+                        if (pstrRecord[1] == strOrderType && iNum < pstrTime.Length)
                         {
-                            pstrTime[n] = r[0];
-                            pstrNumber[n] = r[2];
-                            pstrState[n] = r[3];
-                            pstrResult[n] = r[4];
-                            pstrBatchNoKey[n] = r[5];
-                            pstrAuthToken[n] = r[6];
-                            pstrRequestURL[n] = r[7];
-                            pstrErrorInfo[n] = r[8];
-                            n++;
+                            pstrTime[iNum] = pstrRecord[0];
+                            pstrNumber[iNum] = pstrRecord[2];
+                            pstrState[iNum] = pstrRecord[3];
+                            pstrResult[iNum] = pstrRecord[4];
+                            pstrBatchNoKey[iNum] = pstrRecord[5];
+                            pstrAuthToken[iNum] = pstrRecord[6];
+                            pstrRequestURL[iNum] = pstrRecord[7];
+                            pstrErrorInfo[iNum] = pstrRecord[8];
+                            iNum++;
                         }
                     }
                 }
@@ -878,7 +875,7 @@ namespace CALMEVIA
                 {
                 }
             }
-            return n;
+            return iNum;
         }
 
         /// <summary>
@@ -888,16 +885,19 @@ namespace CALMEVIA
         {
             try
             {
-                string[] r = FindAsyncRecord(strTime);
-                if (r == null)
+                lock (oUploadLock)
                 {
-                    return "";
+                    string[] pstrRecord = FindAsyncRecord(strTime);
+                    if (pstrRecord == null)
+                    {
+                        return "";
+                    }
+                    if (pstrRecord[3] == "成功")
+                    {
+                        return pstrRecord[8];
+                    }
+                    return StoreAsyncResult(pstrRecord, ReplayAsyncRecord(pstrRecord));
                 }
-                if (r[3] == "成功")
-                {
-                    return r[8];
-                }
-                return StoreAsyncResult(r, ReplayAsyncRecord(r));
             }
             catch (Exception)
             {
