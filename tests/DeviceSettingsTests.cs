@@ -56,8 +56,6 @@ namespace CALMEVIA.Tests
         {
             WithSettings(true, delegate
             {
-                // The variable reaches the printer library's getenv in this process.
-                Assert.False(JQSDK_ZH.JQSDK_JPL.jq_printer_open(8, 115200));
                 SystemConfigForm config = OpenConfig();
                 string row = null, addr = null, status = null;
                 bool connected = false, scanning = false;

@@ -201,14 +201,72 @@ namespace CALMEVIA.Tests
             foreach (string l in labels) Xunit.Assert.True(Get<Label>(form, l).Height >= Get<Label>(form, l).Font.Height, l);
         }
 
-        public static void Click(object form, string handler) { Call(form, handler, null, EventArgs.Empty); }
+        public static void Click(object form, string handler) { On(form, () => Call(form, handler, null, EventArgs.Empty)); }
 
         // Types text into a box and presses a key, through the form's own key handler.
         public static void Key(Form form, string handler, string box, string text, Keys key)
         {
-            if (box != null) Get<TextBox>(form, box).Text = text;
-            Call(form, handler, null, new KeyEventArgs(key));
+            On(form, delegate
+            {
+                if (box != null) Get<TextBox>(form, box).Text = text;
+                Call(form, handler, null, new KeyEventArgs(key));
+            });
             Pump(200);
+        }
+
+        // Runs act on the thread that owns form: the login thread for every screen reached through the menus.
+        // This thread pumps meanwhile, so it answers the dialogs that act shows.
+        public static void On(object form, Action act)
+        {
+            Control control = form as Control;
+            if (control == null || !control.InvokeRequired) { act(); return; }
+            Exception error = null;
+            bool done = false;
+            control.BeginInvoke((MethodInvoker)delegate
+            {
+                try { act(); }
+                catch (Exception e) { error = e; }
+                finally { done = true; }
+            });
+            Xunit.Assert.True(Until(() => done, 60000), "the screen's thread hung");
+            if (error != null) throw error;
+        }
+
+        // The program's first screen, once its version check is over and it asks for the login.
+        public static FormLogin Start()
+        {
+            FormLogin login = Show(new FormLogin());
+            Xunit.Assert.True(Until(() => Get<Control>(login, "pBLoginButton").Visible && !Get<bool>(login, "bIsUpdating"), 20000));
+            return login;
+        }
+
+        // Types the user and password and presses Enter; returns the main menu, which the login opens on its own
+        // thread, or null.
+        public static MainMenuForm LogIn(FormLogin login, string user, string password = "123456", int ms = 10000)
+        {
+            Get<TextBox>(login, "tBUsername").Text = user;
+            Get<TextBox>(login, "tBPassword").Text = password;
+            Key(login, "FormLogin_KeyDown", null, null, Keys.Enter);
+            Until(() => FormsOpen().OfType<MainMenuForm>().Any(f => f.Visible), ms);
+            return FormsOpen().OfType<MainMenuForm>().FirstOrDefault(f => f.Visible);
+        }
+
+        // Presses a tile or button through its click handler, as the user does, and returns the screen it opens.
+        public static Form Tap(Form from, string tile)
+        {
+            List<Form> before = new List<Form>(FormsOpen());
+            from.BeginInvoke((MethodInvoker)delegate { Click(from, tile + "_Click"); });
+            Form opened = null;
+            Xunit.Assert.True(Until(() => (opened = FormsOpen().FirstOrDefault(f => f.Visible && !before.Contains(f) && !(f is MessageErrorInfoForm))) != null, 10000), tile);
+            Pump(300);
+            return opened;
+        }
+
+        // Escape on a screen, through its own key handler, as the user leaves it.
+        public static void Leave(Form form)
+        {
+            Key(form, form.GetType().Name + "_KeyDown", null, null, Keys.Escape);
+            Xunit.Assert.True(Until(() => !form.Visible, 5000), form.GetType().Name);
         }
 
         // Logs in on this device (its login finds the SEUIC SDK) through the program's own login request and

@@ -268,9 +268,8 @@ namespace CALMEVIA.Tests
 
                 Choose(form, "pbDestStationDown_Click", "cbDestStation", "北区库房");
                 Ui.Click(form, "pBStockScanQuery_Click");
-                Assert.StartsWith("库存票数：", Text(form, "lbStockCwbNum"));
-                int stock = int.Parse(Text(form, "lbStockCwbNum").Substring(5));
-                Assert.True(stock >= 2);
+                // The server's records hold 1000000207 and 1000000208 at 北区库房.
+                Assert.Equal("库存票数：2", Text(form, "lbStockCwbNum"));
                 Assert.True(Ui.Get<Control>(form, "tBSerialNumber").Visible);
                 Ui.Key(form, "StockScanQuery_KeyDown", "tBSerialNumber", "1000000207", Keys.Enter);
                 Assert.Equal("1000000207（成功扫描）", Text(form, "lbOrderNumber"));
@@ -280,7 +279,7 @@ namespace CALMEVIA.Tests
                 Ui.Click(form, "pBStockScanFinishSubmit_Click");
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("1", Text(form, "lbMoreCwbNum"));
-                Assert.Equal((stock - 1).ToString(), Text(form, "lbLessCwbNum"));
+                Assert.Equal("1", Text(form, "lbLessCwbNum"));
                 Ui.Readable(form, "lbSuccessCwbNum", "lbMoreCwbNum", "lbLessCwbNum");
                 Assert.Equal("库存盘点扫描", Ui.Server.Find("1000000207").History.Last().Text);
                 Quit(form, "StockScanQuery_KeyDown");

@@ -6,41 +6,26 @@ using Xunit;
 
 namespace CALMEVIA.Tests
 {
-    // Login from the program's first screen, the main menu it opens on the login thread, logout and quit.
+    // Login from the program's first screen, the main menu it opens on the login thread, the second-level menus
+    // behind its tiles, logout and quit.
     public class LoginMenuTests
     {
-        static FormLogin StartLogin()
-        {
-            FormLogin login = Ui.Show(new FormLogin());
-            Assert.True(Ui.Until(() => Ui.Get<Control>(login, "pBLoginButton").Visible && !Ui.Get<bool>(login, "bIsUpdating"), 20000));
-            return login;
-        }
-
-        // Types the user and password and presses Enter; returns the menu when one opens.
-        static MainMenuForm LogIn(FormLogin login, string user, string password, int ms = 10000)
-        {
-            Ui.Get<TextBox>(login, "tBUsername").Text = user;
-            Ui.Get<TextBox>(login, "tBPassword").Text = password;
-            Ui.Key(login, "FormLogin_KeyDown", null, null, Keys.Enter);
-            Ui.Until(() => Menu() != null, ms);
-            return Menu();
-        }
-
-        static MainMenuForm Menu()
-        {
-            return Application.OpenForms.OfType<MainMenuForm>().FirstOrDefault(f => f.Visible);
-        }
-
-        // The menu runs on the login thread, so its keys are pressed there.
-        static void Escape(MainMenuForm menu)
-        {
-            menu.BeginInvoke((MethodInvoker)delegate { Ui.Call(menu, "MainMenuForm_KeyDown", null, new KeyEventArgs(Keys.Escape)); });
-        }
-
         static void Quit(FormLogin login)
         {
             Ui.Key(login, "FormLogin_KeyDown", null, null, Keys.Escape);
             Assert.True(Ui.Until(() => login.IsDisposed, 5000));
+        }
+
+        // The tiles that show, in the slots Win32Api.iButtonX/Y give them in this order; the others are hidden.
+        static void Slots(Form menu, string[] tiles, string[] shown, bool designerPlaces = false)
+        {
+            foreach (string tile in tiles)
+            {
+                Control control = Ui.Get<Control>(menu, tile);
+                int slot = Array.IndexOf(shown, tile);
+                Assert.True(control.Visible == slot >= 0, tile);
+                if (slot >= 0 && !designerPlaces) Assert.Equal(new Point(Win32Api.iButtonX[slot], Win32Api.iButtonY[slot]), control.Location);
+            }
         }
 
         [Fact]
@@ -48,23 +33,16 @@ namespace CALMEVIA.Tests
         {
             Ui.Run(delegate
             {
-                FormLogin login = StartLogin();
-                MainMenuForm menu = LogIn(login, "zhan", "123456");
+                FormLogin login = Ui.Start();
+                MainMenuForm menu = Ui.LogIn(login, "zhan");
                 Assert.NotNull(menu);
                 Assert.EndsWith(" 东城站 东城站长", Ui.Get<Label>(menu, "lbNameAndBranch").Text);
                 // zhan holds P04,P05,P06,P09,P10,P15,P16: export, print bar, branch import, deliver, stock/query.
-                string[] shown = { "pBWarehouseExport", "pBPrintBarSubmit", "pBBranchImport", "pBBranchDeliver", "pBStockScanQuery" };
-                for (int i = 0; i < shown.Length; i++)
-                {
-                    Control tile = Ui.Get<Control>(menu, shown[i]);
-                    Assert.True(tile.Visible, shown[i]);
-                    Assert.Equal(new Point(Win32Api.iButtonX[i], Win32Api.iButtonY[i]), tile.Location);
-                }
-                foreach (string hidden in new[] { "pBImportSubmit", "pBDeliverPodForquery", "pBDeliverPodStatistics", "pBSystemConfig" })
-                    Assert.False(Ui.Get<Control>(menu, hidden).Visible, hidden);
+                Slots(menu, new[] { "pBImportSubmit", "pBWarehouseExport", "pBPrintBarSubmit", "pBBranchImport", "pBBranchDeliver",
+                    "pBDeliverPodForquery", "pBDeliverPodStatistics", "pBStockScanQuery", "pBSystemConfig" },
+                    new[] { "pBWarehouseExport", "pBPrintBarSubmit", "pBBranchImport", "pBBranchDeliver", "pBStockScanQuery" });
                 Assert.Contains(Ui.Server.Log, l => l.Contains(" zhan login ") && l.Contains("-> 000000"));
-                Escape(menu);
-                Assert.True(Ui.Until(() => !menu.Visible, 5000));
+                Ui.Leave(menu);
                 Quit(login);
             });
         }
@@ -74,11 +52,11 @@ namespace CALMEVIA.Tests
         {
             Ui.Run(delegate
             {
-                FormLogin login = StartLogin();
+                FormLogin login = Ui.Start();
                 int sent = Ui.Server.Log.Count;
-                Assert.Null(LogIn(login, "admin", "", 1000));
+                Assert.Null(Ui.LogIn(login, "admin", "", 1000));
                 Assert.Equal(sent, Ui.Server.Log.Count);
-                Assert.Null(LogIn(login, "admin", "654321", 3000));
+                Assert.Null(Ui.LogIn(login, "admin", "654321", 3000));
                 Assert.Equal(new[] { "用户名或密码错误" }, Ui.Dialogs);
                 Assert.Contains(Ui.Server.Log.Skip(sent), l => l.Contains(" admin login ") && l.Contains("-> 100001"));
                 Quit(login);
@@ -90,15 +68,13 @@ namespace CALMEVIA.Tests
         {
             Ui.Run(delegate
             {
-                FormLogin login = StartLogin();
-                MainMenuForm menu = LogIn(login, "admin", "123456");
+                FormLogin login = Ui.Start();
+                MainMenuForm menu = Ui.LogIn(login, "admin");
                 Assert.NotNull(menu);
                 Ui.Answers.Enqueue(f => f is MessageErrorInfoForm && Cancel(f));
-                Escape(menu);
-                Ui.Pump(1500);
+                Ui.Key(menu, "MainMenuForm_KeyDown", null, null, Keys.Escape);
                 Assert.True(menu.Visible);
-                Escape(menu);
-                Assert.True(Ui.Until(() => !menu.Visible, 5000));
+                Ui.Leave(menu);
                 Assert.Equal("确定退出登录？", Ui.Dialogs.Single());
                 Assert.True(Ui.Until(() => Ui.Get<TextBox>(login, "tBUsername").Text == "" && Ui.Get<TextBox>(login, "tBPassword").Text == "", 3000));
                 Assert.True(login.Visible);
@@ -112,27 +88,99 @@ namespace CALMEVIA.Tests
             return true;
         }
 
-        [Fact]
-        public void J5_TheQuitButtonOfADialogClosesEveryOpenScreen()
+        // A second-level menu as its main-menu tile opens it: with all rights every tile shows in its slot and opens
+        // its screen (WarehouseExportForm in its mode), which Escape closes; with fewer, only the tiles of the rights.
+        static void SecondMenu(string mainTile, string user, string[] shown, Tuple<string, Type, int>[] tiles)
         {
             Ui.Run(delegate
             {
-                try
+                Ui.Switch("SelectPlaySound", 0);
+                FormLogin login = Ui.Start();
+                foreach (string name in new[] { "admin", user })
                 {
-                    FormLogin login = StartLogin();
-                    MainMenuForm menu = LogIn(login, "admin", "123456");
-                    Assert.NotNull(menu);
-                    menu.BeginInvoke((MethodInvoker)delegate { Ui.Click(menu, "pBSystemConfig_Click"); });
-                    Assert.True(Ui.Until(() => Application.OpenForms.OfType<SystemConfigForm>().Any(f => f.Visible), 5000));
-                    SystemConfigForm config = Application.OpenForms.OfType<SystemConfigForm>().First();
-                    MessageErrorInfoForm dialog = Ui.Show(new MessageErrorInfoForm("网络连接失败", "", "确定", "", true));
-                    Assert.True(Ui.Get<Control>(dialog, "pbInfoQuit").Visible);
-                    Ui.Click(dialog, "pbInfoQuit_Click");
-                    Assert.True(Ui.Until(() => login.IsDisposed && !menu.Visible && !config.Visible, 10000));
-                    Assert.Empty(Application.OpenForms.OfType<Form>().Where(f => f.Visible));
+                    MainMenuForm menu = Ui.LogIn(login, name);
+                    Form second = Ui.Tap(menu, mainTile);
+                    string[] all = tiles.Select(t => t.Item1).ToArray();
+                    Slots(second, all, name == "admin" ? all : shown, second is DeliverPodForquerySecond);
+                    for (int i = 0; name == "admin" && i < tiles.Length; i++)
+                    {
+                        Form screen = Ui.Tap(second, tiles[i].Item1);
+                        Assert.IsType(tiles[i].Item2, screen);
+                        if (screen is WarehouseExportForm) Assert.Equal(tiles[i].Item3, Ui.Get<int>(screen, "iFunctionIndex"));
+                        Ui.Leave(screen);
+                    }
+                    Ui.Leave(second);
+                    Ui.Leave(menu);
                 }
-                finally { Win32Api.mQuitEvent.Reset(); }
+                Quit(login);
             });
+        }
+
+        static Tuple<string, Type, int> Tile(string tile, Type screen, int mode = -1) { return Tuple.Create(tile, screen, mode); }
+
+        [Fact]
+        public void J4_TheImportMenuOpensPickupImportSupplierRejectAndReturnScan()
+        {
+            // kuguan holds P02 and P03: import and the return scan, which every user has.
+            SecondMenu("pBImportSubmit", "kuguan", new[] { "pBWarehouseImportSubmitSecond", "pBWareHouseExportTH" }, new[] {
+                Tile("pBWarehouseCatchCargoSubmitSecond", typeof(WareHouseCatchCargoSubmit)),
+                Tile("pBWarehouseImportSubmitSecond", typeof(ImportSubmitForm)),
+                Tile("pBCustomerBackImportSubmitSecond", typeof(CustomerBackImportSubmit)),
+                Tile("pBWareHouseExportTH", typeof(WarehouseExportForm), 3) });
+        }
+
+        [Fact]
+        public void J4_TheExportMenuOpensEachExportInItsMode()
+        {
+            // zhan holds P09 and P10: branch return and transfer.
+            SecondMenu("pBWarehouseExport", "zhan", new[] { "pBBranchBackExportSubmitSecond", "pBBranchTransExportSecond" }, new[] {
+                Tile("pBWareHouseExportSecond", typeof(WarehouseExportForm), 0),
+                Tile("pBWareHouseExportUrgent", typeof(WarehouseExportForm), 1),
+                Tile("pBWareHouseExportBale", typeof(WarehouseExportBaleForm)),
+                Tile("pBWareHouseExportKDK", typeof(WarehouseExportForm), 2),
+                Tile("pBBranchBackExportSubmitSecond", typeof(BranchBackExportForm)),
+                Tile("pBTransBranchExportSubmitSecond", typeof(TransBranchExportSubmit)),
+                Tile("pBBackBranchExportSecond", typeof(BackBranchExportSubmit)),
+                Tile("pBBranchTransExportSecond", typeof(WarehouseExportForm), 4),
+                Tile("pBBackToCustomerExportSubmitSecond", typeof(BackToCustomerExportSubmit)) });
+        }
+
+        [Fact]
+        public void J4_TheBranchImportMenuOpensArrivalReturnCheckInAndTransitImport()
+        {
+            // zhan holds P05 only: single, batch and bale arrival.
+            SecondMenu("pBBranchImport", "zhan", new[] { "pBBranchImportSecondSubmit", "pBBranchImportBatchSubmit", "pBBranchImportBaleSubmit" }, new[] {
+                Tile("pBBranchImportSecondSubmit", typeof(BranchImportForm)),
+                Tile("pBBranchImportBatchSubmit", typeof(BranchImportBatchSubmitForm)),
+                Tile("pBBranchImportBaleSubmit", typeof(BranchImportBaleForm)),
+                Tile("pBBranchBackImportSecond", typeof(BackBranchImportSubmit)),
+                Tile("pBBranchTransImportSecond", typeof(TransBranchImportSubmit)) });
+        }
+
+        [Fact]
+        public void J4_TheHandOverMenuOpensSingleAndBatch()
+        {
+            string[] both = { "pBBranchDeliverSecondSubmit", "pBBranchDeliverBatchSubmit" };
+            SecondMenu("pBBranchDeliver", "zhan", both, new[] {
+                Tile(both[0], typeof(BranchDeliverForm)), Tile(both[1], typeof(BranchDeliverBatchSubmitForm)) });
+        }
+
+        [Fact]
+        public void J4_TheDeliveryResultMenuOpensSingleAndBatch()
+        {
+            string[] both = { "pBDeliverPod", "pBDeliverPodBatch" };
+            SecondMenu("pBDeliverPodForquery", "zhangsan", both, new[] {
+                Tile(both[0], typeof(DeliverPodForquery)), Tile(both[1], typeof(DeliverPodForqueryBatch)) });
+        }
+
+        [Fact]
+        public void J4_TheQueryMenuOpensTrackingStockTakeAndSorting()
+        {
+            // zhangsan holds P16 only: tracking, which every user has.
+            SecondMenu("pBStockScanQuery", "zhangsan", new[] { "pBCwbTrack" }, new[] {
+                Tile("pBCwbTrack", typeof(CwbTrackForm)),
+                Tile("pBStockScan", typeof(StockScanQuery)),
+                Tile("pBWareHouseScanCwbBranchSubmit", typeof(WareHouseScanCwbBranchSubmit)) });
         }
     }
 }

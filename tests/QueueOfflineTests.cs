@@ -1,9 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using Xunit;
 
 namespace CALMEVIA.Tests
@@ -17,8 +20,6 @@ namespace CALMEVIA.Tests
         // This machine's login finds the SEUIC SDK, so the queue and the offline batches live on the storage card.
         public QueueOfflineTests() { Win32Api.strDeviceType = "SEUIC"; }
 
-        static string Token() { return Ui.Login("admin", "123456")["authtoken"]; }
-
         static bool Sent(string cwb, string code)
         {
             return Ui.Server.Log.ToArray().Any(l => l.Contains("warehouse_scancwbbranch_submit " + cwb + " -> " + code));
@@ -31,9 +32,12 @@ namespace CALMEVIA.Tests
             return new[] { Text(f, control + "1"), Text(f, control + "2"), Text(f, control + "3") };
         }
 
-        static WareHouseScanCwbBranchSubmit SortingScreen(string token)
+        // The sorting screen as the user reaches it: login, the query tile, the sorting tile. The run ends the screens
+        // as the program's quit does.
+        static WareHouseScanCwbBranchSubmit SortingScreen()
         {
-            return Ui.Show(new WareHouseScanCwbBranchSubmit("admin", token, "管理员", "总仓"));
+            MainMenuForm menu = Ui.LogIn(Ui.Start(), "admin");
+            return (WareHouseScanCwbBranchSubmit)Ui.Tap(Ui.Tap(menu, "pBStockScanQuery"), "pBWareHouseScanCwbBranchSubmit");
         }
 
         static void Scan(Form f, string cwb) { Ui.Key(f, "WareHouseScanCwbBranchSubmit_KeyDown", "tbSerialNumber", cwb, Keys.Enter); }
@@ -61,12 +65,7 @@ namespace CALMEVIA.Tests
             return s.Substring(0, s.Length - 2).Split(new[] { "\r\n" }, StringSplitOptions.None);
         }
 
-        static LoadOffLineDataForm Loader(string token)
-        {
-            // The arguments the sorting screen's "load offline data" button passes.
-            return Ui.Show(new LoadOffLineDataForm("P04", "admin", token, "管理员", "总仓", "理货扫描-脱机版", "0_0_0_P04",
-                "&requestparam=warehouse_scancwbbranch_submit&cwb="));
-        }
+        static LoadOffLineDataForm Loader() { return (LoadOffLineDataForm)Ui.Tap(SortingScreen(), "pBLoadOfflineData"); }
 
         // "Upload" of the loader, waiting for its upload thread to end.
         static void Upload(LoadOffLineDataForm form)
@@ -80,10 +79,9 @@ namespace CALMEVIA.Tests
         {
             Ui.Run(delegate
             {
-                // Sound off: the sorting voice is J30's concern.
+                // Sound off: the sorting voice is J30's concern. The main menu starts the uploader after the login.
                 Ui.Switch("SelectPlaySound", 0);
-                string token = Token();
-                WareHouseScanCwbBranchSubmit form = SortingScreen(token);
+                WareHouseScanCwbBranchSubmit form = SortingScreen();
                 try
                 {
                     Ui.NetworkGone();
@@ -91,21 +89,15 @@ namespace CALMEVIA.Tests
                     Assert.Contains("网络断开,进入异步模式!", Ui.Dialogs);
                     Assert.Equal("单号：1000000101已提交后台异步提交", Text(form, "lbOrderNumber"));
                     Assert.True(Ui.Get<PictureBox>(form, "pBCheckAsyncUD").Visible);
-                    Assert.Equal("未上传", Queued("1000000101")[2]);
-                    // As the main menu does after login.
-                    Win32Api.strGlobalAuthToken = token;
-                    Win32Api.StartAsyncRequestThread();
                     Ui.Pump(2000);
                     Assert.Equal("未上传", Queued("1000000101")[2]);
                     Assert.False(Sent("1000000101", ""));
                 }
                 finally { Ui.ApplySettings(); }
                 Assert.True(Ui.Until(() => Queued("1000000101")[2] == "成功", 20000));
-                Win32Api.StopAsyncRequestThread();
                 Assert.StartsWith("1000000101理货扫描成功，目的站东城站", Queued("1000000101")[3]);
                 Assert.True(Sent("1000000101", "000000"));
                 Assert.Contains("理货扫描", Ui.Server.Find("1000000101").History.Last().Text);
-                Ui.Key(form, "WareHouseScanCwbBranchSubmit_KeyDown", null, null, Keys.Escape);
             });
         }
 
@@ -114,21 +106,19 @@ namespace CALMEVIA.Tests
         {
             Ui.Run(delegate
             {
+                WareHouseScanCwbBranchSubmit scan = SortingScreen();
                 // No background uploader runs (as after logout), so only the hand upload sends.
                 Win32Api.StopAsyncRequestThread();
-                WareHouseScanCwbBranchSubmit scan = SortingScreen(Token());
                 Ui.Click(scan, "pBAsync_Click");
                 Scan(scan, "1000000102");
                 Scan(scan, "1000000103");
                 Assert.Equal("单号：1000000103已提交后台异步提交", Text(scan, "lbOrderNumber"));
-                Ui.Key(scan, "WareHouseScanCwbBranchSubmit_KeyDown", null, null, Keys.Escape);
                 string time = Queued("1000000102")[0];
 
-                // The arguments the sorting screen's "check async data" button passes.
-                CheckUploadDataForm form = Ui.Show(new CheckUploadDataForm("P04", "理货扫描-查看异步数据"));
+                CheckUploadDataForm form = (CheckUploadDataForm)Ui.Tap(scan, "pBCheckAsyncUD");
                 // The records are loaded once the search button shows.
                 Assert.True(Ui.Until(() => Ui.Get<Control>(form, "pBSearchOrder").Visible, 5000));
-                Ui.Get<ComboBox>(form, "cbUploadDataState").SelectedIndex = 3;
+                Ui.On(form, () => Ui.Get<ComboBox>(form, "cbUploadDataState").SelectedIndex = 3);
                 Assert.Equal("合计：" + SortingQueue().Count(r => r[2] == "未上传") + " 单", Text(form, "lbAllOrderNumber"));
                 Assert.Contains("未上传", Rows(form, "bState"));
                 Assert.All(Rows(form, "bState"), s => Assert.Contains(s, new[] { "未上传", "" }));
@@ -154,8 +144,63 @@ namespace CALMEVIA.Tests
                 Assert.StartsWith("1000000102理货扫描成功，目的站西城站", Text(form, "lbReturnCode" + row));
                 Assert.Equal("成功", Queued("1000000102")[2]);
                 Assert.True(Sent("1000000102", "000000"));
-                Ui.Key(form, "CheckUploadDataForm_KeyDown", null, null, Keys.Escape);
-                Assert.True(form.IsDisposed);
+                Ui.Leave(form);
+            });
+        }
+
+        // A queued record pressed by hand while the uploader sends it goes to the server once, and both keep the first reply.
+        [Fact]
+        public void J32_ARecordPressedByHandWhileTheUploaderSendsItGoesOutOnce()
+        {
+            // The submits pass through this port, which holds every connection until it is released.
+            TcpListener hold = new TcpListener(IPAddress.Loopback, 0);
+            hold.Start();
+            ManualResetEvent release = new ManualResetEvent(false);
+            int held = 0;
+            Action<ThreadStart> background = body => new Thread(delegate () { try { body(); } catch (Exception) { } }) { IsBackground = true }.Start();
+            background(delegate
+            {
+                while (true)
+                {
+                    TcpClient client = hold.AcceptTcpClient();
+                    Interlocked.Increment(ref held);
+                    background(delegate
+                    {
+                        release.WaitOne();
+                        NetworkStream server = new TcpClient("127.0.0.1", Ui.Port).GetStream();
+                        server.CopyToAsync(client.GetStream());
+                        client.GetStream().CopyTo(server);
+                    });
+                }
+            });
+            Ui.Run(delegate
+            {
+                Ui.Switch("SelectPlaySound", 0);
+                WareHouseScanCwbBranchSubmit scan = SortingScreen();
+                // The uploader the menu started first sends what earlier tests queued.
+                FileInfo log = new FileInfo("/Storage Card/CALMEVIA30ASYNCLOG/ASYNCLOG.txt");
+                Assert.True(Ui.Until(() => { log.Refresh(); return !log.Exists || Convert.ToInt64(Registry.LocalMachine
+                    .OpenSubKey("Software\\CALMEVIA30").GetValue("AsyncIndex")) == log.Length; }, 30000));
+                Win32Api.StopAsyncRequestThread();
+                Ui.Click(scan, "pBAsync_Click");
+                Scan(scan, "1000000113");
+                string time = Queued("1000000113")[0], info = null;
+                try
+                {
+                    Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true).SetValue("UrlHeader",
+                        "http://127.0.0.1:" + ((IPEndPoint)hold.LocalEndpoint).Port + "/dmp/submit");
+                    Win32Api.StartAsyncRequestThread();
+                    Assert.True(Ui.Until(() => held == 1, 10000));
+                    Thread hand = new Thread(delegate () { info = Win32Api.UploadAsyncOrder(time); });
+                    hand.Start();
+                    Ui.Pump(1000);
+                    release.Set();
+                    Assert.True(hand.Join(20000));
+                }
+                finally { Ui.ApplySettings(); }
+                Assert.Equal(1, Ui.Server.Log.Count(l => l.Contains("warehouse_scancwbbranch_submit 1000000113 -> ")));
+                Assert.Equal(new[] { "成功", info }, Queued("1000000113").Skip(2));
+                Assert.StartsWith("1000000113理货扫描成功", info);
             });
         }
 
@@ -212,10 +257,10 @@ namespace CALMEVIA.Tests
                 string batch = DateTime.Now.ToString("yyyy-M-d H:mm:ss");
                 foreach (string c in new[] { "1000000107", "1000000108", "1000000109", "1000000110", "1000000111" })
                     Win32Api.SaveOffLineOperateTypeAndSerialNumber("P04", batch, c);
-                LoadOffLineDataForm form = Loader(Token());
+                LoadOffLineDataForm form = Loader();
                 ComboBox files = Ui.Get<ComboBox>(form, "cbOfflineData");
-                Ui.Call(form, "cbOfflineData_GotFocus", null, EventArgs.Empty);
-                files.SelectedIndex = files.Items.IndexOf(batch + ",共5");
+                Ui.Click(form, "cbOfflineData_GotFocus");
+                Ui.On(form, () => files.SelectedIndex = files.Items.IndexOf(batch + ",共5"));
                 Assert.True(Ui.Until(() => !Ui.Get<Thread>(form, "thTRDStatistics").IsAlive, 5000));
                 Assert.Equal("第1/2页", Text(form, "lbPageNumber"));
                 Assert.Equal("合计：5 单", Text(form, "lbAllOrderNumber"));
@@ -240,7 +285,7 @@ namespace CALMEVIA.Tests
                 Assert.Equal("成功", Text(form, "bState1"));
                 Assert.StartsWith("1000000107理货扫描成功，目的站东城站", Text(form, "lbReturnCode1"));
 
-                Ui.Get<ComboBox>(form, "cbUploadDataState").SelectedIndex = 2;
+                Ui.On(form, () => Ui.Get<ComboBox>(form, "cbUploadDataState").SelectedIndex = 2);
                 Assert.Equal("合计：4 单", Text(form, "lbAllOrderNumber"));
                 Upload(form);
                 Assert.Equal("合计：0 单", Text(form, "lbAllOrderNumber"));
@@ -251,14 +296,13 @@ namespace CALMEVIA.Tests
                 Assert.Equal("[S][200003][1000000109][1000000109当前状态为已录入，不能理货扫描]", lines[2]);
                 Assert.True(Sent("1000000108", "000000") && Sent("1000000109", "200003"));
 
-                Ui.Get<ComboBox>(form, "cbUploadDataState").SelectedIndex = 0;
+                Ui.On(form, () => Ui.Get<ComboBox>(form, "cbUploadDataState").SelectedIndex = 0);
                 Ui.Key(form, Load, "tBSearchOrder", "1000000109", Keys.Enter);
                 Assert.Equal("合计：1 单", Text(form, "lbAllOrderNumber"));
                 Assert.Equal(new[] { "1000000109", "", "" }, Rows(form, "lbOrder"));
                 Assert.Equal("成功", Text(form, "bState1"));
                 Assert.Contains("不能理货扫描", Text(form, "lbReturnCode1"));
-                Ui.Key(form, Load, null, null, Keys.Escape);
-                Assert.True(form.IsDisposed);
+                Ui.Leave(form);
             });
         }
 
@@ -270,13 +314,13 @@ namespace CALMEVIA.Tests
                 string batch = DateTime.Now.ToString("yyyy-M-d H:mm:ss") + "空";
                 Directory.CreateDirectory(Path.GetDirectoryName(BatchFile("P04", batch)));
                 File.WriteAllText(BatchFile("P04", batch), "");
-                LoadOffLineDataForm form = Loader(Token());
+                LoadOffLineDataForm form = Loader();
                 Ui.Click(form, "pBUploadOfflineData_Click");
                 Ui.Key(form, Load, "tBSearchOrder", "1000000107", Keys.Enter);
                 Assert.Equal(new[] { "请选择对应批次的订单！", "请选择脱机数据" }, Ui.Dialogs);
-                Ui.Call(form, "cbOfflineData_GotFocus", null, EventArgs.Empty);
+                Ui.Click(form, "cbOfflineData_GotFocus");
                 Assert.DoesNotContain(Ui.Get<ComboBox>(form, "cbOfflineData").Items.Cast<string>(), s => s.StartsWith(batch));
-                Ui.Key(form, Load, null, null, Keys.Escape);
+                Ui.Leave(form);
                 File.Delete(BatchFile("P04", batch));
             });
         }

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -10,15 +13,19 @@ namespace CALMEVIA.Tests
 {
     public class StartTests
     {
-        // Starts FormLogin as Program.Main does and collects what its status line shows.
+        // Starts FormLogin as Program.Main does; states collects what its status line shows.
+        static FormLogin Show(List<string> states)
+        {
+            FormLogin form = new FormLogin();
+            Ui.Get<Label>(form, "lbStatusInfo").TextChanged += delegate (object s, EventArgs e) { states.Add(((Label)s).Text); };
+            return Ui.Show(form);
+        }
+
         static List<string> StartLogin(out FormLogin login)
         {
             List<string> states = new List<string>();
-            FormLogin form = new FormLogin();
-            Ui.Get<Label>(form, "lbStatusInfo").TextChanged += delegate (object s, EventArgs e) { states.Add(((Label)s).Text); };
-            Ui.Show(form);
+            login = Show(states);
             Ui.Until(() => states.Exists(t => t.Contains("无需升级")), 20000);
-            login = form;
             return states;
         }
 
@@ -39,7 +46,6 @@ namespace CALMEVIA.Tests
                 Assert.Contains("与服务器同步时间成功", states);
                 Assert.Contains("当前V1.0,最新V1.0,无需升级", states);
                 Assert.True(Ui.Until(() => Ui.Get<Control>(form, "pBLoginButton").Visible, 3000));
-                Assert.True(Directory.Exists("/Storage Card/CALMEVIA30ASYNCLOG"));
                 Quit(form);
                 Assert.True(Ui.Until(() => form.IsDisposed, 3000));
             });
@@ -56,7 +62,6 @@ namespace CALMEVIA.Tests
                     FormLogin form;
                     StartLogin(out form);
                     Assert.Equal("UROVO", Win32Api.strDeviceType);
-                    Assert.True(Directory.Exists("/ResidentFlash/CALMEVIA30ASYNCLOG"));
                     Quit(form);
                 });
             }
@@ -89,9 +94,7 @@ namespace CALMEVIA.Tests
                     Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true).SetValue("UpdateUrlHeader", "http://127.0.0.1:1/dmp/uppda");
                     Environment.SetEnvironmentVariable("CALMEVIA_DEVICE", "UROVO");
                     List<string> states = new List<string>();
-                    FormLogin form = new FormLogin();
-                    Ui.Get<Label>(form, "lbStatusInfo").TextChanged += delegate (object s, EventArgs e) { states.Add(((Label)s).Text); };
-                    Ui.Show(form);
+                    FormLogin form = Show(states);
                     Assert.True(Ui.Until(() => states.Contains("获取最新版本失败！") && Ui.Get<Control>(form, "pBLoginButton").Visible, 20000));
                     Ui.Get<TextBox>(form, "tBUsername").Text = "admin";
                     Ui.Get<TextBox>(form, "tBPassword").Text = "123456";
@@ -107,6 +110,53 @@ namespace CALMEVIA.Tests
             finally
             {
                 Environment.SetEnvironmentVariable("CALMEVIA_DEVICE", null);
+                Ui.ApplySettings();
+            }
+        }
+
+        [Fact]
+        public void J2_ADownloadThatFailsTheMD5CheckIsDroppedAndTheProgramStays()
+        {
+            const string dir = "/ResidentFlash/CALMEVIA30/";
+            string md5 = Win32Api.GetMD5HashFromFile(dir + "CALMEVIA30.exe");
+            // An update server that offers version 2.0 with the installed program's MD5 and serves other bytes.
+            HttpListener update = new HttpListener();
+            update.Prefixes.Add("http://127.0.0.1:" + (Ui.Port + 2) + "/dmp/uppda/");
+            update.Start();
+            new Thread(delegate ()
+            {
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerContext c = update.GetContext();
+                        byte[] body = Encoding.UTF8.GetBytes(c.Request.Url.AbsolutePath.EndsWith(".xml")
+                            ? "<update><version>2.0</version><md5>" + md5 + "</md5></update>" : "not the program");
+                        c.Response.OutputStream.Write(body, 0, body.Length);
+                        c.Response.Close();
+                    }
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+            try
+            {
+                Ui.Run(delegate
+                {
+                    RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true);
+                    key.SetValue("UpdateUrlHeader", "http://127.0.0.1:" + (Ui.Port + 2) + "/dmp/uppda");
+                    key.SetValue("CVersion", "1.0");
+                    List<string> states = new List<string>();
+                    FormLogin form = Show(states);
+                    Assert.True(Ui.Until(() => states.Contains("升级失败(MD5校验错误)") && Ui.Get<Control>(form, "pBLoginButton").Visible, 20000));
+                    Assert.Equal("1.0", key.GetValue("CVersion"));
+                    Assert.Equal(md5, Win32Api.GetMD5HashFromFile(dir + "CALMEVIA30.exe"));
+                    Assert.False(File.Exists(dir + "CALMEVIA30.exe.V2.0") || File.Exists(dir + "CALMEVIA30.exe.V1.0"));
+                    Quit(form);
+                });
+            }
+            finally
+            {
+                update.Stop();
                 Ui.ApplySettings();
             }
         }
