@@ -8,7 +8,6 @@
 #define POWER_STATE_RESET 0x00800000u
 
 int SipShowIM(unsigned int flag) { return 1; }
-int SendMessageW(void *hwnd, int msg, int wparam, int lparam) { return 0; }
 int PostMessageW(void *hwnd, unsigned int msg, int wparam, void *lparam) { return 1; }
 /* A non-null handle stands for the window asked for. */
 void *FindWindowW(const void *cls, const void *name) { return (void *)1; }
