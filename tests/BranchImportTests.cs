@@ -27,33 +27,33 @@ namespace CALMEVIA.Tests
         [Fact]
         public void J21_ArrivalWithDriverCountsAndABatchShowsItsDetailList()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("P05");
-                BranchImportForm form = Open(u, (a, b, c, d) => new BranchImportForm(a, b, c, d));
-                Ui.Click(form, "pbDriverDown_Click");
-                ComboBox cb = Ui.Get<ComboBox>(form, "cbDriver");
+                BranchImportForm form = Open<BranchImportForm>(u);
+                Click(form, "pbDriverDown_Click");
+                ComboBox cb = Get<ComboBox>(form, "cbDriver");
                 cb.SelectedIndex = cb.Items.IndexOf("王师傅");
                 cb.DroppedDown = false;
-                Ui.Key(form, Bif, "tbSerialNumber", "1000000401", Keys.Enter);
+                Key(form, Bif, "tbSerialNumber", "1000000401", Keys.Enter);
                 Assert.StartsWith("1000000401到货成功，东城站，司机王师傅", Text(form, "lbOrderNumber"));
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("", Text(form, "tbSerialNumber"));
                 Assert.Equal("AR", Ui.Server.Find("1000000401").State);
                 Assert.Equal("2", Ui.Server.Find("1000000401").At);
-                Quit(form, Bif);
+                Leave(form);
 
-                BranchImportBatchSubmitForm batch = Open(u, (a, b, c, d) => new BranchImportBatchSubmitForm(a, b, c, d));
+                BranchImportBatchSubmitForm batch = Open<BranchImportBatchSubmitForm>(u);
                 string detail = null;
-                Ui.Answers.Enqueue(f =>
+                Answers.Enqueue(f =>
                 {
                     if (!(f is DeliverPodForqueryBatchDetail)) return false;
                     detail = Text(f, "tbPodForqueryBatchDetail");
-                    Ui.Call(f, "DeliverPodForqueryBatchDetail_KeyDown", null, new KeyEventArgs(Keys.Escape));
+                    Call(f, "DeliverPodForqueryBatchDetail_KeyDown", null, new KeyEventArgs(Keys.Escape));
                     return true;
                 });
-                Ui.Get<TextBox>(batch, "tBSerialNumbers").Text = "1000000402\n1000000403\n1000000404";
-                Ui.Click(batch, "pBOK_Click");
+                Get<TextBox>(batch, "tBSerialNumbers").Text = "1000000402\n1000000403\n1000000404";
+                Click(batch, "pBOK_Click");
                 string[] lines = detail.Split(new[] { "\r\n" }, StringSplitOptions.None);
                 Assert.Equal(3, lines.Length);
                 Assert.StartsWith("1000000402 : 到货成功，东城站", lines[0]);
@@ -61,50 +61,50 @@ namespace CALMEVIA.Tests
                 Assert.StartsWith("1000000404 : 重复扫描，当前状态：已到站（东城站）", lines[2]);
                 Assert.Equal("", Text(batch, "tBSerialNumbers"));
                 Assert.Equal("AR", Ui.Server.Find("1000000403").State);
-                Quit(batch, "BranchImportBatchSubmitForm_KeyDown");
+                Leave(batch);
             });
         }
 
         [Fact]
         public void J21_BaleArrivalTakesABaleNumberThenOnlyItsWaybills()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("P5B");
                 const string keys = "BranchImportBaleForm_KeyDown";
-                BranchImportBaleForm form = Open(u, (a, b, c, d) => new BranchImportBaleForm(a, b, c, d));
-                Ui.Key(form, keys, "tbBaleNo", "0", Keys.Enter);
-                Assert.Equal(new[] { "包号不能为0" }, Ui.Dialogs);
-                Assert.False(Ui.Get<Control>(form, "tbSerialNumber").Visible);
-                Ui.Key(form, keys, "tbBaleNo", "8401", Keys.Enter);
-                Assert.False(Ui.Get<Control>(form, "tbBaleNo").Enabled);
-                Assert.True(Ui.Get<Control>(form, "tbSerialNumber").Visible);
-                Ui.Key(form, keys, "tbSerialNumber", "1000000405", Keys.Enter);
+                BranchImportBaleForm form = Open<BranchImportBaleForm>(u);
+                Key(form, keys, "tbBaleNo", "0", Keys.Enter);
+                Assert.Equal(new[] { "包号不能为0" }, Dialogs);
+                Assert.False(Get<Control>(form, "tbSerialNumber").Visible);
+                Key(form, keys, "tbBaleNo", "8401", Keys.Enter);
+                Assert.False(Get<Control>(form, "tbBaleNo").Enabled);
+                Assert.True(Get<Control>(form, "tbSerialNumber").Visible);
+                Key(form, keys, "tbSerialNumber", "1000000405", Keys.Enter);
                 Assert.StartsWith("1000000405到货成功，东城站，包号8401", Text(form, "lbOrderNumber"));
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("AR", Ui.Server.Find("1000000405").State);
-                Ui.Key(form, keys, "tbSerialNumber", "1000000407", Keys.Enter);
+                Key(form, keys, "tbSerialNumber", "1000000407", Keys.Enter);
                 Assert.Equal("1000000407不在包号8401中", Text(form, "lbOrderNumber"));
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("OUT", Ui.Server.Find("1000000407").State);
-                Ui.Click(form, "pBBranchFinishImportSubmit_Click");
+                Click(form, "pBBranchFinishImportSubmit_Click");
                 Assert.Equal(0, Win32Api.GetHandledSerialNum("P5B"));
-                Assert.True(Ui.Get<Control>(form, "tbBaleNo").Enabled);
-                Quit(form, keys);
+                Assert.True(Get<Control>(form, "tbBaleNo").Enabled);
+                Leave(form);
             });
         }
 
         [Fact]
         public void J21_EmptyOrUnknownWaybillIsNotCountedAndWithoutNetworkSingleAndBatchAreQueued()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("P05");
-                BranchImportForm form = Open(u, (a, b, c, d) => new BranchImportForm(a, b, c, d));
+                BranchImportForm form = Open<BranchImportForm>(u);
                 int sent = Sent("branchimport_submit");
-                Ui.Key(form, Bif, "tbSerialNumber", "", Keys.Enter);
+                Key(form, Bif, "tbSerialNumber", "", Keys.Enter);
                 Assert.Equal(sent, Sent("branchimport_submit"));
-                Ui.Key(form, Bif, "tbSerialNumber", "1000000424", Keys.Enter);
+                Key(form, Bif, "tbSerialNumber", "1000000424", Keys.Enter);
                 Assert.Equal("1000000424单号不存在", Text(form, "lbOrderNumber"));
                 Assert.Equal("0", Text(form, "lbSuccessCwbNum"));
 
@@ -112,18 +112,18 @@ namespace CALMEVIA.Tests
                 try
                 {
                     NetworkGone();
-                    Ui.Key(form, Bif, "tbSerialNumber", "1000000410", Keys.Enter);
-                    Assert.Equal(new[] { "网络断开,进入异步模式!" }, Ui.Dialogs);
+                    Key(form, Bif, "tbSerialNumber", "1000000410", Keys.Enter);
+                    Assert.Equal(new[] { "网络断开,进入异步模式!" }, Dialogs);
                     Assert.Equal("单号：1000000410已提交后台异步提交", Text(form, "lbOrderNumber"));
-                    Assert.True(Ui.Get<Control>(form, "pBCheckAsyncUD").Visible);
-                    Quit(form, Bif);
+                    Assert.True(Get<Control>(form, "pBCheckAsyncUD").Visible);
+                    Leave(form);
 
-                    batch = Open(u, (a, b, c, d) => new BranchImportBatchSubmitForm(a, b, c, d));
-                    Ui.Get<TextBox>(batch, "tBSerialNumbers").Text = "1000000411";
-                    Ui.Click(batch, "pBOK_Click");
+                    batch = Open<BranchImportBatchSubmitForm>(u);
+                    Get<TextBox>(batch, "tBSerialNumbers").Text = "1000000411";
+                    Click(batch, "pBOK_Click");
                 }
-                finally { Ui.ApplySettings(); }
-                Assert.Equal(2, Ui.Dialogs.Count);
+                finally { ApplySettings(); }
+                Assert.Equal(2, Dialogs.Count);
                 Assert.Equal("单号：1000000411已提交后台异步提交", Text(batch, "tBSerialNumbers"));
                 Assert.Equal("OUT", Ui.Server.Find("1000000410").State);
                 Assert.Equal("OUT", Ui.Server.Find("1000000411").State);
@@ -131,39 +131,39 @@ namespace CALMEVIA.Tests
                 Upload("P98", "1000000411");
                 Assert.Equal("AR", Ui.Server.Find("1000000410").State);
                 Assert.Equal("AR", Ui.Server.Find("1000000411").State);
-                Quit(batch, "BranchImportBatchSubmitForm_KeyDown");
+                Leave(batch);
             });
         }
 
         [Fact]
         public void J22_ReturnCheckInTakesTheReturnIntoTheWarehouse()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("P11");
-                BackBranchImportSubmit form = Open(u, (a, b, c, d) => new BackBranchImportSubmit(a, b, c, d));
-                Ui.Key(form, "BackBranchImportSubmit_KeyDown", "tbSerialNumber", "1000000408", Keys.Enter);
+                BackBranchImportSubmit form = Open<BackBranchImportSubmit>(u);
+                Key(form, "BackBranchImportSubmit_KeyDown", "tbSerialNumber", "1000000408", Keys.Enter);
                 Assert.StartsWith("1000000408退货入库成功，入总仓", Text(form, "lbOrderNumber"));
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("BI", Ui.Server.Find("1000000408").State);
                 Assert.Equal("1", Ui.Server.Find("1000000408").At);
-                Quit(form, "BackBranchImportSubmit_KeyDown");
+                Leave(form);
             });
         }
 
         [Fact]
         public void J23_TransitImportTakesTheWaybillInAtTheTransferStation()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("P13");
-                TransBranchImportSubmit form = Open(u, (a, b, c, d) => new TransBranchImportSubmit(a, b, c, d));
-                Ui.Key(form, "TransBranchImportSubmit_KeyDown", "tbSerialNumber", "1000000409", Keys.Enter);
+                TransBranchImportSubmit form = Open<TransBranchImportSubmit>(u);
+                Key(form, "TransBranchImportSubmit_KeyDown", "tbSerialNumber", "1000000409", Keys.Enter);
                 Assert.StartsWith("1000000409中转入库成功，入中转站", Text(form, "lbOrderNumber"));
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("TI", Ui.Server.Find("1000000409").State);
-                Ui.Readable(form, "lbOrderNumber", "lbSuccessCwbNum");
-                Quit(form, "TransBranchImportSubmit_KeyDown");
+                Readable(form, "lbOrderNumber", "lbSuccessCwbNum");
+                Leave(form);
             });
         }
     }

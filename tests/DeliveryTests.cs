@@ -24,21 +24,21 @@ namespace CALMEVIA.Tests
             Switch("SelectPlaySound", sound);
         }
 
-        static bool Shown(Form form, string control) { return Ui.Get<Control>(form, control).Visible; }
+        static bool Shown(Form form, string control) { return Get<Control>(form, control).Visible; }
 
         // Submits a batch with OK; the detail list it opens is read and closed with Escape. Returns its text.
         static string Batch(Form form, string box, string cwbs)
         {
             string detail = null;
-            Ui.Get<TextBox>(form, box).Text = cwbs;
-            Ui.Answers.Enqueue(f =>
+            Get<TextBox>(form, box).Text = cwbs;
+            Answers.Enqueue(f =>
             {
                 if (!(f is DeliverPodForqueryBatchDetail)) return false;
-                detail = Ui.Get<TextBox>(f, "tbPodForqueryBatchDetail").Text;
-                Ui.Call(f, "DeliverPodForqueryBatchDetail_KeyDown", null, new KeyEventArgs(Keys.Escape));
+                detail = Get<TextBox>(f, "tbPodForqueryBatchDetail").Text;
+                Call(f, "DeliverPodForqueryBatchDetail_KeyDown", null, new KeyEventArgs(Keys.Escape));
                 return true;
             });
-            Ui.Click(form, "pBOK_Click");
+            Click(form, "pBOK_Click");
             Assert.NotNull(detail);
             return detail;
         }
@@ -46,107 +46,107 @@ namespace CALMEVIA.Tests
         [Fact]
         public void J24_HandOverNamesTheCourierAndFetchesTheCourierVoice()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("zhan", 1);
                 File.Delete(Dir + "c301.wav");
-                BranchDeliverForm form = Open(u, (a, b, c, d) => new BranchDeliverForm(a, b, c, d));
+                BranchDeliverForm form = Open<BranchDeliverForm>(u);
                 Choose(form, "pbDeliverDown_Click", "cbDeliver", "张三");
-                Assert.Equal(new[] { "小件员", "张三", "李四" }, Ui.Get<ComboBox>(form, "cbDeliver").Items.Cast<string>());
-                Ui.Key(form, "BranchDeliverForm_KeyDown", "tBSerialNumber", "1000000425", Keys.Enter);
+                Assert.Equal(new[] { "小件员", "张三", "李四" }, Get<ComboBox>(form, "cbDeliver").Items.Cast<string>());
+                Key(form, "BranchDeliverForm_KeyDown", "tBSerialNumber", "1000000425", Keys.Enter);
                 Assert.Equal("1000000425（成功扫描）", Text(form, "lbOrderNumber"));
                 Assert.Equal("张三", Text(form, "lbDeliver"));
                 Assert.Equal("成功扫描 1", Text(form, "lbStatisticsInfo"));
                 Assert.Equal("", Text(form, "tBSerialNumber"));
-                Ui.Readable(form, "lbOrderNumber", "lbDeliver", "lbSendNumScanNum", "lbStatisticsInfo");
+                Readable(form, "lbOrderNumber", "lbDeliver", "lbSendNumScanNum", "lbStatisticsInfo");
                 Assert.True(File.Exists(Dir + "c301.wav"));
                 var w = Ui.Server.Find("1000000425");
                 Assert.Equal(new[] { "DL", "301" }, new[] { w.State, w.Courier });
-                Quit(form, "BranchDeliverForm_KeyDown");
+                Leave(form);
             });
         }
 
         [Fact]
         public void J24_NoCourierAnEmptyOrUnknownWaybillAndAWaybillOfTwoPieces()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("zhan", 0);
-                BranchDeliverForm form = Open(u, (a, b, c, d) => new BranchDeliverForm(a, b, c, d));
+                BranchDeliverForm form = Open<BranchDeliverForm>(u);
                 int sent = Sent("branchdeliver_submit");
-                Ui.Key(form, "BranchDeliverForm_KeyDown", "tBSerialNumber", "", Keys.Enter);
-                Ui.Key(form, "BranchDeliverForm_KeyDown", "tBSerialNumber", "1000000426", Keys.Enter);
-                Assert.Equal(new[] { "请选择小件员！" }, Ui.Dialogs);
+                Key(form, "BranchDeliverForm_KeyDown", "tBSerialNumber", "", Keys.Enter);
+                Key(form, "BranchDeliverForm_KeyDown", "tBSerialNumber", "1000000426", Keys.Enter);
+                Assert.Equal(new[] { "请选择小件员！" }, Dialogs);
                 Assert.Equal(sent, Sent("branchdeliver_submit"));
 
                 Choose(form, "pbDeliverDown_Click", "cbDeliver", "李四");
-                Ui.Key(form, "BranchDeliverForm_KeyDown", "tBSerialNumber", "1000000449", Keys.Enter);
+                Key(form, "BranchDeliverForm_KeyDown", "tBSerialNumber", "1000000449", Keys.Enter);
                 Assert.Equal("1000000449（异常扫描）", Text(form, "lbOrderNumber"));
-                Assert.Equal("1000000449单号不存在", Ui.Dialogs.Last());
+                Assert.Equal("1000000449单号不存在", Dialogs.Last());
                 Assert.Equal("成功扫描 0", Text(form, "lbStatisticsInfo"));
 
-                Ui.Key(form, "BranchDeliverForm_KeyDown", "tBSerialNumber", "1000000426", Keys.Enter);
+                Key(form, "BranchDeliverForm_KeyDown", "tBSerialNumber", "1000000426", Keys.Enter);
                 Assert.Equal("货物件数:2，扫描次数:1", Text(form, "lbSendNumScanNum"));
                 Assert.Equal("AR", Ui.Server.Find("1000000426").State);
-                Ui.Key(form, "BranchDeliverForm_KeyDown", "tBSerialNumber", "1000000426", Keys.Enter);
+                Key(form, "BranchDeliverForm_KeyDown", "tBSerialNumber", "1000000426", Keys.Enter);
                 Assert.Equal("1000000426（成功扫描）", Text(form, "lbOrderNumber"));
                 Assert.Equal("李四", Text(form, "lbDeliver"));
                 Assert.Equal(new[] { "DL", "302" }, new[] { Ui.Server.Find("1000000426").State, Ui.Server.Find("1000000426").Courier });
-                Quit(form, "BranchDeliverForm_KeyDown");
+                Leave(form);
             });
         }
 
         [Fact]
         public void J24_NetworkGoneQueuesTheSingleAndTheBatchHandOver()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("zhan", 0);
-                BranchDeliverForm form = Open(u, (a, b, c, d) => new BranchDeliverForm(a, b, c, d));
+                BranchDeliverForm form = Open<BranchDeliverForm>(u);
                 Choose(form, "pbDeliverDown_Click", "cbDeliver", "张三");
                 try
                 {
                     NetworkGone();
-                    Ui.Key(form, "BranchDeliverForm_KeyDown", "tBSerialNumber", "1000000427", Keys.Enter);
+                    Key(form, "BranchDeliverForm_KeyDown", "tBSerialNumber", "1000000427", Keys.Enter);
                 }
-                finally { Ui.ApplySettings(); }
-                Assert.Equal(new[] { "网络断开,进入异步模式!" }, Ui.Dialogs);
+                finally { ApplySettings(); }
+                Assert.Equal(new[] { "网络断开,进入异步模式!" }, Dialogs);
                 Assert.Equal("单号：1000000427已提交后台异步提交", Text(form, "lbOrderNumber"));
                 Assert.True(Shown(form, "pBCheckAsyncUD"));
                 Assert.Equal("AR", Ui.Server.Find("1000000427").State);
                 Upload("P06", "1000000427");
                 Assert.Equal("301", Ui.Server.Find("1000000427").Courier);
-                Quit(form, "BranchDeliverForm_KeyDown");
+                Leave(form);
 
-                BranchDeliverBatchSubmitForm batch = Open(u, (a, b, c, d) => new BranchDeliverBatchSubmitForm(a, b, c, d));
+                BranchDeliverBatchSubmitForm batch = Open<BranchDeliverBatchSubmitForm>(u);
                 Choose(batch, "pbDeliverDown_Click", "cbDeliver", "张三");
-                Ui.Get<TextBox>(batch, "tBSerialNumbers").Text = "1000000444";
+                Get<TextBox>(batch, "tBSerialNumbers").Text = "1000000444";
                 try
                 {
                     NetworkGone();
-                    Ui.Click(batch, "pBOK_Click");
+                    Click(batch, "pBOK_Click");
                 }
-                finally { Ui.ApplySettings(); }
-                Assert.Equal("网络断开,进入异步模式!", Ui.Dialogs.Last());
+                finally { ApplySettings(); }
+                Assert.Equal("网络断开,进入异步模式!", Dialogs.Last());
                 Assert.Equal("单号：1000000444已提交后台异步提交", Text(batch, "tBSerialNumbers"));
                 Assert.Equal("AR", Ui.Server.Find("1000000444").State);
                 Upload("P99", "1000000444");
                 Assert.Equal(new[] { "DL", "301" }, new[] { Ui.Server.Find("1000000444").State, Ui.Server.Find("1000000444").Courier });
-                Quit(batch, "BranchDeliverBatchSubmitForm_KeyDown");
+                Leave(batch);
             });
         }
 
         [Fact]
         public void J24_BatchHandOverNeedsACourierThenListsEachWaybill()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("zhan", 0);
-                BranchDeliverBatchSubmitForm form = Open(u, (a, b, c, d) => new BranchDeliverBatchSubmitForm(a, b, c, d));
+                BranchDeliverBatchSubmitForm form = Open<BranchDeliverBatchSubmitForm>(u);
                 int sent = Sent("branchdeliverbatch_submit");
-                Ui.Get<TextBox>(form, "tBSerialNumbers").Text = "1000000428";
-                Ui.Click(form, "pBOK_Click");
-                Assert.Equal(new[] { "请选择小件员！" }, Ui.Dialogs);
+                Get<TextBox>(form, "tBSerialNumbers").Text = "1000000428";
+                Click(form, "pBOK_Click");
+                Assert.Equal(new[] { "请选择小件员！" }, Dialogs);
                 Assert.Equal(sent, Sent("branchdeliverbatch_submit"));
 
                 Choose(form, "pbDeliverDown_Click", "cbDeliver", "李四");
@@ -158,29 +158,29 @@ namespace CALMEVIA.Tests
                 Assert.Equal("", Text(form, "tBSerialNumbers"));
                 foreach (string c in new[] { "1000000428", "1000000429" })
                     Assert.Equal(new[] { "DL", "302" }, new[] { Ui.Server.Find(c).State, Ui.Server.Find(c).Courier });
-                Quit(form, "BranchDeliverBatchSubmitForm_KeyDown");
+                Leave(form);
             });
         }
 
         [Fact]
         public void J25_DeliveredWithAPaymentSplitReturnedPartReturnedAndLeftEachWithItsReason()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("zhangsan", 0);
-                DeliverPodForquery form = Open(u, (a, b, c, d) => new DeliverPodForquery(a, b, c, d));
-                Ui.Key(form, "DeliverPodForquery_KeyDown", "tbSerialNumber", "1000000430", Keys.Enter);
+                DeliverPodForquery form = Open<DeliverPodForquery>(u);
+                Key(form, "DeliverPodForquery_KeyDown", "tbSerialNumber", "1000000430", Keys.Enter);
                 Assert.Equal(new[] { "1000000430", "配送", "应收100元 应退0元" }, new[] { Text(form, "lbOrderNumber"), Text(form, "lbOrderType"), Text(form, "lbOrderPay") });
-                Ui.Readable(form, "lbOrderNumber", "lbOrderType", "lbOrderPay");
+                Readable(form, "lbOrderNumber", "lbOrderType", "lbOrderPay");
                 Assert.Equal(new[] { true, true, true, true, false }, new[] { "pBSuccess", "pBBack", "pBPartBack", "pBLeaved", "pBNoBack" }.Select(b => Shown(form, b)));
-                Ui.Click(form, "pBSuccess_Click");
-                Ui.Get<TextBox>(form, "tBPayFee").Text = "60";
+                Click(form, "pBSuccess_Click");
+                Get<TextBox>(form, "tBPayFee").Text = "60";
                 Choose(form, "pbPayWay_Click", "cbPayWay", "POS");
-                Ui.Get<TextBox>(form, "tBPayFee").Text = "40";
+                Get<TextBox>(form, "tBPayFee").Text = "40";
                 Assert.Equal("现金：60元，POS：40元，支票：0元，其他：0元，共计：100元", Text(form, "lbPayWayInfo"));
                 Choose(form, "pBPodRemark_Click", "cbPodRemark", "本人签收");
-                Ui.Click(form, "pBOK_Click");
-                Assert.Equal(new[] { "反馈成功" }, Ui.Dialogs);
+                Click(form, "pBOK_Click");
+                Assert.Equal(new[] { "反馈成功" }, Dialogs);
                 var w = Ui.Server.Find("1000000430");
                 Assert.Equal("OK", w.State);
                 Assert.Equal(100, w.Paid);
@@ -192,69 +192,69 @@ namespace CALMEVIA.Tests
                     new[] { "1000000433", "pBLeaved_Click", "pbLeavedReason_Click", "cbLeavedReason", "地址不详", "LV", "反馈：分站滞留，原因：地址不详" } };
                 foreach (string[] c in cases)
                 {
-                    Ui.Key(form, "DeliverPodForquery_KeyDown", "tbSerialNumber", c[0], Keys.Enter);
-                    Ui.Click(form, c[1]);
+                    Key(form, "DeliverPodForquery_KeyDown", "tbSerialNumber", c[0], Keys.Enter);
+                    Click(form, c[1]);
                     Choose(form, c[2], c[3], c[4]);
-                    Ui.Click(form, "pBOK_Click");
-                    Assert.Equal("反馈成功", Ui.Dialogs.Last());
+                    Click(form, "pBOK_Click");
+                    Assert.Equal("反馈成功", Dialogs.Last());
                     Assert.Equal(c[5], Ui.Server.Find(c[0]).State);
                     Assert.StartsWith(c[6], Ui.Server.Find(c[0]).History.Last().Text);
                 }
-                Quit(form, "DeliverPodForquery_KeyDown");
+                Leave(form);
             });
         }
 
         [Fact]
         public void J25_UnknownOrAnotherCouriersWaybillAWrongPaymentAndNoNetworkSendNoResult()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("zhangsan", 0);
-                DeliverPodForquery form = Open(u, (a, b, c, d) => new DeliverPodForquery(a, b, c, d));
+                DeliverPodForquery form = Open<DeliverPodForquery>(u);
                 int sent = Sent("deliverpod_forquery");
-                Ui.Key(form, "DeliverPodForquery_KeyDown", "tbSerialNumber", "", Keys.Enter);
+                Key(form, "DeliverPodForquery_KeyDown", "tbSerialNumber", "", Keys.Enter);
                 Assert.Equal(sent, Sent("deliverpod_forquery"));
-                Ui.Key(form, "DeliverPodForquery_KeyDown", "tbSerialNumber", "1000000449", Keys.Enter);
-                Ui.Key(form, "DeliverPodForquery_KeyDown", "tbSerialNumber", "1000000434", Keys.Enter);
-                Assert.Equal(new[] { "1000000449单号不存在", "1000000434不是张三的派送单" }, Ui.Dialogs);
+                Key(form, "DeliverPodForquery_KeyDown", "tbSerialNumber", "1000000449", Keys.Enter);
+                Key(form, "DeliverPodForquery_KeyDown", "tbSerialNumber", "1000000434", Keys.Enter);
+                Assert.Equal(new[] { "1000000449单号不存在", "1000000434不是张三的派送单" }, Dialogs);
                 Assert.False(Shown(form, "pBSuccess"));
 
-                Ui.Key(form, "DeliverPodForquery_KeyDown", "tbSerialNumber", "1000000435", Keys.Enter);
-                Ui.Click(form, "pBSuccess_Click");
+                Key(form, "DeliverPodForquery_KeyDown", "tbSerialNumber", "1000000435", Keys.Enter);
+                Click(form, "pBSuccess_Click");
                 int submits = Sent("deliverpod_submit");
-                Ui.Get<TextBox>(form, "tBPayFee").Text = "30";
-                Ui.Click(form, "pBOK_Click");
-                Ui.Get<TextBox>(form, "tBPayFee").Text = "60";
-                Ui.Click(form, "pBOK_Click");
-                Assert.Equal(new[] { "支付金额不能小于应收金额", "支付金额不能大于应收金额" }, Ui.Dialogs.Skip(2));
+                Get<TextBox>(form, "tBPayFee").Text = "30";
+                Click(form, "pBOK_Click");
+                Get<TextBox>(form, "tBPayFee").Text = "60";
+                Click(form, "pBOK_Click");
+                Assert.Equal(new[] { "支付金额不能小于应收金额", "支付金额不能大于应收金额" }, Dialogs.Skip(2));
                 Assert.Equal(submits, Sent("deliverpod_submit"));
                 Assert.Equal("DL", Ui.Server.Find("1000000435").State);
 
                 try
                 {
                     NetworkGone();
-                    Ui.Key(form, "DeliverPodForquery_KeyDown", "tbSerialNumber", "1000000435", Keys.Enter);
+                    Key(form, "DeliverPodForquery_KeyDown", "tbSerialNumber", "1000000435", Keys.Enter);
                 }
-                finally { Ui.ApplySettings(); }
+                finally { ApplySettings(); }
                 Assert.Equal("1000000435", Text(form, "tbSerialNumber"));
-                Assert.Equal(4, Ui.Dialogs.Count);
-                Quit(form, "DeliverPodForquery_KeyDown");
+                Assert.Equal(4, Dialogs.Count);
+                Leave(form);
             });
         }
 
         [Fact]
         public void J26_BatchResultNeedsAChoiceThenCountsSuccessesAndFailures()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("zhangsan", 0);
-                DeliverPodForqueryBatch form = Open(u, (a, b, c, d) => new DeliverPodForqueryBatch(a, b, c, d));
+                DeliverPodForqueryBatch form = Open<DeliverPodForqueryBatch>(u);
                 int sent = Sent("deliverpod_submit_batch");
-                Ui.Get<TextBox>(form, "tBSerialNubmers").Text = "1000000436";
-                Ui.Click(form, "pBOK_Click");
+                Get<TextBox>(form, "tBSerialNubmers").Text = "1000000436";
+                Click(form, "pBOK_Click");
                 Assert.Equal(sent, Sent("deliverpod_submit_batch"));
 
-                Ui.Click(form, "pBSuccess_Click");
+                Click(form, "pBSuccess_Click");
                 Assert.Equal("", Text(form, "tBSerialNubmers"));
                 Choose(form, "pBPayWayID_Click", "cbPayWayID", "POS");
                 Assert.Equal("提交成功票数:2\r\n提交失败信息:\r\n", Batch(form, "tBSerialNubmers", "1000000436\n1000000437"));
@@ -265,38 +265,38 @@ namespace CALMEVIA.Tests
                     Assert.Equal("反馈：配送成功，POS", Ui.Server.Find(c).History.Last().Text);
                 }
 
-                Ui.Click(form, "pBLeaved_Click");
+                Click(form, "pBLeaved_Click");
                 Choose(form, "pBLeavedReasonID_Click", "cbLeavedReasonID", "电话无人接听");
                 Assert.Equal("提交成功票数:1\r\n提交失败信息:\r\n1000000449(单号不存在)\r\n", Batch(form, "tBSerialNubmers", "1000000438\n1000000449"));
                 Assert.Equal("LV", Ui.Server.Find("1000000438").State);
                 Assert.Equal("反馈：分站滞留，原因：电话无人接听", Ui.Server.Find("1000000438").History.Last().Text);
 
-                Ui.Click(form, "pBAllBack_Click");
+                Click(form, "pBAllBack_Click");
                 Choose(form, "pBBackReasonID_Click", "cbBackReasonID", "客户拒收");
                 Assert.Equal("提交成功票数:1\r\n提交失败信息:\r\n1000000440(是上门退订单，不能全部退货)\r\n", Batch(form, "tBSerialNubmers", "1000000439\n1000000440"));
                 Assert.Equal("BK", Ui.Server.Find("1000000439").State);
                 Assert.Equal("反馈：全部退货，原因：客户拒收", Ui.Server.Find("1000000439").History.Last().Text);
                 Assert.Equal("DL", Ui.Server.Find("1000000440").State);
-                Quit(form, "DeliverPodForqueryBatch_KeyDown");
+                Leave(form);
             });
         }
 
         // Opens the statistics as the menu does, waits for its figures and closes it; the 14 figures in screen order.
         double[] Statistics()
         {
-            DeliverPodStatistics form = Open(u, (a, b, c, d) => new DeliverPodStatistics(a, b, c, d));
-            Assert.True(Ui.Until(() => Text(form, "lbPodNoConfirmAmount") != "" && !Shown(form, "pBDeliverPodStatisticsSubmit"), 10000));
+            DeliverPodStatistics form = Open<DeliverPodStatistics>(u);
+            Assert.True(Until(() => Text(form, "lbPodNoConfirmAmount") != "" && !Shown(form, "pBDeliverPodStatisticsSubmit"), 10000));
             double[] v = new[] { "lbDeliverCwbNum", "lbDeliverCwbAmount", "lbLeavedNoPodCwbNum", "lbLeavedNoPodCwbAmount", "lbAllCwbNum", "lbAllCwbAmount",
                 "lbSuccessCwbNum", "lbSuccessCwbAmount", "lbBackCwbNum", "lbBackCwbAmount", "lbLeavedCwbNum", "lbLeavedCwbAmount",
                 "lbNopodCwbNum", "lbNopodCwbAmount", "lbPodNoConfirmCwb", "lbPodNoConfirmAmount" }.Select(l => double.Parse(Text(form, l), CultureInfo.InvariantCulture)).ToArray();
-            Quit(form, "DeliverPodStatistics_KeyDown");
+            Leave(form);
             return v;
         }
 
         [Fact]
         public void J27_StatisticsFollowTheCouriersHandOversAndResults()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("zhangsan", 0);
                 double[] before = Statistics();

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Xml;
 using Microsoft.Win32;
 using Xunit;
+using static CALMEVIA.Tests.Ui;
 
 namespace CALMEVIA.Tests
 {
@@ -19,7 +20,7 @@ namespace CALMEVIA.Tests
         static SystemConfigForm OpenConfig()
         {
             Dictionary<string, string> u = Ui.Login("admin", "123456");
-            return Ui.Show(new SystemConfigForm(u["username"], u["authtoken"], u["realname"], u["branchname"]));
+            return Show(new SystemConfigForm(u["username"], u["authtoken"], u["realname"], u["branchname"]));
         }
 
         static int Reg(string name)
@@ -32,11 +33,11 @@ namespace CALMEVIA.Tests
         {
             int[] kept = Names.Select(Reg).ToArray();
             if (offline) Environment.SetEnvironmentVariable("JQ_PRINTER_OFFLINE", "1");
-            try { Ui.Run(body); }
+            try { Run(body); }
             finally
             {
                 Environment.SetEnvironmentVariable("JQ_PRINTER_OFFLINE", null);
-                Ui.ApplySettings();
+                ApplySettings();
                 RegistryKey key = Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true);
                 for (int i = 0; i < Names.Length; i++) key.SetValue(Names[i], kept[i], RegistryValueKind.DWord);
                 key.Close();
@@ -45,11 +46,11 @@ namespace CALMEVIA.Tests
 
         static void Scan(BTPrinterCfgForm bt)
         {
-            Ui.Click(bt, "pbScanPrinter_Click");
-            Assert.True(Ui.Until(() => Ui.Get<Control>(bt, "pbConnectPrinter").Visible, 10000));
+            Click(bt, "pbScanPrinter_Click");
+            Assert.True(Until(() => Get<Control>(bt, "pbConnectPrinter").Visible, 10000));
         }
 
-        static string Status(BTPrinterCfgForm bt) { return Ui.Get<Label>(bt, "lbStatus").Text; }
+        static string Status(BTPrinterCfgForm bt) { return Get<Label>(bt, "lbStatus").Text; }
 
         [Fact]
         public void J6_TheBluetoothIconScansPairsAndConnectsThePrinter()
@@ -60,28 +61,28 @@ namespace CALMEVIA.Tests
                 string row = null, addr = null, status = null;
                 bool connected = false, scanning = false;
                 // Answered step by step as the dialog runs: scan, then pick the row and connect once found.
-                Ui.Answers.Enqueue(f =>
+                Answers.Enqueue(f =>
                 {
                     BTPrinterCfgForm bt = f as BTPrinterCfgForm;
                     if (bt == null) return false;
-                    if (!scanning) { scanning = true; Ui.Click(bt, "pbScanPrinter_Click"); return false; }
-                    if (!Ui.Get<Control>(bt, "pbConnectPrinter").Visible) return false;
-                    ListView list = Ui.Get<ListView>(bt, "listView1");
+                    if (!scanning) { scanning = true; Click(bt, "pbScanPrinter_Click"); return false; }
+                    if (!Get<Control>(bt, "pbConnectPrinter").Visible) return false;
+                    ListView list = Get<ListView>(bt, "listView1");
                     row = list.Items.Count + ":" + list.Items[0].Text + " " + list.Items[0].SubItems[1].Text;
                     list.Items[0].Selected = true;
-                    addr = Ui.Get<TextBox>(bt, "txtAddr").Text;
-                    Ui.Click(bt, "pbConnectPrinter_Click");
+                    addr = Get<TextBox>(bt, "txtAddr").Text;
+                    Click(bt, "pbConnectPrinter_Click");
                     status = Status(bt);
-                    Ui.Call(bt, "BTPrinterCfgForm_KeyDown", null, new KeyEventArgs(Keys.Escape));
+                    Call(bt, "BTPrinterCfgForm_KeyDown", null, new KeyEventArgs(Keys.Escape));
                     connected = bt.bConnected;
                     return true;
                 });
-                Ui.Click(config, "pBBT_Click");
+                Click(config, "pBBT_Click");
                 Assert.Equal("1:BT-PRINTER " + Printer, row);
                 Assert.Equal(Printer, addr);
                 Assert.Equal("蓝牙打印机连接成功！", status);
                 Assert.True(connected);
-                Ui.Key(config, "SystemConfigForm_KeyDown", null, null, Keys.Escape);
+                Key(config, "SystemConfigForm_KeyDown", null, null, Keys.Escape);
                 Assert.True(config.IsDisposed);
             });
         }
@@ -92,28 +93,28 @@ namespace CALMEVIA.Tests
             WithSettings(false, delegate
             {
                 // A printer already in reach: the form says so and does not search.
-                BTPrinterCfgForm bt = Ui.Show(new BTPrinterCfgForm());
-                Ui.Click(bt, "pbScanPrinter_Click");
-                Ui.Pump(2000);
-                Assert.Empty(Ui.Get<ListView>(bt, "listView1").Items);
-                Ui.Key(bt, "BTPrinterCfgForm_KeyDown", null, null, Keys.Escape);
+                BTPrinterCfgForm bt = Show(new BTPrinterCfgForm());
+                Click(bt, "pbScanPrinter_Click");
+                Pump(2000);
+                Assert.Empty(Get<ListView>(bt, "listView1").Items);
+                Key(bt, "BTPrinterCfgForm_KeyDown", null, null, Keys.Escape);
 
                 Environment.SetEnvironmentVariable("JQ_PRINTER_OFFLINE", "1");
-                bt = Ui.Show(new BTPrinterCfgForm());
+                bt = Show(new BTPrinterCfgForm());
                 Scan(bt);
-                Ui.Get<ListView>(bt, "listView1").Items[0].Selected = true;
-                Ui.Get<TextBox>(bt, "txtPin").Text = "";
-                Ui.Click(bt, "pbConnectPrinter_Click");
+                Get<ListView>(bt, "listView1").Items[0].Selected = true;
+                Get<TextBox>(bt, "txtPin").Text = "";
+                Click(bt, "pbConnectPrinter_Click");
                 Assert.Equal("请先输入打印机MAC地址或PIN码！", Status(bt));
-                Ui.Get<TextBox>(bt, "txtPin").Text = "0000";
-                Ui.Get<TextBox>(bt, "txtAddr").Text = "";
-                Ui.Click(bt, "pbConnectPrinter_Click");
+                Get<TextBox>(bt, "txtPin").Text = "0000";
+                Get<TextBox>(bt, "txtAddr").Text = "";
+                Click(bt, "pbConnectPrinter_Click");
                 Assert.Equal("请先输入打印机MAC地址或PIN码！", Status(bt));
-                Ui.Get<TextBox>(bt, "txtAddr").Text = "00:11:22:33:44:66";
-                Ui.Click(bt, "pbConnectPrinter_Click");
+                Get<TextBox>(bt, "txtAddr").Text = "00:11:22:33:44:66";
+                Click(bt, "pbConnectPrinter_Click");
                 Assert.Equal("蓝牙打印机配对失败！", Status(bt));
                 Assert.False(bt.bConnected);
-                Ui.Key(bt, "BTPrinterCfgForm_KeyDown", null, null, Keys.Escape);
+                Key(bt, "BTPrinterCfgForm_KeyDown", null, null, Keys.Escape);
                 Assert.True(bt.IsDisposed);
             });
         }
@@ -127,8 +128,8 @@ namespace CALMEVIA.Tests
 
         static void DownloadWavs(SystemConfigForm config)
         {
-            Ui.Click(config, "pBUpdateWavFiles_Click");
-            Assert.True(Ui.Until(() => Ui.Dialogs.Count > 0 && !Ui.Get<bool>(config, "bDowningWavFiles"), 30000));
+            Click(config, "pBUpdateWavFiles_Click");
+            Assert.True(Until(() => Dialogs.Count > 0 && !Get<bool>(config, "bDowningWavFiles"), 30000));
         }
 
         [Fact]
@@ -142,27 +143,27 @@ namespace CALMEVIA.Tests
                 string[] wavs = ServerWavs();
                 foreach (string w in wavs.Where(w => w.StartsWith("c30"))) File.Delete(Dir + w);
                 SystemConfigForm config = OpenConfig();
-                Assert.True(Ui.Get<CheckBox>(config, "chbPlaySound").Checked);
-                Ui.Click(config, "pbSelectPlaySound_Click");
-                Ui.Click(config, "pbSelectPrintFee_Click");
-                Ui.Get<TextBox>(config, "tBL").Text = "5";
-                Ui.Get<TextBox>(config, "tBW").Text = "3";
-                Ui.Get<TextBox>(config, "tBC").Text = "10";
+                Assert.True(Get<CheckBox>(config, "chbPlaySound").Checked);
+                Click(config, "pbSelectPlaySound_Click");
+                Click(config, "pbSelectPrintFee_Click");
+                Get<TextBox>(config, "tBL").Text = "5";
+                Get<TextBox>(config, "tBW").Text = "3";
+                Get<TextBox>(config, "tBC").Text = "10";
                 int sent = Ui.Server.Log.Count;
                 DownloadWavs(config);
-                Assert.Equal(new[] { "下载完毕，成功" + wavs.Length + "个，失败0个" }, Ui.Dialogs);
+                Assert.Equal(new[] { "下载完毕，成功" + wavs.Length + "个，失败0个" }, Dialogs);
                 Assert.All(wavs, w => Assert.True(File.Exists(Dir + w), w));
                 Assert.Contains(Ui.Server.Log.Skip(sent), l => l.Contains(" admin selectwavfiles_submit ") && l.Contains("-> 000000"));
                 Assert.False(string.IsNullOrEmpty(Win32Api.hst["0_0_0_P17"] as string));
-                Ui.Key(config, "SystemConfigForm_KeyDown", null, null, Keys.Enter);
+                Key(config, "SystemConfigForm_KeyDown", null, null, Keys.Enter);
                 Assert.True(config.IsDisposed);
                 Assert.Equal(new[] { 0, 1, 0, 5, 3, 10 }, Names.Select(Reg).ToArray());
 
                 config = OpenConfig();
-                Assert.False(Ui.Get<CheckBox>(config, "chbPlaySound").Checked);
-                Assert.True(Ui.Get<CheckBox>(config, "chbPrint").Checked);
-                Assert.Equal("5", Ui.Get<TextBox>(config, "tBL").Text);
-                Ui.Key(config, "SystemConfigForm_KeyDown", null, null, Keys.Escape);
+                Assert.False(Get<CheckBox>(config, "chbPlaySound").Checked);
+                Assert.True(Get<CheckBox>(config, "chbPrint").Checked);
+                Assert.Equal("5", Get<TextBox>(config, "tBL").Text);
+                Key(config, "SystemConfigForm_KeyDown", null, null, Keys.Escape);
             });
         }
 
@@ -173,12 +174,12 @@ namespace CALMEVIA.Tests
             {
                 int sound = Reg("SelectPlaySound");
                 SystemConfigForm config = OpenConfig();
-                Ui.Click(config, "pbSelectPlaySound_Click");
-                Ui.Get<TextBox>(config, "tBL").Text = "12";
-                Ui.Get<TextBox>(config, "tBW").Text = "x";
-                Ui.Get<TextBox>(config, "tBC").Text = "25";
-                Assert.Equal(new[] { "7", "4", "20" }, new[] { "tBL", "tBW", "tBC" }.Select(t => Ui.Get<TextBox>(config, t).Text).ToArray());
-                Ui.Key(config, "SystemConfigForm_KeyDown", null, null, Keys.Escape);
+                Click(config, "pbSelectPlaySound_Click");
+                Get<TextBox>(config, "tBL").Text = "12";
+                Get<TextBox>(config, "tBW").Text = "x";
+                Get<TextBox>(config, "tBC").Text = "25";
+                Assert.Equal(new[] { "7", "4", "20" }, new[] { "tBL", "tBW", "tBC" }.Select(t => Get<TextBox>(config, t).Text).ToArray());
+                Key(config, "SystemConfigForm_KeyDown", null, null, Keys.Escape);
                 Assert.True(config.IsDisposed);
                 Assert.Equal(new[] { sound, 7, 4, 20 }, new[] { "SelectPlaySound", "PrintLength", "PrintWidth", "PrintCharCount" }.Select(Reg).ToArray());
             });
@@ -190,15 +191,15 @@ namespace CALMEVIA.Tests
             WithSettings(false, delegate
             {
                 SystemConfigForm config = OpenConfig();
-                Ui.NetworkGone();
+                NetworkGone();
                 DownloadWavs(config);
-                Assert.Equal(new[] { "请求文件列表失败" }, Ui.Dialogs);
-                Ui.ApplySettings();
+                Assert.Equal(new[] { "请求文件列表失败" }, Dialogs);
+                ApplySettings();
                 Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true).SetValue("DownWavUrlHeader", "http://127.0.0.1:1/dmp");
-                Ui.Dialogs.Clear();
+                Dialogs.Clear();
                 DownloadWavs(config);
-                Assert.Equal(new[] { "下载完毕，成功0个，失败" + ServerWavs().Length + "个" }, Ui.Dialogs);
-                Ui.Key(config, "SystemConfigForm_KeyDown", null, null, Keys.Escape);
+                Assert.Equal(new[] { "下载完毕，成功0个，失败" + ServerWavs().Length + "个" }, Dialogs);
+                Key(config, "SystemConfigForm_KeyDown", null, null, Keys.Escape);
             });
         }
     }

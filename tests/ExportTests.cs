@@ -29,28 +29,28 @@ namespace CALMEVIA.Tests
 
         WarehouseExportForm Export(int mode)
         {
-            return Open(u, (a, b, c, d) => new WarehouseExportForm(a, b, c, d, mode));
+            return Open<WarehouseExportForm>(u, mode);
         }
 
         [Fact]
         public void J11_ReturnScanNeedsAReturnStationThenSendsTheWaybillThere()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("P21");
                 WarehouseExportForm form = Export(3);
                 int sent = Sent("branchbackexport_submit");
-                Ui.Key(form, Wef, "tBSerialNumber", "1000000301", Keys.Enter);
-                Assert.Equal(new[] { "请选择目的站！" }, Ui.Dialogs);
+                Key(form, Wef, "tBSerialNumber", "1000000301", Keys.Enter);
+                Assert.Equal(new[] { "请选择目的站！" }, Dialogs);
                 Assert.Equal(sent, Sent("branchbackexport_submit"));
                 Assert.Equal("1000000301", Text(form, "tBSerialNumber"));
                 Choose(form, "pbDestStationDown_Click", "cbDestStation", "退货站");
-                Ui.Key(form, Wef, "tBSerialNumber", "1000000301", Keys.Enter);
+                Key(form, Wef, "tBSerialNumber", "1000000301", Keys.Enter);
                 Assert.StartsWith("1000000301退货出站成功，发往退货站", Text(form, "lbOrderNumber"));
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("BO", Ui.Server.Find("1000000301").State);
                 Assert.Equal("6", Ui.Server.Find("1000000301").To);
-                Quit(form, Wef);
+                Leave(form);
             });
         }
 
@@ -60,22 +60,22 @@ namespace CALMEVIA.Tests
             Environment.SetEnvironmentVariable("JQ_PRINTER_OUT", Printer);
             try
             {
-                Ui.Run(delegate
+                Run(delegate
                 {
                     Login("P03");
                     WarehouseExportForm form = Export(0);
                     Choose(form, "pbDestStationDown_Click", "cbDestStation", "东城站");
                     Choose(form, "pbDriverDown_Click", "cbDriver", "王师傅");
                     Choose(form, "pbTruckDown_Click", "cbTruck", "京A12345");
-                    Ui.Key(form, Wef, "tBSerialNumber", "1000000302", Keys.Enter);
+                    Key(form, Wef, "tBSerialNumber", "1000000302", Keys.Enter);
                     Assert.StartsWith("1000000302出库扫描成功，发往东城站，司机王师傅，车辆京A12345", Text(form, "lbOrderNumber"));
                     Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                     Assert.Equal("", Text(form, "tBSerialNumber"));
-                    Ui.Readable(form, "lbSuccessCwbNum");
+                    Readable(form, "lbSuccessCwbNum");
                     Assert.Contains("东城站", File.ReadAllText(Printer));
                     var w = Ui.Server.Find("1000000302");
                     Assert.Equal(new[] { "OUT", "2", "21", "31" }, new[] { w.State, w.To, w.Driver, w.Truck });
-                    Quit(form, Wef);
+                    Leave(form);
                 });
             }
             finally { Environment.SetEnvironmentVariable("JQ_PRINTER_OUT", null); }
@@ -84,50 +84,50 @@ namespace CALMEVIA.Tests
         [Fact]
         public void J12_ABranchOtherThanTheDestinationAsksAndSendsTheOkOrCancelUrl()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("P03");
                 WarehouseExportForm form = Export(0);
                 Choose(form, "pbDestStationDown_Click", "cbDestStation", "东城站");
-                Ui.Key(form, Wef, "tBSerialNumber", "1000000303", Keys.Enter);
-                Assert.Equal(new[] { "1000000303的目的站是西城站，确定发往东城站？" }, Ui.Dialogs);
-                Assert.True(Ui.Until(() => Text(form, "lbSuccessCwbNum") == "1", 10000));
+                Key(form, Wef, "tBSerialNumber", "1000000303", Keys.Enter);
+                Assert.Equal(new[] { "1000000303的目的站是西城站，确定发往东城站？" }, Dialogs);
+                Assert.True(Until(() => Text(form, "lbSuccessCwbNum") == "1", 10000));
                 Assert.StartsWith("1000000303出库扫描成功，发往东城站", Text(form, "lbOrderNumber"));
                 Assert.Equal("OUT", Ui.Server.Find("1000000303").State);
 
-                Ui.Answers.Enqueue(f => { Ui.Dialogs.Add(Ui.Get<Label>(f, "lbErrorInfo").Text); Ui.Click(f, "pbInfoCancel_Click"); return true; });
-                Ui.Key(form, Wef, "tBSerialNumber", "1000000304", Keys.Enter);
-                Assert.Equal("1000000304的目的站是西城站，确定发往东城站？", Ui.Dialogs.Last());
-                Assert.True(Ui.Until(() => Sent("popup_cancel") > 0 && Text(form, "lbOrderNumber").Contains("已取消出库"), 10000));
+                Answers.Enqueue(f => { Dialogs.Add(Get<Label>(f, "lbErrorInfo").Text); Click(f, "pbInfoCancel_Click"); return true; });
+                Key(form, Wef, "tBSerialNumber", "1000000304", Keys.Enter);
+                Assert.Equal("1000000304的目的站是西城站，确定发往东城站？", Dialogs.Last());
+                Assert.True(Until(() => Sent("popup_cancel") > 0 && Text(form, "lbOrderNumber").Contains("已取消出库"), 10000));
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("IN", Ui.Server.Find("1000000304").State);
-                Quit(form, Wef);
+                Leave(form);
             });
         }
 
         [Fact]
         public void J12_AnEmptyOrUnknownWaybillIsNotCountedAndWithoutNetworkTheScanIsQueued()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("P03");
                 WarehouseExportForm form = Export(0);
                 int sent = Sent("warehouseexport_submit");
-                Ui.Key(form, Wef, "tBSerialNumber", "", Keys.Enter);
+                Key(form, Wef, "tBSerialNumber", "", Keys.Enter);
                 Assert.Equal(sent, Sent("warehouseexport_submit"));
-                Ui.Key(form, Wef, "tBSerialNumber", "1000000339", Keys.Enter);
+                Key(form, Wef, "tBSerialNumber", "1000000339", Keys.Enter);
                 Assert.Equal("1000000339单号不存在", Text(form, "lbOrderNumber"));
                 Assert.Equal("0", Text(form, "lbSuccessCwbNum"));
 
                 try
                 {
                     NetworkGone();
-                    Ui.Key(form, Wef, "tBSerialNumber", "1000000314", Keys.Enter);
+                    Key(form, Wef, "tBSerialNumber", "1000000314", Keys.Enter);
                 }
-                finally { Ui.ApplySettings(); }
-                Assert.Equal(new[] { "网络断开,进入异步模式!" }, Ui.Dialogs);
+                finally { ApplySettings(); }
+                Assert.Equal(new[] { "网络断开,进入异步模式!" }, Dialogs);
                 Assert.Equal("单号：1000000314已提交后台异步提交", Text(form, "lbOrderNumber"));
-                Assert.True(Ui.Get<Control>(form, "pBCheckAsyncUD").Visible);
+                Assert.True(Get<Control>(form, "pBCheckAsyncUD").Visible);
                 Assert.Equal("IN", Ui.Server.Find("1000000314").State);
 
                 int n = Win32Api.GetUploadOrderNumberByType("P03");
@@ -137,156 +137,156 @@ namespace CALMEVIA.Tests
                 Assert.True(i >= 0);
                 Assert.StartsWith("1000000314出库扫描成功，发往东城站", Win32Api.UploadAsyncOrder(time[i]));
                 Assert.Equal("OUT", Ui.Server.Find("1000000314").State);
-                Quit(form, Wef);
+                Leave(form);
             });
         }
 
         [Fact]
         public void J13_UrgentAndWarehouseToWarehouseExportKeepTheirOwnCounters()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("P03U");
                 Win32Api.SetHandledSerialNum("P20", 0);
                 int normal = Win32Api.GetHandledSerialNum("P03");
                 WarehouseExportForm form = Export(1);
-                Ui.Key(form, Wef, "tBSerialNumber", "1000000305", Keys.Enter);
+                Key(form, Wef, "tBSerialNumber", "1000000305", Keys.Enter);
                 Assert.StartsWith("1000000305出库扫描成功，发往西城站", Text(form, "lbOrderNumber"));
                 Assert.Equal("西城站", Text(form, "cbDestStation"));
                 // Urgent goes to the chosen station without asking, though 1000000306 is bound for 南城站.
-                Ui.Key(form, Wef, "tBSerialNumber", "1000000306", Keys.Enter);
-                Assert.Empty(Ui.Dialogs);
+                Key(form, Wef, "tBSerialNumber", "1000000306", Keys.Enter);
+                Assert.Empty(Dialogs);
                 Assert.StartsWith("1000000306出库扫描成功，发往西城站", Text(form, "lbOrderNumber"));
                 Assert.Equal("2", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("3", Ui.Server.Find("1000000306").To);
-                Quit(form, Wef);
+                Leave(form);
 
                 form = Export(2);
                 Choose(form, "pbDestStationDown_Click", "cbDestStation", "北区库房");
-                Assert.Equal(new[] { "目的站", "北区库房" }, Ui.Get<ComboBox>(form, "cbDestStation").Items.Cast<string>());
-                Ui.Key(form, Wef, "tBSerialNumber", "1000000307", Keys.Enter);
+                Assert.Equal(new[] { "目的站", "北区库房" }, Get<ComboBox>(form, "cbDestStation").Items.Cast<string>());
+                Key(form, Wef, "tBSerialNumber", "1000000307", Keys.Enter);
                 Assert.StartsWith("1000000307出库扫描成功，发往北区库房", Text(form, "lbOrderNumber"));
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("5", Ui.Server.Find("1000000307").To);
                 Assert.Equal(2, Win32Api.GetHandledSerialNum("P03U"));
                 Assert.Equal(normal, Win32Api.GetHandledSerialNum("P03"));
-                Quit(form, Wef);
+                Leave(form);
             });
         }
 
         [Fact]
         public void J14_BaleExportTakesABaleNumberThenWaybillsIntoIt()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("P3B");
-                WarehouseExportBaleForm form = Open(u, (a, b, c, d) => new WarehouseExportBaleForm(a, b, c, d));
-                Ui.Key(form, "WarehouseExportBaleForm_KeyDown", "tbBaleNo", "0", Keys.Enter);
-                Assert.Equal(new[] { "包号不能为0" }, Ui.Dialogs);
-                Ui.Key(form, "WarehouseExportBaleForm_KeyDown", "tbBaleNo", "9301", Keys.Enter);
-                Assert.False(Ui.Get<Control>(form, "tbBaleNo").Enabled);
-                Assert.True(Ui.Get<Control>(form, "tBSerialNumber").Visible);
-                Ui.Key(form, "WarehouseExportBaleForm_KeyDown", "tBSerialNumber", "1000000308", Keys.Enter);
+                WarehouseExportBaleForm form = Open<WarehouseExportBaleForm>(u);
+                Key(form, "WarehouseExportBaleForm_KeyDown", "tbBaleNo", "0", Keys.Enter);
+                Assert.Equal(new[] { "包号不能为0" }, Dialogs);
+                Key(form, "WarehouseExportBaleForm_KeyDown", "tbBaleNo", "9301", Keys.Enter);
+                Assert.False(Get<Control>(form, "tbBaleNo").Enabled);
+                Assert.True(Get<Control>(form, "tBSerialNumber").Visible);
+                Key(form, "WarehouseExportBaleForm_KeyDown", "tBSerialNumber", "1000000308", Keys.Enter);
                 Assert.StartsWith("1000000308出库扫描成功，发往东城站，包号9301", Text(form, "lbOrderNumber"));
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("9301", Ui.Server.Find("1000000308").Bale);
-                Ui.Readable(form, "lbSuccessCwbNum");
-                Ui.Click(form, "pBWareHouseFinishExportSubmit_Click");
+                Readable(form, "lbSuccessCwbNum");
+                Click(form, "pBWareHouseFinishExportSubmit_Click");
                 Assert.Equal(0, Win32Api.GetHandledSerialNum("P3B"));
-                Assert.True(Ui.Get<Control>(form, "tbBaleNo").Enabled);
-                Quit(form, "WarehouseExportBaleForm_KeyDown");
+                Assert.True(Get<Control>(form, "tbBaleNo").Enabled);
+                Leave(form);
             });
         }
 
         [Fact]
         public void J15_BranchReturnExportSendsTheReturnToTheWarehouse()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("P09");
-                BranchBackExportForm form = Open(u, (a, b, c, d) => new BranchBackExportForm(a, b, c, d));
+                BranchBackExportForm form = Open<BranchBackExportForm>(u);
                 Choose(form, "pbDriverDown_Click", "cbDriver", "赵师傅");
-                Ui.Key(form, "BranchBackExportForm_KeyDown", "tBSerialNumber", "1000000309", Keys.Enter);
+                Key(form, "BranchBackExportForm_KeyDown", "tBSerialNumber", "1000000309", Keys.Enter);
                 Assert.StartsWith("1000000309退货出站成功，发往总仓，司机赵师傅", Text(form, "lbOrderNumber"));
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("BO", Ui.Server.Find("1000000309").State);
-                Ui.Readable(form, "lbSuccessCwbNum");
-                Quit(form, "BranchBackExportForm_KeyDown");
+                Readable(form, "lbSuccessCwbNum");
+                Leave(form);
             });
         }
 
         [Fact]
         public void J16_TransferExportNeedsAReason()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("P10");
                 WarehouseExportForm form = Export(4);
-                Ui.Key(form, Wef, "tBSerialNumber", "1000000310", Keys.Enter);
-                Assert.Equal(new[] { "请选择中转原因！" }, Ui.Dialogs);
+                Key(form, Wef, "tBSerialNumber", "1000000310", Keys.Enter);
+                Assert.Equal(new[] { "请选择中转原因！" }, Dialogs);
                 Choose(form, "pbTransDown_Click", "cbTrans", "超区");
-                Ui.Key(form, Wef, "tBSerialNumber", "1000000310", Keys.Enter);
+                Key(form, Wef, "tBSerialNumber", "1000000310", Keys.Enter);
                 Assert.StartsWith("1000000310中转出站成功，发往中转站，原因：超区", Text(form, "lbOrderNumber"));
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("7", Ui.Server.Find("1000000310").To);
-                Quit(form, Wef);
+                Leave(form);
             });
         }
 
         [Fact]
         public void J17_ReturnResendNeedsAStation()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("P12");
-                BackBranchExportSubmit form = Open(u, (a, b, c, d) => new BackBranchExportSubmit(a, b, c, d));
-                Ui.Key(form, "BackBranchExportSubmit_KeyDown", "tBSerialNumber", "1000000311", Keys.Enter);
-                Assert.Equal(new[] { "请选择站点！" }, Ui.Dialogs);
+                BackBranchExportSubmit form = Open<BackBranchExportSubmit>(u);
+                Key(form, "BackBranchExportSubmit_KeyDown", "tBSerialNumber", "1000000311", Keys.Enter);
+                Assert.Equal(new[] { "请选择站点！" }, Dialogs);
                 Choose(form, "pbDestStationDown_Click", "cbDestStation", "西城站");
-                Ui.Key(form, "BackBranchExportSubmit_KeyDown", "tBSerialNumber", "1000000311", Keys.Enter);
+                Key(form, "BackBranchExportSubmit_KeyDown", "tBSerialNumber", "1000000311", Keys.Enter);
                 Assert.StartsWith("1000000311退货再投成功，发往西城站", Text(form, "lbOrderNumber"));
                 Assert.Equal("1", Text(form, "lbFinishSubmitInfo"));
                 Assert.Equal("OUT", Ui.Server.Find("1000000311").State);
-                Quit(form, "BackBranchExportSubmit_KeyDown");
+                Leave(form);
             });
         }
 
         [Fact]
         public void J18_TransitExportWithDestinationDriverAndTruck()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("P14");
-                TransBranchExportSubmit form = Open(u, (a, b, c, d) => new TransBranchExportSubmit(a, b, c, d));
-                Ui.Key(form, "TransBranchExportSubmit_KeyDown", "tBSerialNumber", "1000000312", Keys.Enter);
-                Assert.Equal(new[] { "请选择站点！" }, Ui.Dialogs);
+                TransBranchExportSubmit form = Open<TransBranchExportSubmit>(u);
+                Key(form, "TransBranchExportSubmit_KeyDown", "tBSerialNumber", "1000000312", Keys.Enter);
+                Assert.Equal(new[] { "请选择站点！" }, Dialogs);
                 Choose(form, "pbDestStationDown_Click", "cbDestStation", "南城站");
                 Choose(form, "pbDriverDown_Click", "cbDriver", "赵师傅");
                 Choose(form, "pbTruckDown_Click", "cbTruck", "京B67890");
-                Ui.Key(form, "TransBranchExportSubmit_KeyDown", "tBSerialNumber", "1000000312", Keys.Enter);
+                Key(form, "TransBranchExportSubmit_KeyDown", "tBSerialNumber", "1000000312", Keys.Enter);
                 Assert.StartsWith("1000000312中转出库成功，发往南城站，司机赵师傅，车辆京B67890", Text(form, "lbOrderNumber"));
                 Assert.Equal("1", Text(form, "lbSuccessCwbNum"));
                 Assert.Equal("OUT", Ui.Server.Find("1000000312").State);
-                Quit(form, "TransBranchExportSubmit_KeyDown");
+                Leave(form);
             });
         }
 
         [Fact]
         public void J19_ReturnToSupplierChecksTheSupplier()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 Login("P18");
-                BackToCustomerExportSubmit form = Open(u, (a, b, c, d) => new BackToCustomerExportSubmit(a, b, c, d));
+                BackToCustomerExportSubmit form = Open<BackToCustomerExportSubmit>(u);
                 Choose(form, "pbCustomerDown_Click", "cbCustomer", "家居直销");
-                Ui.Key(form, "BackToCustomerExportSubmit_KeyDown", "tBSerialNumber", "1000000313", Keys.Enter);
+                Key(form, "BackToCustomerExportSubmit_KeyDown", "tBSerialNumber", "1000000313", Keys.Enter);
                 Assert.Equal("1000000313不是家居直销的订单", Text(form, "lbOrderNumber"));
                 Assert.Equal("BI", Ui.Server.Find("1000000313").State);
                 Choose(form, "pbCustomerDown_Click", "cbCustomer", "乐购网");
-                Ui.Key(form, "BackToCustomerExportSubmit_KeyDown", "tBSerialNumber", "1000000313", Keys.Enter);
+                Key(form, "BackToCustomerExportSubmit_KeyDown", "tBSerialNumber", "1000000313", Keys.Enter);
                 Assert.StartsWith("1000000313退供应商出库成功，退回乐购网", Text(form, "lbOrderNumber"));
                 Assert.Equal("SO", Ui.Server.Find("1000000313").State);
-                Quit(form, "BackToCustomerExportSubmit_KeyDown");
+                Leave(form);
             });
         }
     }

@@ -130,11 +130,6 @@ namespace CALMEVIA.Tests
             return (T)o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
         }
 
-        public static void Set(object o, string field, object value)
-        {
-            o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
-        }
-
         public static object Call(object o, string method, params object[] args)
         {
             try
@@ -153,10 +148,11 @@ namespace CALMEVIA.Tests
             cb.DroppedDown = false;
         }
 
-        // Opens a screen with the arguments its menu passes for the user logged in as u.
-        public static T Open<T>(Dictionary<string, string> u, Func<string, string, string, string, T> screen) where T : Form
+        // Opens a screen with the arguments its menu passes for the user logged in as u, and any more (a mode).
+        public static T Open<T>(Dictionary<string, string> u, params object[] more) where T : Form
         {
-            return Show(screen(u["username"], u["authtoken"], u["realname"], u["branchname"]));
+            object[] args = { u["username"], u["authtoken"], u["realname"], u["branchname"] };
+            return Show((T)Activator.CreateInstance(typeof(T), args.Concat(more).ToArray()));
         }
 
         // A switch the user keeps in the system settings (SelectPlaySound, SelectPrint, SelectPrintFee).
@@ -171,28 +167,27 @@ namespace CALMEVIA.Tests
 
         public static int Sent(string request) { return Server.Log.ToArray().Count(l => l.Contains(" " + request + " ")); }
 
-        // Escape, as the user leaves a screen.
-        public static void Quit(Form form, string keys)
+        // Submits go to a closed port, or the one given, until ApplySettings() restores the settings.
+        public static void NetworkGone(int port = 1)
         {
-            Key(form, keys, null, null, Keys.Escape);
-            Xunit.Assert.True(form.IsDisposed);
+            Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true).SetValue("UrlHeader", "http://127.0.0.1:" + port + "/dmp/submit");
         }
 
-        // Submits go to a closed port until ApplySettings() restores the settings.
-        public static void NetworkGone()
+        // Runs body on a background thread until it ends or throws, as a listener does when it is closed.
+        public static void Background(ThreadStart body)
         {
-            Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true).SetValue("UrlHeader", "http://127.0.0.1:1/dmp/submit");
+            new Thread(delegate () { try { body(); } catch (Exception) { } }) { IsBackground = true }.Start();
         }
 
-        // Replays the newest queued record of a waybill as the background uploader would.
-        public static void Upload(string type, string cwb)
+        // Replays the newest queued record of a waybill by hand, as the queue screen does; returns the reply's info.
+        public static string Upload(string type, string cwb)
         {
             int n = Win32Api.GetUploadOrderNumberByType(type);
             string[] time = new string[n], no = new string[n], x = new string[n];
             Win32Api.GetUploadOrderNumberState(type, time, no, x, x, x, x, x, x);
             int i = Array.LastIndexOf(no, cwb);
             Xunit.Assert.True(i >= 0);
-            Win32Api.UploadAsyncOrder(time[i]);
+            return Win32Api.UploadAsyncOrder(time[i]);
         }
 
         // Mono's Label draws no line that does not fit whole, so a result label must be as tall as its font.

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
+using static CALMEVIA.Tests.Ui;
 
 namespace CALMEVIA.Tests
 {
@@ -12,8 +13,8 @@ namespace CALMEVIA.Tests
     {
         static void Quit(FormLogin login)
         {
-            Ui.Key(login, "FormLogin_KeyDown", null, null, Keys.Escape);
-            Assert.True(Ui.Until(() => login.IsDisposed, 5000));
+            Key(login, "FormLogin_KeyDown", null, null, Keys.Escape);
+            Assert.True(Until(() => login.IsDisposed, 5000));
         }
 
         // The tiles that show, in the slots Win32Api.iButtonX/Y give them in this order; the others are hidden.
@@ -21,7 +22,7 @@ namespace CALMEVIA.Tests
         {
             foreach (string tile in tiles)
             {
-                Control control = Ui.Get<Control>(menu, tile);
+                Control control = Get<Control>(menu, tile);
                 int slot = Array.IndexOf(shown, tile);
                 Assert.True(control.Visible == slot >= 0, tile);
                 if (slot >= 0 && !designerPlaces) Assert.Equal(new Point(Win32Api.iButtonX[slot], Win32Api.iButtonY[slot]), control.Location);
@@ -31,18 +32,18 @@ namespace CALMEVIA.Tests
         [Fact]
         public void J4_LoginShowsTheMenuWithExactlyTheTilesOfTheUsersRights()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
-                FormLogin login = Ui.Start();
-                MainMenuForm menu = Ui.LogIn(login, "zhan");
+                FormLogin login = Start();
+                MainMenuForm menu = LogIn(login, "zhan");
                 Assert.NotNull(menu);
-                Assert.EndsWith(" 东城站 东城站长", Ui.Get<Label>(menu, "lbNameAndBranch").Text);
+                Assert.EndsWith(" 东城站 东城站长", Get<Label>(menu, "lbNameAndBranch").Text);
                 // zhan holds P04,P05,P06,P09,P10,P15,P16: export, print bar, branch import, deliver, stock/query.
                 Slots(menu, new[] { "pBImportSubmit", "pBWarehouseExport", "pBPrintBarSubmit", "pBBranchImport", "pBBranchDeliver",
                     "pBDeliverPodForquery", "pBDeliverPodStatistics", "pBStockScanQuery", "pBSystemConfig" },
                     new[] { "pBWarehouseExport", "pBPrintBarSubmit", "pBBranchImport", "pBBranchDeliver", "pBStockScanQuery" });
                 Assert.Contains(Ui.Server.Log, l => l.Contains(" zhan login ") && l.Contains("-> 000000"));
-                Ui.Leave(menu);
+                Leave(menu);
                 Quit(login);
             });
         }
@@ -50,14 +51,14 @@ namespace CALMEVIA.Tests
         [Fact]
         public void J4_AWrongPasswordShowsTheServersErrorAndAnEmptyPasswordSendsNothing()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
-                FormLogin login = Ui.Start();
+                FormLogin login = Start();
                 int sent = Ui.Server.Log.Count;
-                Assert.Null(Ui.LogIn(login, "admin", "", 1000));
+                Assert.Null(LogIn(login, "admin", "", 1000));
                 Assert.Equal(sent, Ui.Server.Log.Count);
-                Assert.Null(Ui.LogIn(login, "admin", "654321", 3000));
-                Assert.Equal(new[] { "用户名或密码错误" }, Ui.Dialogs);
+                Assert.Null(LogIn(login, "admin", "654321", 3000));
+                Assert.Equal(new[] { "用户名或密码错误" }, Dialogs);
                 Assert.Contains(Ui.Server.Log.Skip(sent), l => l.Contains(" admin login ") && l.Contains("-> 100001"));
                 Quit(login);
             });
@@ -66,17 +67,17 @@ namespace CALMEVIA.Tests
         [Fact]
         public void J5_EscapeOnTheMenuAsksAndLogsOutToTheLoginScreen()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
-                FormLogin login = Ui.Start();
-                MainMenuForm menu = Ui.LogIn(login, "admin");
+                FormLogin login = Start();
+                MainMenuForm menu = LogIn(login, "admin");
                 Assert.NotNull(menu);
-                Ui.Answers.Enqueue(f => f is MessageErrorInfoForm && Cancel(f));
-                Ui.Key(menu, "MainMenuForm_KeyDown", null, null, Keys.Escape);
+                Answers.Enqueue(f => f is MessageErrorInfoForm && Cancel(f));
+                Key(menu, "MainMenuForm_KeyDown", null, null, Keys.Escape);
                 Assert.True(menu.Visible);
-                Ui.Leave(menu);
-                Assert.Equal("确定退出登录？", Ui.Dialogs.Single());
-                Assert.True(Ui.Until(() => Ui.Get<TextBox>(login, "tBUsername").Text == "" && Ui.Get<TextBox>(login, "tBPassword").Text == "", 3000));
+                Leave(menu);
+                Assert.Equal("确定退出登录？", Dialogs.Single());
+                Assert.True(Until(() => Get<TextBox>(login, "tBUsername").Text == "" && Get<TextBox>(login, "tBPassword").Text == "", 3000));
                 Assert.True(login.Visible);
                 Quit(login);
             });
@@ -84,7 +85,7 @@ namespace CALMEVIA.Tests
 
         static bool Cancel(Form f)
         {
-            Ui.Click(f, "pbInfoCancel_Click");
+            Click(f, "pbInfoCancel_Click");
             return true;
         }
 
@@ -92,25 +93,25 @@ namespace CALMEVIA.Tests
         // its screen (WarehouseExportForm in its mode), which Escape closes; with fewer, only the tiles of the rights.
         static void SecondMenu(string mainTile, string user, string[] shown, Tuple<string, Type, int>[] tiles)
         {
-            Ui.Run(delegate
+            Run(delegate
             {
-                Ui.Switch("SelectPlaySound", 0);
-                FormLogin login = Ui.Start();
+                Switch("SelectPlaySound", 0);
+                FormLogin login = Start();
                 foreach (string name in new[] { "admin", user })
                 {
-                    MainMenuForm menu = Ui.LogIn(login, name);
-                    Form second = Ui.Tap(menu, mainTile);
+                    MainMenuForm menu = LogIn(login, name);
+                    Form second = Tap(menu, mainTile);
                     string[] all = tiles.Select(t => t.Item1).ToArray();
                     Slots(second, all, name == "admin" ? all : shown, second is DeliverPodForquerySecond);
                     for (int i = 0; name == "admin" && i < tiles.Length; i++)
                     {
-                        Form screen = Ui.Tap(second, tiles[i].Item1);
+                        Form screen = Tap(second, tiles[i].Item1);
                         Assert.IsType(tiles[i].Item2, screen);
-                        if (screen is WarehouseExportForm) Assert.Equal(tiles[i].Item3, Ui.Get<int>(screen, "iFunctionIndex"));
-                        Ui.Leave(screen);
+                        if (screen is WarehouseExportForm) Assert.Equal(tiles[i].Item3, Get<int>(screen, "iFunctionIndex"));
+                        Leave(screen);
                     }
-                    Ui.Leave(second);
-                    Ui.Leave(menu);
+                    Leave(second);
+                    Leave(menu);
                 }
                 Quit(login);
             });

@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
+using static CALMEVIA.Tests.Ui;
 
 namespace CALMEVIA.Tests
 {
@@ -25,8 +26,6 @@ namespace CALMEVIA.Tests
             return Ui.Server.Log.ToArray().Any(l => l.Contains("warehouse_scancwbbranch_submit " + cwb + " -> " + code));
         }
 
-        static string Text(Form f, string control) { return Ui.Get<Control>(f, control).Text; }
-
         static string[] Rows(Form f, string control)
         {
             return new[] { Text(f, control + "1"), Text(f, control + "2"), Text(f, control + "3") };
@@ -36,11 +35,11 @@ namespace CALMEVIA.Tests
         // as the program's quit does.
         static WareHouseScanCwbBranchSubmit SortingScreen()
         {
-            MainMenuForm menu = Ui.LogIn(Ui.Start(), "admin");
-            return (WareHouseScanCwbBranchSubmit)Ui.Tap(Ui.Tap(menu, "pBStockScanQuery"), "pBWareHouseScanCwbBranchSubmit");
+            MainMenuForm menu = LogIn(Start(), "admin");
+            return (WareHouseScanCwbBranchSubmit)Tap(Tap(menu, "pBStockScanQuery"), "pBWareHouseScanCwbBranchSubmit");
         }
 
-        static void Scan(Form f, string cwb) { Ui.Key(f, "WareHouseScanCwbBranchSubmit_KeyDown", "tbSerialNumber", cwb, Keys.Enter); }
+        static void Scan(Form f, string cwb) { Key(f, "WareHouseScanCwbBranchSubmit_KeyDown", "tbSerialNumber", cwb, Keys.Enter); }
 
         // The sorting records of the queue, oldest first: time, waybill, state, info.
         static string[][] SortingQueue()
@@ -65,36 +64,36 @@ namespace CALMEVIA.Tests
             return s.Substring(0, s.Length - 2).Split(new[] { "\r\n" }, StringSplitOptions.None);
         }
 
-        static LoadOffLineDataForm Loader() { return (LoadOffLineDataForm)Ui.Tap(SortingScreen(), "pBLoadOfflineData"); }
+        static LoadOffLineDataForm Loader() { return (LoadOffLineDataForm)Tap(SortingScreen(), "pBLoadOfflineData"); }
 
         // "Upload" of the loader, waiting for its upload thread to end.
         static void Upload(LoadOffLineDataForm form)
         {
-            Ui.Click(form, "pBUploadOfflineData_Click");
-            Assert.True(Ui.Until(() => !Ui.Get<Thread>(form, "thTRDRequest").IsAlive, 20000));
+            Click(form, "pBUploadOfflineData_Click");
+            Assert.True(Until(() => !Get<Thread>(form, "thTRDRequest").IsAlive, 20000));
         }
 
         [Fact]
         public void J31_AScanWhileTheNetworkIsGoneIsQueuedAndSentWhenItIsBack()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 // Sound off: the sorting voice is J30's concern. The main menu starts the uploader after the login.
-                Ui.Switch("SelectPlaySound", 0);
+                Switch("SelectPlaySound", 0);
                 WareHouseScanCwbBranchSubmit form = SortingScreen();
                 try
                 {
-                    Ui.NetworkGone();
+                    NetworkGone();
                     Scan(form, "1000000101");
-                    Assert.Contains("网络断开,进入异步模式!", Ui.Dialogs);
+                    Assert.Contains("网络断开,进入异步模式!", Dialogs);
                     Assert.Equal("单号：1000000101已提交后台异步提交", Text(form, "lbOrderNumber"));
-                    Assert.True(Ui.Get<PictureBox>(form, "pBCheckAsyncUD").Visible);
-                    Ui.Pump(2000);
+                    Assert.True(Get<PictureBox>(form, "pBCheckAsyncUD").Visible);
+                    Pump(2000);
                     Assert.Equal("未上传", Queued("1000000101")[2]);
                     Assert.False(Sent("1000000101", ""));
                 }
-                finally { Ui.ApplySettings(); }
-                Assert.True(Ui.Until(() => Queued("1000000101")[2] == "成功", 20000));
+                finally { ApplySettings(); }
+                Assert.True(Until(() => Queued("1000000101")[2] == "成功", 20000));
                 Assert.StartsWith("1000000101理货扫描成功，目的站东城站", Queued("1000000101")[3]);
                 Assert.True(Sent("1000000101", "000000"));
                 Assert.Contains("理货扫描", Ui.Server.Find("1000000101").History.Last().Text);
@@ -104,47 +103,47 @@ namespace CALMEVIA.Tests
         [Fact]
         public void J32_TheQueueScreenFiltersSearchesAndSendsAFailedRecordByHand()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 WareHouseScanCwbBranchSubmit scan = SortingScreen();
                 // No background uploader runs (as after logout), so only the hand upload sends.
                 Win32Api.StopAsyncRequestThread();
-                Ui.Click(scan, "pBAsync_Click");
+                Click(scan, "pBAsync_Click");
                 Scan(scan, "1000000102");
                 Scan(scan, "1000000103");
                 Assert.Equal("单号：1000000103已提交后台异步提交", Text(scan, "lbOrderNumber"));
                 string time = Queued("1000000102")[0];
 
-                CheckUploadDataForm form = (CheckUploadDataForm)Ui.Tap(scan, "pBCheckAsyncUD");
+                CheckUploadDataForm form = (CheckUploadDataForm)Tap(scan, "pBCheckAsyncUD");
                 // The records are loaded once the search button shows.
-                Assert.True(Ui.Until(() => Ui.Get<Control>(form, "pBSearchOrder").Visible, 5000));
-                Ui.On(form, () => Ui.Get<ComboBox>(form, "cbUploadDataState").SelectedIndex = 3);
+                Assert.True(Until(() => Get<Control>(form, "pBSearchOrder").Visible, 5000));
+                On(form, () => Get<ComboBox>(form, "cbUploadDataState").SelectedIndex = 3);
                 Assert.Equal("合计：" + SortingQueue().Count(r => r[2] == "未上传") + " 单", Text(form, "lbAllOrderNumber"));
                 Assert.Contains("未上传", Rows(form, "bState"));
                 Assert.All(Rows(form, "bState"), s => Assert.Contains(s, new[] { "未上传", "" }));
 
-                Ui.Click(form, "pBAllOrder_Click");
-                Ui.Key(form, "CheckUploadDataForm_KeyDown", "tBSearchOrder", "1000000102", Keys.Enter);
+                Click(form, "pBAllOrder_Click");
+                Key(form, "CheckUploadDataForm_KeyDown", "tBSearchOrder", "1000000102", Keys.Enter);
                 Assert.All(Rows(form, "lbOrder"), s => Assert.Contains(s, new[] { "1000000102", "" }));
                 // Earlier runs left records of the same waybill; the newest is the last one.
-                for (int page = 0; page < 100 && !Rows(form, "tbTime").Contains(time); page++) Ui.Click(form, "btnPageD_Click");
+                for (int page = 0; page < 100 && !Rows(form, "tbTime").Contains(time); page++) Click(form, "btnPageD_Click");
                 int row = Array.IndexOf(Rows(form, "tbTime"), time) + 1;
                 Assert.Equal("未上传", Text(form, "bState" + row));
 
-                Ui.NetworkGone();
-                try { Ui.Click(form, "bState" + row + "_Click"); }
-                finally { Ui.ApplySettings(); }
-                Assert.Contains("是否手动上传？", Ui.Dialogs);
+                NetworkGone();
+                try { Click(form, "bState" + row + "_Click"); }
+                finally { ApplySettings(); }
+                Assert.Contains("是否手动上传？", Dialogs);
                 Assert.Equal("失败", Text(form, "bState" + row));
                 Assert.Equal("失败", Queued("1000000102")[2]);
                 Assert.False(Sent("1000000102", ""));
 
-                Ui.Click(form, "bState" + row + "_Click");
+                Click(form, "bState" + row + "_Click");
                 Assert.Equal("成功", Text(form, "bState" + row));
                 Assert.StartsWith("1000000102理货扫描成功，目的站西城站", Text(form, "lbReturnCode" + row));
                 Assert.Equal("成功", Queued("1000000102")[2]);
                 Assert.True(Sent("1000000102", "000000"));
-                Ui.Leave(form);
+                Leave(form);
             });
         }
 
@@ -157,47 +156,45 @@ namespace CALMEVIA.Tests
             hold.Start();
             ManualResetEvent release = new ManualResetEvent(false);
             int held = 0;
-            Action<ThreadStart> background = body => new Thread(delegate () { try { body(); } catch (Exception) { } }) { IsBackground = true }.Start();
-            background(delegate
+            Background(delegate
             {
                 while (true)
                 {
                     TcpClient client = hold.AcceptTcpClient();
                     Interlocked.Increment(ref held);
-                    background(delegate
+                    Background(delegate
                     {
                         release.WaitOne();
-                        NetworkStream server = new TcpClient("127.0.0.1", Ui.Port).GetStream();
+                        NetworkStream server = new TcpClient("127.0.0.1", Port).GetStream();
                         server.CopyToAsync(client.GetStream());
                         client.GetStream().CopyTo(server);
                     });
                 }
             });
-            Ui.Run(delegate
+            Run(delegate
             {
-                Ui.Switch("SelectPlaySound", 0);
+                Switch("SelectPlaySound", 0);
                 WareHouseScanCwbBranchSubmit scan = SortingScreen();
                 // The uploader the menu started first sends what earlier tests queued.
                 FileInfo log = new FileInfo("/Storage Card/CALMEVIA30ASYNCLOG/ASYNCLOG.txt");
-                Assert.True(Ui.Until(() => { log.Refresh(); return !log.Exists || Convert.ToInt64(Registry.LocalMachine
+                Assert.True(Until(() => { log.Refresh(); return !log.Exists || Convert.ToInt64(Registry.LocalMachine
                     .OpenSubKey("Software\\CALMEVIA30").GetValue("AsyncIndex")) == log.Length; }, 30000));
                 Win32Api.StopAsyncRequestThread();
-                Ui.Click(scan, "pBAsync_Click");
+                Click(scan, "pBAsync_Click");
                 Scan(scan, "1000000113");
-                string time = Queued("1000000113")[0], info = null;
+                string info = null;
                 try
                 {
-                    Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true).SetValue("UrlHeader",
-                        "http://127.0.0.1:" + ((IPEndPoint)hold.LocalEndpoint).Port + "/dmp/submit");
+                    NetworkGone(((IPEndPoint)hold.LocalEndpoint).Port);
                     Win32Api.StartAsyncRequestThread();
-                    Assert.True(Ui.Until(() => held == 1, 10000));
-                    Thread hand = new Thread(delegate () { info = Win32Api.UploadAsyncOrder(time); });
+                    Assert.True(Until(() => held == 1, 10000));
+                    Thread hand = new Thread(delegate () { info = Ui.Upload("P04", "1000000113"); });
                     hand.Start();
-                    Ui.Pump(1000);
+                    Pump(1000);
                     release.Set();
                     Assert.True(hand.Join(20000));
                 }
-                finally { Ui.ApplySettings(); }
+                finally { ApplySettings(); }
                 Assert.Equal(1, Ui.Server.Log.Count(l => l.Contains("warehouse_scancwbbranch_submit 1000000113 -> ")));
                 Assert.Equal(new[] { "成功", info }, Queued("1000000113").Skip(2));
                 Assert.StartsWith("1000000113理货扫描成功", info);
@@ -207,24 +204,24 @@ namespace CALMEVIA.Tests
         [Fact]
         public void J33_OfflineCaptureKeepsPlainAndBagScansInTheirBatches()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
-                OffLineOperateForm form = Ui.Show(new OffLineOperateForm());
-                ComboBox type = Ui.Get<ComboBox>(form, "cbOperateType");
+                OffLineOperateForm form = Show(new OffLineOperateForm());
+                ComboBox type = Get<ComboBox>(form, "cbOperateType");
                 type.SelectedIndex = type.Items.IndexOf("理货扫描");
                 string batch = Text(form, "tBBatchNumber");
-                Ui.Key(form, Capture, "tBSerialNumbers", "1000000105", Keys.Enter);
+                Key(form, Capture, "tBSerialNumbers", "1000000105", Keys.Enter);
                 Assert.Equal("", Text(form, "tBSerialNumbers"));
                 Assert.Equal(new[] { "[0][------][1000000105][]" }, Batch("P04", batch));
 
                 type.SelectedIndex = type.Items.IndexOf("分站到货(包号)");
                 batch = Text(form, "tBBatchNumber");
-                Assert.True(Ui.Get<TextBox>(form, "tBBatchNumbers").Visible);
-                Ui.Key(form, Capture, "tBBatchNumbers", "8101", Keys.Enter);
-                Ui.Key(form, Capture, "tBSerialNumbers", "1000000106", Keys.Enter);
-                Ui.Key(form, Capture, "tBSerialNumbers", "1000000104", Keys.Enter);
+                Assert.True(Get<TextBox>(form, "tBBatchNumbers").Visible);
+                Key(form, Capture, "tBBatchNumbers", "8101", Keys.Enter);
+                Key(form, Capture, "tBSerialNumbers", "1000000106", Keys.Enter);
+                Key(form, Capture, "tBSerialNumbers", "1000000104", Keys.Enter);
                 Assert.Equal(new[] { "[0][------][1000000106|8101][]", "[0][------][1000000104|8101][]" }, Batch("P5B", batch));
-                Ui.Key(form, Capture, null, null, Keys.Escape);
+                Key(form, Capture, null, null, Keys.Escape);
                 Assert.True(form.IsDisposed);
             });
         }
@@ -232,60 +229,60 @@ namespace CALMEVIA.Tests
         [Fact]
         public void J33_CaptureNeedsATypeAndABagThatIsNotZero()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
-                OffLineOperateForm form = Ui.Show(new OffLineOperateForm());
-                Ui.Key(form, Capture, "tBSerialNumbers", "1000000112", Keys.Enter);
-                Assert.Equal(new[] { "请选择操作类型" }, Ui.Dialogs);
-                ComboBox type = Ui.Get<ComboBox>(form, "cbOperateType");
+                OffLineOperateForm form = Show(new OffLineOperateForm());
+                Key(form, Capture, "tBSerialNumbers", "1000000112", Keys.Enter);
+                Assert.Equal(new[] { "请选择操作类型" }, Dialogs);
+                ComboBox type = Get<ComboBox>(form, "cbOperateType");
                 type.SelectedIndex = type.Items.IndexOf("库房出库(包号)");
                 string batch = Text(form, "tBBatchNumber");
-                Ui.Key(form, Capture, "tBSerialNumbers", "1000000112", Keys.Enter);
+                Key(form, Capture, "tBSerialNumbers", "1000000112", Keys.Enter);
                 Assert.Equal("", Text(form, "tBSerialNumbers"));
-                Ui.Key(form, Capture, "tBBatchNumbers", "0", Keys.Enter);
-                Assert.Contains("包号不能为0", Ui.Dialogs);
+                Key(form, Capture, "tBBatchNumbers", "0", Keys.Enter);
+                Assert.Contains("包号不能为0", Dialogs);
                 Assert.False(File.Exists(BatchFile("P3B", batch)));
-                Ui.Key(form, Capture, null, null, Keys.Escape);
+                Key(form, Capture, null, null, Keys.Escape);
             });
         }
 
         [Fact]
         public void J34_AnOfflineBatchIsPagedUploadedFilteredAndSearched()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 string batch = DateTime.Now.ToString("yyyy-M-d H:mm:ss");
                 foreach (string c in new[] { "1000000107", "1000000108", "1000000109", "1000000110", "1000000111" })
                     Win32Api.SaveOffLineOperateTypeAndSerialNumber("P04", batch, c);
                 LoadOffLineDataForm form = Loader();
-                ComboBox files = Ui.Get<ComboBox>(form, "cbOfflineData");
-                Ui.Click(form, "cbOfflineData_GotFocus");
-                Ui.On(form, () => files.SelectedIndex = files.Items.IndexOf(batch + ",共5"));
-                Assert.True(Ui.Until(() => !Ui.Get<Thread>(form, "thTRDStatistics").IsAlive, 5000));
+                ComboBox files = Get<ComboBox>(form, "cbOfflineData");
+                Click(form, "cbOfflineData_GotFocus");
+                On(form, () => files.SelectedIndex = files.Items.IndexOf(batch + ",共5"));
+                Assert.True(Until(() => !Get<Thread>(form, "thTRDStatistics").IsAlive, 5000));
                 Assert.Equal("第1/2页", Text(form, "lbPageNumber"));
                 Assert.Equal("合计：5 单", Text(form, "lbAllOrderNumber"));
                 Assert.Equal(new[] { "1000000107", "1000000108", "1000000109" }, Rows(form, "lbOrder"));
                 Assert.Equal(new[] { "未上传", "未上传", "未上传" }, Rows(form, "bState"));
-                Ui.Click(form, "btnPageD_Click");
+                Click(form, "btnPageD_Click");
                 Assert.Equal(new[] { "1000000110", "1000000111", "" }, Rows(form, "lbOrder"));
 
                 // Uploading everything while the network is gone marks every record failed.
-                Ui.NetworkGone();
+                NetworkGone();
                 try
                 {
                     Upload(form);
                     Assert.True(Batch("P04", batch).All(l => l.StartsWith("[F]")));
                 }
-                finally { Ui.ApplySettings(); }
+                finally { ApplySettings(); }
                 Assert.Equal(new[] { "失败", "失败", "" }, Rows(form, "bState"));
 
-                Ui.Click(form, "btnPageU_Click");
-                Ui.Click(form, "bState1_Click");
-                Assert.Contains("是否手动上传？", Ui.Dialogs);
+                Click(form, "btnPageU_Click");
+                Click(form, "bState1_Click");
+                Assert.Contains("是否手动上传？", Dialogs);
                 Assert.Equal("成功", Text(form, "bState1"));
                 Assert.StartsWith("1000000107理货扫描成功，目的站东城站", Text(form, "lbReturnCode1"));
 
-                Ui.On(form, () => Ui.Get<ComboBox>(form, "cbUploadDataState").SelectedIndex = 2);
+                On(form, () => Get<ComboBox>(form, "cbUploadDataState").SelectedIndex = 2);
                 Assert.Equal("合计：4 单", Text(form, "lbAllOrderNumber"));
                 Upload(form);
                 Assert.Equal("合计：0 单", Text(form, "lbAllOrderNumber"));
@@ -296,31 +293,31 @@ namespace CALMEVIA.Tests
                 Assert.Equal("[S][200003][1000000109][1000000109当前状态为已录入，不能理货扫描]", lines[2]);
                 Assert.True(Sent("1000000108", "000000") && Sent("1000000109", "200003"));
 
-                Ui.On(form, () => Ui.Get<ComboBox>(form, "cbUploadDataState").SelectedIndex = 0);
-                Ui.Key(form, Load, "tBSearchOrder", "1000000109", Keys.Enter);
+                On(form, () => Get<ComboBox>(form, "cbUploadDataState").SelectedIndex = 0);
+                Key(form, Load, "tBSearchOrder", "1000000109", Keys.Enter);
                 Assert.Equal("合计：1 单", Text(form, "lbAllOrderNumber"));
                 Assert.Equal(new[] { "1000000109", "", "" }, Rows(form, "lbOrder"));
                 Assert.Equal("成功", Text(form, "bState1"));
                 Assert.Contains("不能理货扫描", Text(form, "lbReturnCode1"));
-                Ui.Leave(form);
+                Leave(form);
             });
         }
 
         [Fact]
         public void J34_NothingIsUploadedWithoutABatchAndAnEmptyBatchIsNotListed()
         {
-            Ui.Run(delegate
+            Run(delegate
             {
                 string batch = DateTime.Now.ToString("yyyy-M-d H:mm:ss") + "空";
                 Directory.CreateDirectory(Path.GetDirectoryName(BatchFile("P04", batch)));
                 File.WriteAllText(BatchFile("P04", batch), "");
                 LoadOffLineDataForm form = Loader();
-                Ui.Click(form, "pBUploadOfflineData_Click");
-                Ui.Key(form, Load, "tBSearchOrder", "1000000107", Keys.Enter);
-                Assert.Equal(new[] { "请选择对应批次的订单！", "请选择脱机数据" }, Ui.Dialogs);
-                Ui.Click(form, "cbOfflineData_GotFocus");
-                Assert.DoesNotContain(Ui.Get<ComboBox>(form, "cbOfflineData").Items.Cast<string>(), s => s.StartsWith(batch));
-                Ui.Leave(form);
+                Click(form, "pBUploadOfflineData_Click");
+                Key(form, Load, "tBSearchOrder", "1000000107", Keys.Enter);
+                Assert.Equal(new[] { "请选择对应批次的订单！", "请选择脱机数据" }, Dialogs);
+                Click(form, "cbOfflineData_GotFocus");
+                Assert.DoesNotContain(Get<ComboBox>(form, "cbOfflineData").Items.Cast<string>(), s => s.StartsWith(batch));
+                Leave(form);
                 File.Delete(BatchFile("P04", batch));
             });
         }

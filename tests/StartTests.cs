@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -123,21 +122,17 @@ namespace CALMEVIA.Tests
             HttpListener update = new HttpListener();
             update.Prefixes.Add("http://127.0.0.1:" + (Ui.Port + 2) + "/dmp/uppda/");
             update.Start();
-            new Thread(delegate ()
+            Ui.Background(delegate
             {
-                try
+                while (true)
                 {
-                    while (true)
-                    {
-                        HttpListenerContext c = update.GetContext();
-                        byte[] body = Encoding.UTF8.GetBytes(c.Request.Url.AbsolutePath.EndsWith(".xml")
-                            ? "<update><version>2.0</version><md5>" + md5 + "</md5></update>" : "not the program");
-                        c.Response.OutputStream.Write(body, 0, body.Length);
-                        c.Response.Close();
-                    }
+                    HttpListenerContext c = update.GetContext();
+                    byte[] body = Encoding.UTF8.GetBytes(c.Request.Url.AbsolutePath.EndsWith(".xml")
+                        ? "<update><version>2.0</version><md5>" + md5 + "</md5></update>" : "not the program");
+                    c.Response.OutputStream.Write(body, 0, body.Length);
+                    c.Response.Close();
                 }
-                catch (Exception) { }
-            }) { IsBackground = true }.Start();
+            });
             try
             {
                 Ui.Run(delegate
