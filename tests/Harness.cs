@@ -89,7 +89,7 @@ namespace CALMEVIA.Tests
                 catch (Exception e) { error = e; }
                 finally
                 {
-                    // Screens a failed test left open are ended the way the program ends them all.
+                    // Screens a test leaves open (the menus behind a screen, or after a failure) end as the program quits.
                     if (Application.OpenForms.Count > 0)
                     {
                         Win32Api.mQuitEvent.Set();
