@@ -129,6 +129,8 @@ namespace CALMEVIA
     {
     case Keys.Escape:
 // Both worker threads are created in Load, so this path expects Load to have run first.
+if (discovering)
+    break;
 thTRDQuit.Abort();
 thTRDWifi.Abort();
 this.Close();
