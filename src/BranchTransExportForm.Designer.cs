@@ -618,7 +618,7 @@ namespace CALMEVIA
             }
         }
 
-        private void HttpSubmitRequestThread()
+        private void HttpSubmitRequestThread(string strUrl)
         {
             XmlDocument xmlDoc = null;
             XmlNodeList xnList = null;
@@ -628,21 +628,22 @@ namespace CALMEVIA
             string strShouldShock = "";
             string strWavPath = "";
             
-            this.strHttpResponse = Win32Api.HttpSubmitRequestURL(this.strParam, this.strAuthToken, 10000);
+            string strResponse = Win32Api.HttpSubmitRequestURL(strUrl, this.strAuthToken, 10000);
+            string strCode = "";
 
-            if (this.strHttpResponse.Length == 0) { return; }
+            if (strResponse.Length == 0) { return; }
 
             try
             {
                 xmlDoc = new XmlDocument();
-                xmlDoc.LoadXml(this.strHttpResponse);
+                xmlDoc.LoadXml(strResponse);
                 xnList = xmlDoc.GetElementsByTagName("statuscode");
                 foreach (XmlNode xn in xnList)
                 {
-                    this.strStatusCode = xn.InnerText;
+                    strCode = xn.InnerText;
                 }
                 safeSetOrderNumberText("");
-                if (this.strStatusCode == "000000")
+                if (strCode == "000000")
                 {
                     Win32Api.SetHandledSerialNum("P10", Win32Api.GetHandledSerialNum("P10") + 1);
                     safeSetFinishSubmitInfoText(Win32Api.GetHandledSerialNum("P10").ToString());
@@ -756,8 +757,7 @@ namespace CALMEVIA
                     if (okUrl != "")
                     {
                         System.Threading.Thread trd = null;
-                        this.strParam = okUrl;
-                        trd = new System.Threading.Thread(new System.Threading.ThreadStart(HttpSubmitRequestThread));
+                        trd = new System.Threading.Thread(new System.Threading.ThreadStart(() => HttpSubmitRequestThread(okUrl)));
                         trd.IsBackground = true;
                         trd.Start();
                     }
@@ -767,8 +767,7 @@ namespace CALMEVIA
                     if (cancelUrl != "")
                     {
                         System.Threading.Thread trd = null;
-                        this.strParam = cancelUrl;
-                        trd = new System.Threading.Thread(new System.Threading.ThreadStart(HttpSubmitRequestThread));
+                        trd = new System.Threading.Thread(new System.Threading.ThreadStart(() => HttpSubmitRequestThread(cancelUrl)));
                         trd.IsBackground = true;
                         trd.Start();
                     }
