@@ -495,10 +495,13 @@ namespace CALMEVIA
                     {
                         strStatusCode = node.InnerText;
                     }
-                    // This call marshals onto the UI thread, but HandleSubmitSuccess below sets
-                    // labels and shows dialogs directly from this worker thread.
+                    // Both calls below marshal onto the UI thread, so HandleSubmitSuccess sets
+                    // labels and shows dialogs from the UI thread.
                     safeSetOrderFlowText("");
-                    HandleSubmitSuccess(ref strErrorInfo, ref strPrintInfo, ref strShouldShock, ref strWavPath, ref strCWB, ref strCWBTrackDateTime, ref strCWBTrackEvent, ref strCWBTrackBranchName, xmldoc, ref xnList);                   
+                    this.Invoke(new _SafeQuitCall(delegate()
+                    {
+                        HandleSubmitSuccess(ref strErrorInfo, ref strPrintInfo, ref strShouldShock, ref strWavPath, ref strCWB, ref strCWBTrackDateTime, ref strCWBTrackEvent, ref strCWBTrackBranchName, xmldoc, ref xnList);
+                    }));
                 }
                 catch (Exception ex)
                 {
