@@ -2051,16 +2051,18 @@ namespace CALMEVIA
                 case 0: break;
                 case 1:
                     {
-                        // The split must equal the receivable amount exactly, compared as doubles.
-                        // Because of floating point, sums such as 0.1 + 0.2 do not equal 0.3
-                        // exactly. A Double.Parse failure is possible if strReceivableFee is still
+                        // The split must equal the receivable amount exactly. Each amount is
+                        // converted to decimal before summing, so sums such as 0.1 + 0.2 equal 0.3.
+                        // A Double.Parse failure is possible if strReceivableFee is still
                         // "" after a cancel.
-                        if (dbPayCashPay + dbPayPOSPay + dbPayChequePay + dbPayOtherPay != Double.Parse(strReceivableFee))
+                        decimal dcPaidTotal = (decimal)dbPayCashPay + (decimal)dbPayPOSPay + (decimal)dbPayChequePay + (decimal)dbPayOtherPay;
+                        decimal dcReceivable = (decimal)Double.Parse(strReceivableFee);
+                        if (dcPaidTotal != dcReceivable)
                         {
                             // Underpayment is accepted only for an exchange order (type 3), which
                             // is submitted as successful with the partial amounts. Other order
                             // types are blocked. Overpayment is always blocked.
-                            if (dbPayCashPay + dbPayPOSPay + dbPayChequePay + dbPayOtherPay < Double.Parse(strReceivableFee))
+                            if (dcPaidTotal < dcReceivable)
                             {
                                 if (iOrderType == 3)
                                 {
