@@ -599,6 +599,10 @@ namespace CALMEVIA
                                 try
                                 {
                                     size = ns.Read(buffer, 0, buffer.Length);
+                                    if (size == 0)
+                                    {
+                                        throw new IOException();
+                                    }
                                     fs.Write(buffer, 0, size);
                                     temp += size;
                                     safeSetStateText("正在升级( " + (temp / (1024)).ToString() + "KB / " + (iTotal / (1024)).ToString() + "KB )");
@@ -1211,7 +1215,7 @@ namespace CALMEVIA
                     #region 与服务器验证
                     lbStatusInfo.Visible = false;
                     lbStatusInfo.Text = "";
-                    strParam = strBegin + strUsername + strMiddle + strPassword;
+                    strParam = strBegin + Uri.EscapeDataString(strUsername) + strMiddle + Uri.EscapeDataString(strPassword);
                     thTRDSubmit = new Thread(new ThreadStart(HttpLoginRequestThread));
                     thTRDSubmit.IsBackground = true;
                     thTRDSubmit.Start();

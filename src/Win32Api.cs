@@ -330,11 +330,14 @@ namespace CALMEVIA
             }
         }
 
+        /// <summary>
+        /// strForm is sent as it is: FormLogin percent-encodes the user name and password itself.
+        /// </summary>
         public static string HttpSubmitLoginRequest(string strForm, int iTimeout)
         {
             try
             {
-                return HttpRequestText(Convert.ToString(GetRegistryValue("LoginUrlHeader")), UrlEncodeForm(strForm).TrimStart('&'), iTimeout);
+                return HttpRequestText(Convert.ToString(GetRegistryValue("LoginUrlHeader")), strForm, iTimeout);
             }
             catch (Exception)
             {
