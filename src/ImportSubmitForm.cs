@@ -1533,16 +1533,18 @@ namespace CALMEVIA
 		}
 		private void pbSelectPrinter_Click(object sender,EventArgs e)
 		{
-			// Only the checkbox and icon change here. bPrint, which gates printing in
-			// HandleSubmitSuccess, is set only at Load.
+			// The checkbox, the icon and bPrint, which gates printing in
+			// HandleSubmitSuccess, change together here.
 			if (this.chbPrint.Checked)
 			{
 				this.pbSelectPrinter.Image = Properties.Resources.calmevia_import_no_selected;
 				this.chbPrint.Checked = false;
+				this.bPrint = false;
 				return;
 			}
 			this.pbSelectPrinter.Image = Properties.Resources.calmevia_import_selected;
 			this.chbPrint.Checked = true;
+			this.bPrint = true;
 		}
 		private void pBBT_Click(object sender, EventArgs e)
         {
