@@ -95,7 +95,7 @@ namespace JQSDK_ZH
     //--------------------蓝牙打印机端口设置
     //--------------------------------------------
     [DllImport("JQSDK_JPL.dll")]
-    public static extern bool jq_bt_scan(char[,] NameArray, long[] AddrArray, ref int DeviceNum);
+    public static extern bool jq_bt_scan([In, Out] char[,] NameArray, long[] AddrArray, ref int DeviceNum);
     /// <summary>
     /// This binding marshals the address as a C# long, which is 64 bits. The native side must take
     /// a 64-bit value for the address to arrive intact.
