@@ -988,14 +988,19 @@ namespace CALMEVIA
                 }
                 else
                 {
+                    iFileNum = 0;
+                    while (cbOfflineData.Items.Count > 1)
+                    {
+                        cbOfflineData.Items.RemoveAt(cbOfflineData.Items.Count - 1);
+                    }
                     string[] strDirs = Directory.GetFiles(strDataDir);
                     foreach (string strDir in strDirs)
                     {
                         FileInfo dir = new FileInfo(strDir);
                         if (dir.FullName.Contains(strDataDir + strOperateType + "_"))
                         {
-                            // iFileNum is a field and is never reset, so a second call would add
-                            // to an earlier count.
+                            // iFileNum is a field and is reset above, so a second call starts
+                            // the count again.
                             iFileNum++;
                         }
                     }
@@ -1159,6 +1164,7 @@ namespace CALMEVIA
             {
                 return;
             }
+            bRequesting = true;
             thTRDRequest = new Thread(new ThreadStart(this.HttpSubmitRequestThread));
             thTRDRequest.IsBackground = true;
             thTRDRequest.Start();
