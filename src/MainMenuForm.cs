@@ -748,13 +748,19 @@ namespace CALMEVIA
 
         private void pBQuitLogin_Click(object sender, EventArgs e)
         {
-            // Logging out from this icon only closes the form. The async request thread and the
-            // background threads are not stopped here; the Escape path does stop them.
+            // Logging out from this icon stops the async request thread and the background
+            // threads in the same order as the Escape path, then closes the form.
             MessageErrorInfoForm msginfoUpLoadErrForm =new MessageErrorInfoForm("确定退出登录？", "", "确定", "取消");
             msginfoUpLoadErrForm.Location = new Point(20, 89);
             msginfoUpLoadErrForm.ShowDialog();
             if (msginfoUpLoadErrForm.bOK == true)
             {
+                Win32Api.StopAsyncRequestThread();
+                if (Win32Api.bVirtualMachineDebug == false)
+                {
+                    thTRDWifi.Abort();
+                }
+                thTRDQuit.Abort();
                 this.Close();
             }
         }
