@@ -613,11 +613,13 @@ namespace CALMEVIA
 		}
 
 		/// <summary>
-		/// This is the OK button (its image is set in Load). It saves like Return, but it does not
-		/// check bDowningWavFiles.
+		/// This is the OK button (its image is set in Load). It saves like Return, and is likewise
+		/// ignored while bDowningWavFiles is set.
 		/// </summary>
 		private void pbWifiCfg_Click(object sender, System.EventArgs e)
 		{
+			if(bDowningWavFiles)
+				return;
 			if(this.chbPrint.Checked)
 			{
 				key.SetValue("SelectPrint","1",Microsoft.Win32.RegistryValueKind.DWord);
@@ -657,6 +659,8 @@ namespace CALMEVIA
 		/// </summary>
 		private void pbBTCfg_Click(object sender, System.EventArgs e)
 		{
+			if(bDowningWavFiles)
+				return;
 			thTRDQuit.Abort();
 			thTRDWifi.Abort();
 			Win32Api.SipShowIM(0);
@@ -864,8 +868,11 @@ namespace CALMEVIA
 
 		private void pBUpdateWavFiles_Click(object sender, System.EventArgs e)
 		{
-			// Each click starts a new worker, and thTRDDown keeps only the latest one. That is the
-			// thread safeQuit aborts.
+			// A click starts a worker only when none is running, and thTRDDown keeps it. That is
+			// the thread safeQuit aborts.
+			if(bDowningWavFiles)
+				return;
+			bDowningWavFiles=true;
 			thTRDDown=new Thread(new ThreadStart(HttpDownWavFilesThread));
 			thTRDDown.IsBackground=true;
 			thTRDDown.Start();
