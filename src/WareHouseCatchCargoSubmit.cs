@@ -1092,17 +1092,17 @@ namespace CALMEVIA
 
         #region 提交
         /// <summary>
-        /// Runs on a worker thread and reads the shared strParam field. The popup handler sets that
-        /// field just before it starts this thread, so a submit that starts in the meantime can
-        /// replace the URL.
+        /// Runs on a worker thread. The popup handler passes the URL, so the request, reply and
+        /// status stay local to each thread.
         /// </summary>
-        private void HttpSubmitRequestThread()
+        private void HttpSubmitRequestThread(string strUrl)
         {
             XmlDocument xmldoc = null;
             XmlNodeList xnList = null;
-            // This sends strParam, which holds the okUrl or cancelUrl value from the popup, as a
+            string strStatusCode = "";
+            // This sends strUrl, which holds the okUrl or cancelUrl value from the popup, as a
             // complete URL rather than as parameters for the site key.
-            strHttpResponse = Win32Api.HttpSubmitRequestURL(strParam, strAuthToken, 10000);
+            string strHttpResponse = Win32Api.HttpSubmitRequestURL(strUrl, strAuthToken, 10000);
             if (strHttpResponse.Length == 0)
             {
                 return;
@@ -1167,8 +1167,8 @@ namespace CALMEVIA
             foreach (XmlNode xn in xnList)
             {
                 strPrintInfo = xn.InnerText;
-                // Receipts print only when the SelectPrint registry value was 1 at load time. The
-                // chbPrint box toggled on screen does not change bPrint.
+                // Receipts print only when bPrint is set. It starts from the SelectPrint registry
+                // value at load time and follows the on-screen print selector.
                 if (strPrintInfo != "" && bPrint == true)
                 {
                     Win32Api.PrintInfomation(strPrintInfo, "");
@@ -1254,8 +1254,7 @@ namespace CALMEVIA
                     if (okUrl != "")
                     {
                         Thread postInfoSubmitThread = null;
-                        strParam = okUrl;
-                        postInfoSubmitThread = new Thread(new ThreadStart(this.HttpSubmitRequestThread));
+                        postInfoSubmitThread = new Thread(new ThreadStart(() => this.HttpSubmitRequestThread(okUrl)));
                         postInfoSubmitThread.IsBackground = true;
                         postInfoSubmitThread.Start();
                     }
@@ -1265,8 +1264,7 @@ namespace CALMEVIA
                     if (cancelUrl != "")
                     {
                         Thread cancelInfoSubmitThread = null;
-                        strParam = cancelUrl;
-                        cancelInfoSubmitThread = new Thread(new ThreadStart(this.HttpSubmitRequestThread));
+                        cancelInfoSubmitThread = new Thread(new ThreadStart(() => this.HttpSubmitRequestThread(cancelUrl)));
                         cancelInfoSubmitThread.IsBackground = true;
                         cancelInfoSubmitThread.Start();
                     }
@@ -1413,11 +1411,13 @@ namespace CALMEVIA
             {
                 pbSelectPrinter.Image = CALMEVIA.Properties.Resources.calmevia_import_no_selected;
                 chbPrint.Checked = false;
+                bPrint = false;
             }
             else
             {
                 pbSelectPrinter.Image = CALMEVIA.Properties.Resources.calmevia_import_selected;
                 chbPrint.Checked = true;
+                bPrint = true;
             }
         }
 
