@@ -478,8 +478,8 @@ namespace CALMEVIA
                         // An empty reply from the submit is treated as a possible network loss, so
                         // connectivity is probed again with a 5 s timeout. Only if that probe is
                         // also empty does the scan switch to async mode and get queued. If the
-                        // probe answers, the scan is dropped without a message, and the box is
-                        // cleared anyway.
+                        // probe answers, an error is shown and the scanned text is kept for a
+                        // retry.
                         if (strResult.Length == 0) //提交过程出现异常，检查网络是否断开
                         {
                             strResult = Win32Api.HttpSubmitRequestTime(5000, true);
@@ -507,7 +507,14 @@ namespace CALMEVIA
                                     lbOrderNumber.Text = "单号：" + str + "已提交后台异步提交";
                                 }
                             }
-                            // The input box is cleared on both network-failure paths, so the
+                            else
+                            {
+                                MessageErrorInfoForm messageErrorInfo = new MessageErrorInfoForm("提交失败,请重试!", "", "确定", "");
+                                messageErrorInfo.Location = new Point(20, 89);
+                                messageErrorInfo.ShowDialog();
+                                return;
+                            }
+                            // The input box is cleared after the scan is queued, so the
                             // operator can scan the next waybill without deleting the old one.
                             tbSerialNumber.Text = "";
                             return;
