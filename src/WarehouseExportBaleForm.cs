@@ -783,7 +783,8 @@ namespace CALMEVIA
                                     // An empty reply triggers a second probe with a shorter 5 s
                                     // timeout. Only when that is also empty does the form switch
                                     // to async mode and queue this scan. If the probe answers, the
-                                    // scan is neither counted nor queued.
+                                    // scan is neither counted nor queued; it is reported and left in
+                                    // the box so it can be submitted again.
                                     if (Win32Api.HttpSubmitRequestTime(5000, true).Length == 0)
                                     {
                                         MessageErrorInfoForm theMESGERR = new MessageErrorInfoForm("网络断开,进入异步模式!", "", "确定", "");
@@ -806,6 +807,13 @@ namespace CALMEVIA
                                         {
                                             safeSetOrderNumberText("单号：" + strcwbsumbit + "已提交后台异步提交");
                                         }
+                                    }
+                                    else
+                                    {
+                                        MessageErrorInfoForm theMESGERR2 = new MessageErrorInfoForm("单号：" + strcwbsumbit + "提交失败,请重试!", "", "确定", "");
+                                        theMESGERR2.Location = new Point(20, 89);
+                                        theMESGERR2.ShowDialog();
+                                        return;
                                     }
                                 }
                             }
