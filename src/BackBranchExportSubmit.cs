@@ -573,8 +573,8 @@ namespace CALMEVIA
                             // An empty response is treated as a failure. The time request then
                             // tells a server problem apart from a lost network. Only when the time
                             // request also comes back empty does the scan switch to async and get
-                            // queued. Otherwise the scan is dropped with no message, and the input
-                            // box is cleared.
+                            // queued. Otherwise an error is shown and the scan is kept in the box
+                            // for a retry.
                             if (strHttpResponse.Length == 0)
                             {
                                 string strTime = Win32Api.HttpSubmitRequestTime(5000, true);
@@ -600,6 +600,13 @@ namespace CALMEVIA
                                     {
                                         safeSetOrderNumberText("单号：" + strSerialNumber + "已提交后台异步提交");
                                     }
+                                }
+                                else
+                                {
+                                    MessageErrorInfoForm retryForm = new MessageErrorInfoForm("提交失败,请重试!", "", "确定", "");
+                                    retryForm.Location = new Point(20, 89);
+                                    retryForm.ShowDialog();
+                                    return;
                                 }
                                 this.tBSerialNumber.Text = "";
                                 return;
@@ -694,12 +701,11 @@ namespace CALMEVIA
         }
 
         /// <summary>
-        /// This runs on a worker thread started from a popup's OK or Cancel URL. It reads the
-        /// shared strParam field, so a new submit that rewrites strParam before the thread reads it
-        /// changes which URL is sent. UI updates therefore go through the safe* marshalling
-        /// helpers.
+        /// This runs on a worker thread started from a popup's OK or Cancel URL, which is passed
+        /// in as strUrl, so the request, reply and status stay local to the thread. UI updates
+        /// therefore go through the safe* marshalling helpers.
         /// </summary>
-        private void HttpSubmitRequestThread()
+        private void HttpSubmitRequestThread(string strUrl)
         {
             XmlDocument xmlDoc = null;
             XmlNodeList xmlNodeList = null;
@@ -707,7 +713,8 @@ namespace CALMEVIA
             string strPrintInfo = "";
             string strShouldShock = "";
             string strWavPath = "";
-            strHttpResponse = Win32Api.HttpSubmitRequestURL(strParam, strAuthToken, 10000);
+            string strStatusCode = "";
+            string strHttpResponse = Win32Api.HttpSubmitRequestURL(strUrl, strAuthToken, 10000);
             // An empty response ends the thread with no message and no counter change.
             if (strHttpResponse.Length == 0)
                 return;
@@ -857,8 +864,7 @@ namespace CALMEVIA
                     if (strOkUrl != "")
                     {
                         Thread TRDSubmitScan = null;
-                        strParam = strOkUrl;
-                        TRDSubmitScan = new Thread(new ThreadStart(HttpSubmitRequestThread));
+                        TRDSubmitScan = new Thread(new ThreadStart(() => HttpSubmitRequestThread(strOkUrl)));
                         TRDSubmitScan.IsBackground = true;
                         TRDSubmitScan.Start();
                     }
@@ -868,8 +874,7 @@ namespace CALMEVIA
                     if (strCancelUrl != "")
                     {
                         Thread TRDSubmitScan = null;
-                        strParam = strCancelUrl;
-                        TRDSubmitScan = new Thread(new ThreadStart(HttpSubmitRequestThread));
+                        TRDSubmitScan = new Thread(new ThreadStart(() => HttpSubmitRequestThread(strCancelUrl)));
                         TRDSubmitScan.IsBackground = true;
                         TRDSubmitScan.Start();
                     }
