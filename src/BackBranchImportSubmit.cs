@@ -533,7 +533,7 @@ namespace CALMEVIA
             this.lbSuccessCwbNum.Text = "0";
         }
 
-        private void HttpSubmitRequestThread()
+        private void HttpSubmitRequestThread(string strUrl)
         {
             XmlDocument xmldoc = null;
             XmlNodeList xnList = null;
@@ -542,10 +542,11 @@ namespace CALMEVIA
             string strPrintInfo = "";
             string strShouldShock = "";
             string strWavPath = "";
+            string strStatusCode = "";
 
-            strHttpResponse = Win32Api.HttpSubmitRequestURL(this.strParam, this.strAuthToken, 10000);
+            string strHttpResponse = Win32Api.HttpSubmitRequestURL(strUrl, this.strAuthToken, 10000);
             // An empty response ends the thread silently, and the UI is not updated.
-            if (this.strHttpResponse.Length == 0) return;
+            if (strHttpResponse.Length == 0) return;
 
             try
             {
@@ -554,13 +555,13 @@ namespace CALMEVIA
                 xnList = xmldoc.GetElementsByTagName("statuscode");
                 foreach (XmlNode xn in xnList)
                 {
-                    this.strStatusCode = xn.InnerText;
+                    strStatusCode = xn.InnerText;
                 }
                 safeSetOrderNumberText("");
 
                 // Only status "000000" counts as a success. The persisted P11 counter is raised,
                 // then read back for the label, so the label shows the stored value.
-                if (this.strStatusCode == "000000")
+                if (strStatusCode == "000000")
                 {
                     //设置已操作数目加1
                     Win32Api.SetHandledSerialNum("P11", Win32Api.GetHandledSerialNum("P11") + 1);
@@ -686,11 +687,9 @@ namespace CALMEVIA
                     {
                         Thread th;
                         th = null;
-                        // HttpSubmitRequestThread reads the strParam field, so the popup's URL
-                        // must be stored there before the thread starts. That URL becomes the
+                        // The popup's URL is passed to HttpSubmitRequestThread and becomes the
                         // whole request, with no cwb or driver added.
-                        strParam = confirmOkUrl;
-                        th = new System.Threading.Thread(new System.Threading.ThreadStart(HttpSubmitRequestThread));
+                        th = new System.Threading.Thread(new System.Threading.ThreadStart(() => HttpSubmitRequestThread(confirmOkUrl)));
                         th.IsBackground = true;
                         th.Start();
                     }
@@ -701,8 +700,7 @@ namespace CALMEVIA
                     {
                         Thread th;
                         th = null;
-                        strParam = cancelBackUrl;
-                        th = new System.Threading.Thread(new System.Threading.ThreadStart(HttpSubmitRequestThread));
+                        th = new System.Threading.Thread(new System.Threading.ThreadStart(() => HttpSubmitRequestThread(cancelBackUrl)));
                         th.IsBackground = true;
                         th.Start();
                     }
@@ -749,8 +747,8 @@ namespace CALMEVIA
                         {
                             // Only when a second 5-second probe also returns nothing is the device
                             // treated as offline: it switches to async mode and queues this
-                            // waybill. If the probe gets an answer, the scan is dropped and the
-                            // box is cleared with no message.
+                            // waybill. If the probe gets an answer, an error is shown and the
+                            // scan is kept in the box for a retry.
                             if (Win32Api.HttpSubmitRequestTime(5000, true).Length == 0)
                             {
                                 MessageErrorInfoForm FuckForm = new MessageErrorInfoForm("网络断开,进入异步模式!", "", "确定", "");
@@ -771,8 +769,15 @@ namespace CALMEVIA
                                     safeSetOrderNumberText("单号：" + strcwbsumbit + "已提交后台异步提交");
                                 }
                             }
-                            // The input is cleared whether the waybill was queued, the queueing
-                            // failed, or the probe succeeded.
+                            else
+                            {
+                                MessageErrorInfoForm retryForm = new MessageErrorInfoForm("提交失败,请重试!", "", "确定", "");
+                                retryForm.Location = new Point(20, 89);
+                                retryForm.ShowDialog();
+                                return;
+                            }
+                            // The input is cleared whether the waybill was queued or the queueing
+                            // failed.
                             this.tbSerialNumber.Text = "";
                             return;
                         }
