@@ -628,8 +628,8 @@ namespace CALMEVIA
                     {
                         // In sync mode an empty response triggers a second, 5-second time request.
                         // Only when that also comes back empty is the scan queued and the screen
-                        // switched to async. If the time request does answer, the waybill is
-                        // neither queued nor resubmitted, and the field is simply cleared.
+                        // switched to async. If the time request does answer, an error is shown
+                        // and the waybill is kept in the field for a retry.
                         strHttpResponse = Win32Api.HttpSubmitRequest(strFullServerIP, strAuthToken, strParam, 10000, true);
                         if (strHttpResponse.Length == 0)
                         {
@@ -660,6 +660,13 @@ namespace CALMEVIA
                                 {
                                     safeSetOrderNumberText("单号：" + strSerialNumber + "已提交后台异步提交");
                                 }
+                            }
+                            else
+                            {
+                                MessageErrorInfoForm retryForm = new MessageErrorInfoForm("提交失败,请重试!", "", "确定", "");
+                                retryForm.Location = new Point(20, 89);
+                                retryForm.ShowDialog();
+                                return;
                             }
                             tBSerialNumber.Text = "";
                             break;
@@ -739,7 +746,7 @@ namespace CALMEVIA
         /// Runs off the UI thread. An empty reply ends it silently, and otherwise the reply goes
         /// through the same handling as a scan.
         /// </summary>
-        private void HttpSubmitRequestThread()
+        private void HttpSubmitRequestThread(string strUrl)
         {
             XmlDocument xmlDoc = null;
             XmlNodeList xnList = null;
@@ -748,7 +755,7 @@ namespace CALMEVIA
             string strShouldShock = "";
             string strWavPath = "";
 
-            strHttpResponse = Win32Api.HttpSubmitRequestURL(strParam, strAuthToken, 10000);
+            string strHttpResponse = Win32Api.HttpSubmitRequestURL(strUrl, strAuthToken, 10000);
             if (strHttpResponse.Length == 0)
             {
                 return;
@@ -881,11 +888,9 @@ namespace CALMEVIA
                 if (mef.bOK == true)
                 {
                     Thread ThrdRequestURL = null;
-                    // okUrl overwrites the shared strParam, which HttpSubmitRequestThread then
-                    // sends as the URL. If that reply carries another popupConfig, the chain
-                    // continues.
-                    strParam = okUrl;
-                    ThrdRequestURL = new Thread(HttpSubmitRequestThread);
+                    // okUrl is passed to HttpSubmitRequestThread, which sends it as the URL. If
+                    // that reply carries another popupConfig, the chain continues.
+                    ThrdRequestURL = new Thread(() => HttpSubmitRequestThread(okUrl));
                     ThrdRequestURL.IsBackground = true;
                     ThrdRequestURL.Start();
                 }
