@@ -543,7 +543,7 @@ namespace CALMEVIA
                             // An empty response means the submit got no reply. A second, shorter
                             // probe then decides whether the network is really down. The entry is
                             // queued for later upload only if that probe is empty too. If the
-                            // probe does answer, the scan is dropped and the box is cleared.
+                            // probe does answer, an error is shown and the scan stays in the box.
                             if (strHttpResponse.Length == 0)
                             {
                                 //检查网络状态
@@ -567,6 +567,13 @@ namespace CALMEVIA
                                     {
                                         safeSetOrderNumberText("单号：" + strCwb + "已提交后台异步提交");
                                     }
+                                }
+                                else
+                                {
+                                    MessageErrorInfoForm retryForm = new MessageErrorInfoForm("提交失败,请重试!", "", "确定", "");
+                                    retryForm.Location = new Point(20, 89);
+                                    retryForm.ShowDialog();
+                                    return;
                                 }
                                 tBSerialNumber.Text = "";
                                 break;
@@ -679,14 +686,15 @@ namespace CALMEVIA
             }
         }
 
-        private void HttpSubmitRequestThread()
+        private void HttpSubmitRequestThread(string strUrl)
         {
             XmlDocument xmldoc = null;
             XmlNodeList xnList = null;
+            string strStatusCode = "";
 
-            // This path posts the strParam field, which HandleSubmitSuccess set just before
-            // starting the thread. An empty reply is dropped without any message.
-            strHttpResponse = Win32Api.HttpSubmitRequestURL(strParam, strAuthToken, 10000);
+            // This path posts strUrl, which HandleSubmitSuccess passes when starting the
+            // thread. An empty reply is dropped without any message.
+            string strHttpResponse = Win32Api.HttpSubmitRequestURL(strUrl, strAuthToken, 10000);
             if (strHttpResponse.Length == 0)
             {
                 return;
@@ -862,12 +870,10 @@ namespace CALMEVIA
                     if (strCancelUrl != "")
                     {
                         Thread TRDSubmitCancelRequest = null;
-                        // The follow-up URL replaces strParam wholesale, and
-                        // HttpSubmitRequestThread sends it as it stands. That thread's response
-                        // runs back through HandleSubmitSuccess, so the server can chain further
-                        // popups.
-                        strParam = strCancelUrl;
-                        TRDSubmitCancelRequest = new Thread(HttpSubmitRequestThread);
+                        // The follow-up URL is passed to HttpSubmitRequestThread, which sends it
+                        // as it stands. That thread's response runs back through
+                        // HandleSubmitSuccess, so the server can chain further popups.
+                        TRDSubmitCancelRequest = new Thread(() => HttpSubmitRequestThread(strCancelUrl));
                         TRDSubmitCancelRequest.IsBackground = true;
                         TRDSubmitCancelRequest.Start();
                         return;
@@ -878,8 +884,7 @@ namespace CALMEVIA
                     if (strConfirmUrl != "")
                     {
                         Thread TRDSubmitConfirmRequest = null;
-                        strParam = strConfirmUrl;
-                        TRDSubmitConfirmRequest = new Thread(HttpSubmitRequestThread);
+                        TRDSubmitConfirmRequest = new Thread(() => HttpSubmitRequestThread(strConfirmUrl));
                         TRDSubmitConfirmRequest.IsBackground = true;
                         TRDSubmitConfirmRequest.Start();
                         return;
