@@ -484,8 +484,8 @@ namespace CALMEVIA
                         strHttpResponse = Win32Api.HttpSubmitRequest(strBatchNoKey, strAuthToken, strParam, 10000, true, true);
                         // An empty response means a timeout or no network; a second, shorter probe
                         // tells which. Only when the probe also fails does the screen switch to
-                        // async mode and queue the scan, otherwise the scan is dropped and the
-                        // input cleared.
+                        // async mode and queue the scan, otherwise an error is shown and the
+                        // scan stays in the input for a retry.
                         if (strHttpResponse.Length == 0)  //未获得响应数据
                         {
                             if (Win32Api.HttpSubmitRequestTime(5000, true).Length == 0) //网络断开
@@ -506,6 +506,13 @@ namespace CALMEVIA
                                 {
                                     safeSetOrderNumberText("单号：" + strcwbsumbit + "已提交后台异步提交");
                                 }
+                            }
+                            else
+                            {
+                                MessageErrorInfoForm retryForm = new MessageErrorInfoForm("提交失败,请重试!", "", "确定", "");
+                                retryForm.Location = new System.Drawing.Point(20, 89);
+                                retryForm.ShowDialog();
+                                return;
                             }
                             tBSerialNumber.Text = "";
                             return;
