@@ -25,7 +25,6 @@ namespace CALMEVIA
 
         private bool bPlaySound;
         private bool bPrint;
-        private string strParam;
         private string strHttpResponse = "";  //提交请求返回的XMLstring
         private string strStatusCode;
         private string strErrorInfo; //提交系统中设置好的供用户查看的数据string
@@ -229,11 +228,11 @@ namespace CALMEVIA
             }
         }
         /// <summary>
-        /// Runs on a background thread for the follow-up URL chosen in a server popup, using the
-        /// shared strParam. It handles the reply with the same HandleSubmitSuccess, so a reply that
+        /// Runs on a background thread for the follow-up URL chosen in a server popup, passed in as
+        /// strUrl. It handles the reply with the same HandleSubmitSuccess, so a reply that
         /// carries another popupConfig can chain further requests.
         /// </summary>
-        private void HttpSubmitRequestThread()
+        private void HttpSubmitRequestThread(string strUrl)
         {
             XmlDocument xmldoc = null;
             XmlNodeList xnList = null;
@@ -242,7 +241,8 @@ namespace CALMEVIA
             string strPrintInfo = "";
             string strShouldShock = "";
             string strWavPath = "";
-            strHttpResponse = Win32Api.HttpSubmitRequestURL(strParam,
+            string strStatusCode = "";
+            string strHttpResponse = Win32Api.HttpSubmitRequestURL(strUrl,
                                                       strAuthToken,
                                                       10000);
             // On an empty response, nothing is shown and nothing is queued; the thread just ends.
@@ -405,10 +405,7 @@ namespace CALMEVIA
 
                         Thread m_Th = null;
 
-                        // strParam is a shared field; the thread started next reads it as its
-                        // request URL.
-                        strParam = strOKUrl;
-                        m_Th = new Thread(HttpSubmitRequestThread);
+                        m_Th = new Thread(() => HttpSubmitRequestThread(strOKUrl));
                         m_Th.IsBackground = true;
                         m_Th.Start();
 
@@ -422,8 +419,7 @@ namespace CALMEVIA
 
                         Thread m_Th = null;
 
-                        strParam = strCancelUrl;
-                        m_Th = new Thread(HttpSubmitRequestThread);
+                        m_Th = new Thread(() => HttpSubmitRequestThread(strCancelUrl));
                         m_Th.IsBackground = true;
                         m_Th.Start();
 
@@ -758,8 +754,8 @@ namespace CALMEVIA
                                 // An empty response is treated as a communication failure. A
                                 // second 5-second probe then decides what to do. If the probe also
                                 // returns nothing, the form switches to async mode and queues this
-                                // waybill under "P5B". If the probe answers, the waybill is not
-                                // queued and is only cleared.
+                                // waybill under "P5B". If the probe answers, an error is shown and
+                                // the waybill is kept for a retry.
                                 if (strHttpResponse.Length == 0)//通讯失败
                                 {
                                     //查看是否超时
@@ -785,8 +781,15 @@ namespace CALMEVIA
                                         }
 
                                     }
-                                    // The waybill field is cleared on every failure path, so the
-                                    // next scan starts empty.
+                                    else
+                                    {
+                                        MessageErrorInfoForm retryForm = new MessageErrorInfoForm("提交失败,请重试!", "", "确定", "");
+                                        retryForm.Location = new Point(20, 89);
+                                        retryForm.ShowDialog();
+                                        return;
+                                    }
+                                    // The waybill field is cleared once the waybill is queued or
+                                    // queueing failed, so the next scan starts empty.
                                     this.tbSerialNumber.Text = "";
                                     return;
 
