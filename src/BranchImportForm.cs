@@ -619,10 +619,10 @@ namespace CALMEVIA
         }
      
         /// <summary>
-        /// Worker-thread body for the follow-up request built from a popup's okUrl or cancelUrl. It
-        /// reads the shared strParam field, so strParam must be set before the thread starts.
+        /// Worker-thread body for the follow-up request built from a popup's okUrl or cancelUrl. The
+        /// URL is passed in, and the reply and status stay local to each thread.
         /// </summary>
-        private void HttpSubmitRequestThread()
+        private void HttpSubmitRequestThread(string strUrl)
         {
             XmlDocument xmldoc = null;
             XmlNodeList xnList = null;
@@ -630,9 +630,10 @@ namespace CALMEVIA
             string strPrintInfo = "";
             string strShouldShock = "";
             string strWavPath = "";
+            string strStatusCode = "";
 
             // An empty response ends the thread silently. Nothing is queued on this path.
-            strHttpResponse = Win32Api.HttpSubmitRequestURL(strParam, strAuthToken, 10000);
+            string strHttpResponse = Win32Api.HttpSubmitRequestURL(strUrl, strAuthToken, 10000);
             if (strHttpResponse.Length == 0)
             {
                 return;
@@ -793,10 +794,8 @@ namespace CALMEVIA
                     if (strOkUrl != "")
                     {
                         Thread thSubmitOk = null;
-                        // Overwrites the shared strParam before starting the thread. An empty URL
-                        // means that choice sends nothing.
-                        strParam = strOkUrl;
-                        thSubmitOk = new Thread(new ThreadStart(HttpSubmitRequestThread));
+                        // An empty URL means that choice sends nothing.
+                        thSubmitOk = new Thread(new ThreadStart(() => HttpSubmitRequestThread(strOkUrl)));
                         thSubmitOk.IsBackground = true;
                         thSubmitOk.Start();
                     }
@@ -806,8 +805,7 @@ namespace CALMEVIA
                     if (strCancelUrl != "")
                     {
                         Thread thSubmitCancel = null;
-                        strParam = strCancelUrl;
-                        thSubmitCancel = new Thread(new ThreadStart(HttpSubmitRequestThread));
+                        thSubmitCancel = new Thread(new ThreadStart(() => HttpSubmitRequestThread(strCancelUrl)));
                         thSubmitCancel.IsBackground = true;
                         thSubmitCancel.Start();
                     }
@@ -896,8 +894,15 @@ namespace CALMEVIA
                                         safeSetOrderNumberText("单号：" + strCwbNumber + "已提交后台异步提交");
                                     }
                                 }                                
-                                // The box is cleared even when the probe succeeded and the scan
-                                // was neither submitted nor queued.
+                                else
+                                {
+                                    MessageErrorInfoForm retryMsgBox = new MessageErrorInfoForm("提交失败,请重试!", "", "确定", "");
+                                    retryMsgBox.Location = new Point(20, 89);
+                                    retryMsgBox.ShowDialog();
+                                    return;
+                                }
+                                // Reached only after the probe failed; if it answered, an error
+                                // was shown above and the scanned text kept for a retry.
                                 this.tbSerialNumber.Text = "";
                                 // This break leaves the switch, skipping the XML handling and the
                                 // final clear below.
