@@ -549,6 +549,13 @@ namespace CALMEVIA
                                     }
                                     else this.safeSetOrderNumberText("单号：" + strCwb + "已提交后台异步提交");
                                 }
+                                else
+                                {
+                                    MessageErrorInfoForm mInfo2 = new MessageErrorInfoForm("提交失败,请重试!", "", "确定", "");
+                                    mInfo2.Location = new Point(20, 89);
+                                    mInfo2.ShowDialog();
+                                    return;
+                                }
                                 this.tBSerialNumber.Text = "";
                                 return;
                             }
