@@ -575,7 +575,7 @@ namespace CALMEVIA
                     string strParamURL = "0_0_0_P19";
                     // Builds the request body. For example, scan 123 gives
                     // "&requestparam=customerbackimport_submit&cwb=123". It is stored in the
-                    // strParam field, which the follow-up request thread also reads.
+                    // strParam field.
                     strParam = strParamRequest + "customerbackimport_submit" + strParamRequestValue + strSerialNumber;
 
                     if (bSync == true)
@@ -587,7 +587,7 @@ namespace CALMEVIA
                         {
                             // This 5 s probe separates a dead network from a server that did not
                             // answer. Only an empty probe result switches the screen to async and
-                            // queues the scan. Otherwise the input is just cleared.
+                            // queues the scan. Otherwise an error is shown and the input kept.
                             string strTest = Win32Api.HttpSubmitRequestTime(5000, true);
                             if (strTest.Length == 0)
                             {
@@ -613,8 +613,15 @@ namespace CALMEVIA
                                     safeSetOrderNumberText("单号：" + strSerialNumber + "已提交后台异步提交");
                                 }
                             }
+                            else
+                            {
+                                MessageErrorInfoForm frmRetry = new MessageErrorInfoForm("提交失败,请重试!", "", "确定", "");
+                                frmRetry.Location = new Point(20, 89);
+                                frmRetry.ShowDialog();
+                                return;
+                            }
 
-                            // Clears the field whether or not the scan was queued, ready for the
+                            // Clears the field after the network-failure path, ready for the
                             // next scan.
                             this.tbSerialNumber.Text = "";
                             return;
@@ -698,7 +705,7 @@ namespace CALMEVIA
         /// Sends the follow-up request chosen in a server popup. It runs on a background thread, so
         /// label updates go through the safe setters. An empty reply ends it silently.
         /// </summary>
-        private void HttpSubmitRequestThread()
+        private void HttpSubmitRequestThread(string strUrl)
         {
             string strErrorInfo = "";
             string strPrintInfo = "";
@@ -707,7 +714,7 @@ namespace CALMEVIA
             XmlDocument xmldoc = null;
             XmlNodeList xnList = null;
 
-            strHttpResponse = Win32Api.HttpSubmitRequestURL(strParam, strAuthToken, 10000);
+            string strHttpResponse = Win32Api.HttpSubmitRequestURL(strUrl, strAuthToken, 10000);
 
             if (strHttpResponse.Length == 0)
             {
@@ -859,10 +866,8 @@ namespace CALMEVIA
                 if (frmErrorInfo.bOK == true)
                 {
                     Thread trd = null;
-                    // The popup's OK URL replaces the shared strParam. HttpSubmitRequestThread
-                    // reads this field, so it must be set before the thread starts.
-                    strParam = strOKUrl;
-                    trd = new Thread(HttpSubmitRequestThread);
+                    // The popup's OK URL is passed to HttpSubmitRequestThread.
+                    trd = new Thread(() => HttpSubmitRequestThread(strOKUrl));
                     trd.IsBackground = true;
                     trd.Start();
                 }
