@@ -21,7 +21,6 @@ namespace CALMEVIA
         private bool bIM = false;
         private bool bCP = false;
         private bool bPrint = false;
-        private string strParam;
         private string strStatusCode;
         #endregion
 
@@ -463,11 +462,11 @@ namespace CALMEVIA
 
         #region Http Submit Request Thread
         /// <summary>
-        /// Runs off the UI thread to submit a popup's OK or Cancel URL, taken from the strParam
-        /// field, and shows the reply. The reply is always handled as a success, whatever its
+        /// Runs off the UI thread to submit a popup's OK or Cancel URL, passed in as strUrl, and
+        /// shows the reply. The reply is always handled as a success, whatever its
         /// status code.
         /// </summary>
-        private void HttpSubmitRequestThread()
+        private void HttpSubmitRequestThread(string strUrl)
         {
             XmlDocument xmldoc = null;
             XmlNodeList xnList = null;
@@ -479,9 +478,8 @@ namespace CALMEVIA
             string strCWBTrackDateTime = "";
             string strCWBTrackEvent = "";
             string strCWBTrackBranchName = "";
-            // strParam is shared: a second popup answered before this line runs would overwrite
-            // the URL.
-            strHttpResponse = Win32Api.HttpSubmitRequestURL(strParam, strAuthToken, 10000);
+            string strStatusCode = "";
+            string strHttpResponse = Win32Api.HttpSubmitRequestURL(strUrl, strAuthToken, 10000);
             if (strHttpResponse.Length == 0)
                 return;
             else
@@ -676,8 +674,7 @@ namespace CALMEVIA
                     if (strOKURL != "")
                     {
                         Thread thHttpSubmitURL = null;
-                        strParam = strOKURL;
-                        thHttpSubmitURL = new Thread(HttpSubmitRequestThread);
+                        thHttpSubmitURL = new Thread(() => HttpSubmitRequestThread(strOKURL));
                         thHttpSubmitURL.IsBackground = true;
                         thHttpSubmitURL.Start();
                     }
@@ -687,8 +684,7 @@ namespace CALMEVIA
                     if (strCancelURL != "")
                     {
                         Thread thHttpSubmitURL = null;
-                        strParam = strCancelURL;
-                        thHttpSubmitURL = new Thread(HttpSubmitRequestThread);
+                        thHttpSubmitURL = new Thread(() => HttpSubmitRequestThread(strCancelURL));
                         thHttpSubmitURL.IsBackground = true;
                         thHttpSubmitURL.Start();
                     }
@@ -803,8 +799,7 @@ namespace CALMEVIA
                     if (strOKURL != "")
                     {
                         Thread thHttpSubmitURL = null;
-                        strParam = strOKURL;
-                        thHttpSubmitURL = new Thread(HttpSubmitRequestThread);
+                        thHttpSubmitURL = new Thread(() => HttpSubmitRequestThread(strOKURL));
                         thHttpSubmitURL.IsBackground = true;
                         thHttpSubmitURL.Start();
                     }
@@ -815,8 +810,7 @@ namespace CALMEVIA
                     if (strCancelURL != "")
                     {
                         Thread thHttpSubmitURL = null;
-                        strParam = strCancelURL;
-                        thHttpSubmitURL = new Thread(HttpSubmitRequestThread);
+                        thHttpSubmitURL = new Thread(() => HttpSubmitRequestThread(strCancelURL));
                         thHttpSubmitURL.IsBackground = true;
                         thHttpSubmitURL.Start();
                     }
