@@ -944,8 +944,8 @@ namespace CALMEVIA
 				{
 					// An empty reply may mean a server fault rather than a dropped link, so a
 					// second short probe decides. Only if that probe also fails does the form
-					// switch to async mode and queue this waybill. If the probe succeeds, the scan
-					// is just cleared and nothing is queued.
+					// switch to async mode and queue this waybill. If the probe succeeds, an error
+					// is shown and the scan is kept for a retry.
 					if (Win32Api.HttpSubmitRequestTime(5000, true).Length == 0)
 					{
 						new MessageErrorInfoForm("网络断开,进入异步模式!", "", "确定", "")
@@ -968,6 +968,13 @@ namespace CALMEVIA
 						{
 							this.safeSetOrderNumberText("单号：" + this.strcwbsumbit + "已提交后台异步提交");
 						}
+					}
+					else
+					{
+						MessageErrorInfoForm retryErrorInfoForm = new MessageErrorInfoForm("提交失败,请重试!", "", "确定", "");
+						retryErrorInfoForm.Location = new Point(20, 89);
+						retryErrorInfoForm.ShowDialog();
+						return;
 					}
 					this.tBSerialNumber.Text = "";
 					return;
@@ -1093,7 +1100,7 @@ namespace CALMEVIA
 				break;
 			}
 		}
-		private void HttpSubmitRequestThread()
+		private void HttpSubmitRequestThread(string strUrl)
 		{
 			XmlDocument xmlDocument = null;
 			XmlNodeList xmlNodeList = null;
@@ -1101,24 +1108,25 @@ namespace CALMEVIA
 			string text2 = "";
 			string text3 = "";
 			string text4 = "";
+			string strStatusCode = "";
 			// This runs on a worker thread, so every UI update must go through the safe* invoke
 			// helpers.
-			this.strHttpResponse=Win32Api.HttpSubmitRequestURL(this.strParam,this.strAuthToken,10000);
-			if(this.strHttpResponse.Length==0)
+			string strHttpResponse=Win32Api.HttpSubmitRequestURL(strUrl,this.strAuthToken,10000);
+			if(strHttpResponse.Length==0)
 			{
 				return;
 			}
 			try
 			{
 				xmlDocument=new XmlDocument();
-				xmlDocument.LoadXml(this.strHttpResponse);
+				xmlDocument.LoadXml(strHttpResponse);
 				xmlNodeList=xmlDocument.GetElementsByTagName("statuscode");
 				foreach(XmlNode xmlNode in xmlNodeList)
 				{
-					this.strStatusCode=xmlNode.InnerText;
+					strStatusCode=xmlNode.InnerText;
 				}
 				this.safeSetOrderNumberText("");
-				if(this.strStatusCode=="000000")
+				if(strStatusCode=="000000")
 				{
 					Win32Api.SetHandledSerialNum("P02",Win32Api.GetHandledSerialNum("P02")+1);
 					this.safeSetFinishSubmitInfoText(Win32Api.GetHandledSerialNum("P02").ToString());
@@ -1229,10 +1237,8 @@ namespace CALMEVIA
 					if (text4 != "")
 					{
 						Thread thread = null;
-						// The popup's chosen URL is passed through strParam to the worker thread.
-						// This overwrites the parameters of the request that produced the popup.
-						this.strParam = text4;
-						thread = new Thread(new ThreadStart(this.HttpSubmitRequestThread));
+						// The popup's chosen URL is passed to the worker thread.
+						thread = new Thread(new ThreadStart(() => this.HttpSubmitRequestThread(text4)));
 						thread.IsBackground = true;
 						thread.Start();
 						// Returning right after OK starts the thread. The cancel branch falls
@@ -1245,8 +1251,7 @@ namespace CALMEVIA
 					if (text2 != "")
 					{
 						Thread thread2 = null;
-						this.strParam = text2;
-						thread2 = new Thread(new ThreadStart(this.HttpSubmitRequestThread));
+						thread2 = new Thread(new ThreadStart(() => this.HttpSubmitRequestThread(text2)));
 						thread2.IsBackground = true;
 						thread2.Start();
 					}
