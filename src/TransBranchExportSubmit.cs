@@ -532,8 +532,8 @@ namespace CALMEVIA
                         strHttpResponse = Win32Api.HttpSubmitRequest(requestHead, strAuthToken, strParam, 10000, true);
                         // An empty response means the 10 s request got nothing back. A second 5 s
                         // check then decides the mode. Only if that check is also empty does the
-                        // form switch to async mode and queue this scan. Otherwise the scan is
-                        // neither queued nor counted, and the input box is still cleared.
+                        // form switch to async mode and queue this scan. Otherwise an error is
+                        // shown and the scan is left in the box for a retry.
                         if (strHttpResponse.Length == 0)
                         {
                             if (Win32Api.HttpSubmitRequestTime(5000, true).Length == 0)
@@ -559,6 +559,13 @@ namespace CALMEVIA
                                 {
                                     safeSetOrderNumberText("单号：" + strCwb + "已提交后台异步提交");
                                 }
+                            }
+                            else
+                            {
+                                MessageErrorInfoForm mei2 = new MessageErrorInfoForm("提交失败,请重试!", "", "确定", "");
+                                mei2.Location = new Point(20, 89);
+                                mei2.ShowDialog();
+                                return;
                             }
 
                             tBSerialNumber.Text = "";
@@ -647,10 +654,10 @@ namespace CALMEVIA
         }
 
         /// <summary>
-        /// This sends strParam as a complete URL on a background thread. UI updates go through the
+        /// This sends strUrl as a complete URL on a background thread. UI updates go through the
         /// safe setters. An empty reply is dropped without any message.
         /// </summary>
-        private void HttpSubmitRequestThread()
+        private void HttpSubmitRequestThread(string strUrl)
         {
             XmlDocument xn = null;
             XmlNodeList xnList = null;
@@ -658,8 +665,9 @@ namespace CALMEVIA
             string strPrintInfo = "";
             string strShouldShock = "";
             string strWavPath = "";
+            string strStatusCode = "";
 
-            strHttpResponse = Win32Api.HttpSubmitRequestURL(strParam, strAuthToken, 10000);
+            string strHttpResponse = Win32Api.HttpSubmitRequestURL(strUrl, strAuthToken, 10000);
             if (strHttpResponse.Length == 0)
             {
                 return;
@@ -811,12 +819,7 @@ namespace CALMEVIA
                     if (strOkUrl != "")
                     {
                         Thread thTempSubmit = null;
-                        // The follow-up URL replaces the shared strParam field, and
-                        // HttpSubmitRequestThread reads that field when it runs. The assignment
-                        // must therefore come before Start.
-                        strParam = strOkUrl;
-
-                        thTempSubmit = new Thread(HttpSubmitRequestThread);
+                        thTempSubmit = new Thread(() => HttpSubmitRequestThread(strOkUrl));
                         thTempSubmit.IsBackground = true;
                         thTempSubmit.Start();
                     }
@@ -826,9 +829,7 @@ namespace CALMEVIA
                     if (strCancelUrl != "")
                     {
                         Thread thTempSubmit = null;
-                        strParam = strCancelUrl;
-
-                        thTempSubmit = new Thread(HttpSubmitRequestThread);
+                        thTempSubmit = new Thread(() => HttpSubmitRequestThread(strCancelUrl));
                         thTempSubmit.IsBackground = true;
                         thTempSubmit.Start();
                     }
