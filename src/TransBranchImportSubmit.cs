@@ -47,7 +47,6 @@ namespace CALMEVIA
         private Boolean bPlaySound;
         private Boolean bPrint;
 
-        private string strParam;
         private string strStatusCode;
         private string strErrorInfo;
         private string[] pstrDriverID;
@@ -913,9 +912,16 @@ namespace CALMEVIA
                                     safeSetOrderNumberText("单号：" + strcwbsumbit + "已提交后台异步提交");
                                 }
                             }
+                            else
+                            {
+                                MessageErrorInfoForm mf2 = new MessageErrorInfoForm("提交失败,请重试!", "", "确定", "");
+                                mf2.Location = new System.Drawing.Point(20, 89);
+                                mf2.ShowDialog();
+                                return;
+                            }
 
-                            // When the time check succeeds, the waybill is neither submitted nor
-                            // queued; only the input is cleared and nothing tells the user.
+                            // When the time check succeeds, the else above reports the failure and
+                            // keeps the waybill in the input; otherwise it is queued and cleared.
                             this.tbSerialNumber.Text = "";
                             break;
                         }
@@ -1004,7 +1010,7 @@ namespace CALMEVIA
             }
         }
 
-        private void HttpSubmitRequestThread()
+        private void HttpSubmitRequestThread(string strUrl)
         {
             XmlDocument xmldoc = null;
             XmlNodeList xnList = null;
@@ -1012,11 +1018,11 @@ namespace CALMEVIA
             string strShouldShock = "";
             string strErrorInfo = "";
             string strPrintInfo = "";
+            string strStatusCode = "";
 
-            // Runs on a worker thread started from a popup choice. It reads the shared field
-            // strParam, which the popup sets just before starting the thread, so a second popup
-            // started before this read would replace the URL.
-            strHttpResponse = Win32Api.HttpSubmitRequestURL(strParam, strAuthToken, 10000);
+            // Runs on a worker thread started from a popup choice. The popup passes the URL in
+            // strUrl, so reply and status stay local to this thread.
+            string strHttpResponse = Win32Api.HttpSubmitRequestURL(strUrl, strAuthToken, 10000);
             if (0 == strHttpResponse.Length)
             {
                 return;
@@ -1170,8 +1176,7 @@ namespace CALMEVIA
                     if ("" != strOKUrl)
                     {
                         Thread thTRD = null;
-                        strParam = strOKUrl;
-                        thTRD = new Thread(new ThreadStart(HttpSubmitRequestThread));
+                        thTRD = new Thread(new ThreadStart(() => HttpSubmitRequestThread(strOKUrl)));
                         thTRD.IsBackground = true;
                         thTRD.Start();
                     }
@@ -1181,8 +1186,7 @@ namespace CALMEVIA
                     if ("" != strCancelUrl)
                     {
                         Thread thTRD = null;
-                        strParam = strCancelUrl;
-                        thTRD = new Thread(new ThreadStart(HttpSubmitRequestThread));
+                        thTRD = new Thread(new ThreadStart(() => HttpSubmitRequestThread(strCancelUrl)));
                         thTRD.IsBackground = true;
                         thTRD.Start();
                     }
