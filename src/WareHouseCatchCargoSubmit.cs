@@ -1006,8 +1006,8 @@ namespace CALMEVIA
                 {
                     // A second, shorter probe tells a dead network apart from a slow or failed
                     // request. Only when the probe also returns nothing is the scan queued and the
-                    // screen switched to async. Otherwise the scan is dropped and the text box is
-                    // cleared.
+                    // screen switched to async. Otherwise an error is shown and the text box
+                    // keeps the scan for a retry.
                     if (Win32Api.HttpSubmitRequestTime(5000, true).Length == 0)
                     {
                         MessageErrorInfoForm fm = new MessageErrorInfoForm("网络断开,进入异步模式!", "", "确定", "");
@@ -1030,6 +1030,13 @@ namespace CALMEVIA
                         {
                             safeSetOrderNumberText("单号：" + strcwbsumbit + "已提交后台异步提交");
                         }
+                    }
+                    else
+                    {
+                        MessageErrorInfoForm fm3 = new MessageErrorInfoForm("提交失败,请重试!", "", "确定", "");
+                        fm3.Location = new System.Drawing.Point(20, 89);
+                        fm3.ShowDialog();
+                        return;
                     }
                     tBSerialNumber.Text = "";
                     return;
