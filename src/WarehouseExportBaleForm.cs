@@ -14,7 +14,7 @@ namespace CALMEVIA
     public partial class WarehouseExportBaleForm : Form
     {
         /// <summary>
-        /// strParam is shared by submits, list fetches and popup follow-up requests. Each one sets
+        /// strParam is shared by submits and list fetches. Each one sets
         /// it just before sending.
         /// </summary>
         String strParam;
@@ -895,7 +895,7 @@ namespace CALMEVIA
         }
 
         //提交http线程
-        void HttpSubmitRequestThread()
+        void HttpSubmitRequestThread(String strUrl)
         {
             XmlDocument theXmlDoc = null;
             XmlNodeList theXmlNodeList = null;
@@ -903,8 +903,9 @@ namespace CALMEVIA
             String strPrintInfo = "";
             String strShouldShock = "";
             String strWavPath = "";
+            String strStatusCode = "";
 
-            strHttpResponse = Win32Api.HttpSubmitRequestURL(strParam, strAuthToken, 10000);
+            String strHttpResponse = Win32Api.HttpSubmitRequestURL(strUrl, strAuthToken, 10000);
             if (strHttpResponse.Length == 0)
             {
                 return;
@@ -1061,14 +1062,10 @@ namespace CALMEVIA
                     if (okUrl != "")
                     {
                         Thread th1 = null;
-                        // strParam is a shared field read by HttpSubmitRequestThread, so it must
-                        // be set before the thread starts. Any list fetch that runs meanwhile
-                        // overwrites it.
-                        strParam = okUrl;
                         // The follow-up call runs on a background thread, so its results reach the
                         // UI only through the safe* helpers. It calls HandleSubmitSuccess itself,
                         // so popups can chain.
-                        th1 = new Thread(HttpSubmitRequestThread);
+                        th1 = new Thread(() => HttpSubmitRequestThread(okUrl));
                         th1.IsBackground = true;
                         th1.Start();
                     }
@@ -1078,8 +1075,7 @@ namespace CALMEVIA
                     if (cancelUrl != "")
                     {
                         Thread th2 = null;
-                        strParam = cancelUrl;
-                        th2 = new Thread(HttpSubmitRequestThread);
+                        th2 = new Thread(() => HttpSubmitRequestThread(cancelUrl));
                         th2.IsBackground = true;
                         th2.Start();
                     }
