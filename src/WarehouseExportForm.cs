@@ -990,8 +990,8 @@ namespace CALMEVIA
                         {
                             // A second, 5-second probe decides whether the network is really down.
                             // Only when the probe is also empty does the form switch to async mode
-                            // and queue this scan. If the probe answers, the scan is neither sent
-                            // nor queued, and the input is simply cleared.
+                            // and queue this scan. If the probe answers, an error is shown and the
+                            // input is kept for a retry.
                             if (Win32Api.HttpSubmitRequestTime(5000, true).Length == 0)
                             {
                                 MessageErrorInfoForm meif = new MessageErrorInfoForm("网络断开,进入异步模式!", "", "确定", "");
@@ -1052,6 +1052,13 @@ namespace CALMEVIA
                                     sbSubmitOrder.Append("!" + strcwbsumbit + ";");
                                     safeSetOrderNumberText("单号：" + strcwbsumbit + "已提交后台异步提交");
                                 }
+                            }
+                            else
+                            {
+                                MessageErrorInfoForm meifRetry = new MessageErrorInfoForm("提交失败,请重试!", "", "确定", "");
+                                meifRetry.Location = new System.Drawing.Point(20, 89);
+                                meifRetry.ShowDialog();
+                                return;
                             }
                             this.tBSerialNumber.Text = "";
                         }
@@ -1234,11 +1241,11 @@ namespace CALMEVIA
         }
 
         /// <summary>
-        /// Sends whatever strParam holds at start-up, which is a popup's ok or cancel URL, on a
+        /// Sends strUrl, which is a popup's ok or cancel URL, on a
         /// background thread. Counts and labels are updated only through the safe setters. A
         /// network failure is ignored silently.
         /// </summary>
-        private void HttpSubmitRequestThread()
+        private void HttpSubmitRequestThread(string strUrl)
         {
             XmlDocument doc = null;
             XmlNodeList xnList = null;
@@ -1248,9 +1255,10 @@ namespace CALMEVIA
 
             string strShouldShock = "";
             string strWavPath = "";
+            string strStatusCode = "";
 
             // This uses HttpSubmitRequestURL with no order number, unlike the scan path.
-            strHttpResponse = Win32Api.HttpSubmitRequestURL(strParam, strAuthToken, 10000);
+            string strHttpResponse = Win32Api.HttpSubmitRequestURL(strUrl, strAuthToken, 10000);
 
             //Network disconnected
             if (strHttpResponse.Length == 0)
@@ -1471,10 +1479,7 @@ namespace CALMEVIA
                     if (strOkUrl != "")
                     {
                         Thread th = null;
-                        // strParam is replaced before the thread starts, because
-                        // HttpSubmitRequestThread reads this field rather than taking a parameter.
-                        strParam = strOkUrl;
-                        th = new Thread(new ThreadStart(HttpSubmitRequestThread));
+                        th = new Thread(new ThreadStart(() => HttpSubmitRequestThread(strOkUrl)));
                         th.IsBackground = true;
                         th.Start();
                     }
@@ -1484,8 +1489,7 @@ namespace CALMEVIA
                     if (strCancelUrl != "")
                     {
                         Thread th = null;
-                        strParam = strCancelUrl;
-                        th = new Thread(new ThreadStart(HttpSubmitRequestThread));
+                        th = new Thread(new ThreadStart(() => HttpSubmitRequestThread(strCancelUrl)));
                         th.IsBackground = true;
                         th.Start();
                     }
