@@ -186,6 +186,17 @@ namespace CALMEVIA.Tests
                 Assert.Equal(100, w.Paid);
                 Assert.Equal("反馈：配送成功，现金60元，POS40元，备注：本人签收", w.History.Last().Text);
 
+                // Parts that add up to the amount exactly are taken, also in fractions: 10.1 + 20.2 of 30.3.
+                Key(form, "DeliverPodForquery_KeyDown", "tbSerialNumber", "1000000445", Keys.Enter);
+                Click(form, "pBSuccess_Click");
+                Choose(form, "pbPayWay_Click", "cbPayWay", "现金");
+                Get<TextBox>(form, "tBPayFee").Text = "10.1";
+                Choose(form, "pbPayWay_Click", "cbPayWay", "POS");
+                Get<TextBox>(form, "tBPayFee").Text = "20.2";
+                Click(form, "pBOK_Click");
+                Assert.Equal("反馈成功", Dialogs.Last());
+                Assert.Equal("OK", Ui.Server.Find("1000000445").State);
+
                 string[][] cases = {
                     new[] { "1000000431", "pBBack_Click", "pbBackReason_Click", "cbBackReason", "客户拒收", "BK", "反馈：全部退货，原因：客户拒收" },
                     new[] { "1000000432", "pBPartBack_Click", "pbBackReason_Click", "cbBackReason", "商品破损", "BK", "反馈：部分退货，原因：商品破损" },

@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Text;
 using System.Windows.Forms;
 using Xunit;
 using static CALMEVIA.Tests.Ui;
@@ -139,6 +141,49 @@ namespace CALMEVIA.Tests
                 Assert.Equal("OUT", Ui.Server.Find("1000000314").State);
                 Leave(form);
             });
+        }
+
+        [Fact]
+        public void J12_ASubmitTheServerFailsWhileItAnswersIsReportedAndTheWaybillKeptForARetry()
+        {
+            // A server that answers the time probe and fails every submit.
+            HttpListener failing = new HttpListener();
+            failing.Prefixes.Add("http://127.0.0.1:" + (Port + 3) + "/dmp/");
+            failing.Start();
+            Background(delegate
+            {
+                while (true)
+                {
+                    HttpListenerContext c = failing.GetContext();
+                    c.Response.StatusCode = c.Request.HttpMethod == "GET" ? 200 : 500;
+                    byte[] body = Encoding.UTF8.GetBytes("<response><body>" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "</body></response>");
+                    c.Response.OutputStream.Write(body, 0, body.Length);
+                    c.Response.Close();
+                }
+            });
+            try
+            {
+                Run(delegate
+                {
+                    Login("P03");
+                    WarehouseExportForm form = Export(0);
+                    Choose(form, "pbDestStationDown_Click", "cbDestStation", "东城站");
+                    int queued = Win32Api.GetUploadOrderNumberByType("P03");
+                    try
+                    {
+                        NetworkGone(Port + 3);
+                        Key(form, Wef, "tBSerialNumber", "1000000315", Keys.Enter);
+                    }
+                    finally { ApplySettings(); }
+                    Assert.Equal(new[] { "提交失败,请重试!" }, Dialogs);
+                    Assert.Equal("1000000315", Text(form, "tBSerialNumber"));
+                    Assert.Equal(queued, Win32Api.GetUploadOrderNumberByType("P03"));
+                    Key(form, Wef, "tBSerialNumber", "1000000315", Keys.Enter);
+                    Assert.Equal("OUT", Ui.Server.Find("1000000315").State);
+                    Leave(form);
+                });
+            }
+            finally { failing.Stop(); }
         }
 
         [Fact]

@@ -70,7 +70,7 @@ namespace CALMEVIA.Tests
         }
 
         [Fact]
-        public void J8_NoSupplierAnUnknownWaybillAndPrintSwitchedOff()
+        public void J8_NoSupplierAnUnknownWaybillAndPrintSwitchedOffThenOnByItsIcon()
         {
             WithPrinter(delegate
             {
@@ -89,6 +89,9 @@ namespace CALMEVIA.Tests
                 Key(form, "WareHouseCatchCargoSubmit_KeyDown", "tBSerialNumber", "1000000212", Keys.Enter);
                 Assert.Equal("PK", Ui.Server.Find("1000000212").State);
                 Assert.Equal("", Printed());
+                Click(form, "pbSelectPrinter_Click");
+                Key(form, "WareHouseCatchCargoSubmit_KeyDown", "tBSerialNumber", "1000000213", Keys.Enter);
+                Assert.Contains("南城站", Printed());
                 Click(form, "pBWareHouseFinishCargoSubmit_Click");
                 Leave(form);
             });

@@ -114,11 +114,13 @@ namespace CALMEVIA.Tests
         }
 
         [Fact]
-        public void J2_ADownloadThatFailsTheMD5CheckIsDroppedAndTheProgramStays()
+        public void J2_ADownloadThatFailsTheMD5CheckOrEndsEarlyIsDroppedAndTheProgramStays()
         {
             const string dir = "/ResidentFlash/CALMEVIA30/";
             string md5 = Win32Api.GetMD5HashFromFile(dir + "CALMEVIA30.exe");
-            // An update server that offers version 2.0 with the installed program's MD5 and serves other bytes.
+            bool early = false;
+            // An update server that offers version 2.0 with the installed program's MD5 and serves other bytes,
+            // or, once early is set, announces more bytes than it sends before the connection ends.
             HttpListener update = new HttpListener();
             update.Prefixes.Add("http://127.0.0.1:" + (Ui.Port + 2) + "/dmp/uppda/");
             update.Start();
@@ -129,8 +131,10 @@ namespace CALMEVIA.Tests
                     HttpListenerContext c = update.GetContext();
                     byte[] body = Encoding.UTF8.GetBytes(c.Request.Url.AbsolutePath.EndsWith(".xml")
                         ? "<update><version>2.0</version><md5>" + md5 + "</md5></update>" : "not the program");
+                    bool cut = early && !c.Request.Url.AbsolutePath.EndsWith(".xml");
+                    if (cut) c.Response.ContentLength64 = 100000;
                     c.Response.OutputStream.Write(body, 0, body.Length);
-                    c.Response.Close();
+                    if (cut) c.Response.Abort(); else c.Response.Close();
                 }
             });
             try
@@ -146,6 +150,13 @@ namespace CALMEVIA.Tests
                     Assert.Equal("1.0", key.GetValue("CVersion"));
                     Assert.Equal(md5, Win32Api.GetMD5HashFromFile(dir + "CALMEVIA30.exe"));
                     Assert.False(File.Exists(dir + "CALMEVIA30.exe.V2.0") || File.Exists(dir + "CALMEVIA30.exe.V1.0"));
+
+                    early = true;
+                    states.Clear();
+                    Ui.Click(form, "pBLoginButton_Click");
+                    Assert.True(Ui.Until(() => states.Contains("升级失败(与服务器连接断开)") && Ui.Get<Control>(form, "pBLoginButton").Visible, 20000));
+                    Assert.Equal("1.0", key.GetValue("CVersion"));
+                    Assert.False(File.Exists(dir + "CALMEVIA30.exe.V2.0"));
                     Quit(form);
                 });
             }
