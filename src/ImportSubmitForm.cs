@@ -517,8 +517,7 @@ namespace CALMEVIA
 				// input mode, and it runs until the thread is aborted.
 				Thread.Sleep(1000);
 				int wifiStrength;
-				string text = DateTime.Now.ToString("t");
-				this.safeSetTimeText(text);
+				this.safeSetTimeText(DateTime.Now.ToString("t"));
 				string deviceType;
 				if ((deviceType = Win32Api.strDeviceType) != null)
 				{
@@ -586,8 +585,7 @@ namespace CALMEVIA
 							bool wifiStatus = D300SysUI.GetWifiStatus();
 							if (wifiStatus == true)
 							{
-								bool flag = D300SysUI.CheckNetworkStatus();
-								if (flag == true)
+								if (D300SysUI.CheckNetworkStatus())
 								{
 									wifiStrength = D300SysUI.GetWifiStrength();
 									// This API reports levels, not dBm. Levels 1 and 2 show bad, 3
@@ -715,11 +713,11 @@ namespace CALMEVIA
 		{
 			XmlDocument xmlDocument = null;
 			XmlNodeList xmlNodeList = null;
-			string text = "";
-			string text2 = "";
-			string text3 = "";
-			string text4 = "";
-			string text6 = "0";
+			string strErrorInfo = "";
+			string strPrintInfo = "";
+			string strShouldShock = "";
+			string strWavPath = "";
+			string strMultiCwbNum = "0";
 			// A remark always applies to the last waybill entered with Enter. With no waybill yet,
 			// nothing is sent.
 			if (this.strLastCWB == "")
@@ -735,7 +733,7 @@ namespace CALMEVIA
 				enterNum.ShowDialog();
 				if (enterNum.bOK)
 				{
-					text6 = enterNum.strNum;
+					strMultiCwbNum = enterNum.strNum;
 				}
 				else
 				{
@@ -745,7 +743,7 @@ namespace CALMEVIA
 			// The batch key has the form customer_0_driver_P02. When nothing is selected both IDs
 			// are empty, giving "_0__P02".
 			this.strBatchNoKey = this.strCustomerIDsumbit + "_0_" + this.strDriverIDsumbit + "_P02";
-			this.strParam = PARAM_SEPARATOR + "warehouseimport_submit_forremark" + PARAM_CWB_SEPARATOR + this.strLastCWB + PARAM_MARK_SEPARATOR + strMarkID + "&multicwbnum=" + text6;
+			this.strParam = PARAM_SEPARATOR + "warehouseimport_submit_forremark" + PARAM_CWB_SEPARATOR + this.strLastCWB + PARAM_MARK_SEPARATOR + strMarkID + "&multicwbnum=" + strMultiCwbNum;
 			this.strHttpResponse = Win32Api.HttpSubmitRequest(this.strBatchNoKey, this.strAuthToken, this.strParam, 10000, true);
 			if (this.strHttpResponse.Length == 0)
 			{
@@ -755,7 +753,7 @@ namespace CALMEVIA
 			{
 				xmlDocument = new XmlDocument();
 				xmlDocument.LoadXml(this.strHttpResponse);
-				this.HandleSubmitSuccess(ref text, ref text2, ref text3, ref text4, xmlDocument, ref xmlNodeList);
+				this.HandleSubmitSuccess(ref strErrorInfo, ref strPrintInfo, ref strShouldShock, ref strWavPath, xmlDocument, ref xmlNodeList);
 				return true;
 			}
 			catch (Exception ex)
@@ -930,13 +928,13 @@ namespace CALMEVIA
 			XmlDocument xmlDocument = null;
 			XmlNodeList xmlNodeList = null;
 			string strBatchNoKey = strCID + "_0_" + strDID + "_P02";
-			string text = "";
-			string text2 = "";
-			string text3 = "";
-			string text4 = "";
-			string text6 = "&customerid=";
-			string text7 = "&driverid=";
-			this.strParam = PARAM_SEPARATOR + "warehouseimport_submit" + PARAM_CWB_SEPARATOR + strNumber + text6 + strCID + text7 + strDID;
+			string strErrorInfo = "";
+			string strPrintInfo = "";
+			string strShouldShock = "";
+			string strWavPath = "";
+			string strCustomerSeparator = "&customerid=";
+			string strDriverSeparator = "&driverid=";
+			this.strParam = PARAM_SEPARATOR + "warehouseimport_submit" + PARAM_CWB_SEPARATOR + strNumber + strCustomerSeparator + strCID + strDriverSeparator + strDID;
             if (this.bSync)
 			{
 				this.strHttpResponse = Win32Api.HttpSubmitRequest(strBatchNoKey, this.strAuthToken, this.strParam, 10000, true);
@@ -1011,7 +1009,7 @@ namespace CALMEVIA
 						this.safeSetExWeightVisable(false);
 						this.safeSetMultiCwbNumVisable(false);
 					}
-					this.HandleSubmitSuccess(ref text, ref text2, ref text3, ref text4, xmlDocument, ref xmlNodeList);
+					this.HandleSubmitSuccess(ref strErrorInfo, ref strPrintInfo, ref strShouldShock, ref strWavPath, xmlDocument, ref xmlNodeList);
 				}
 				catch (Exception ex)
 				{
@@ -1104,10 +1102,10 @@ namespace CALMEVIA
 		{
 			XmlDocument xmlDocument = null;
 			XmlNodeList xmlNodeList = null;
-			string text = "";
-			string text2 = "";
-			string text3 = "";
-			string text4 = "";
+			string strErrorInfo = "";
+			string strPrintInfo = "";
+			string strShouldShock = "";
+			string strWavPath = "";
 			string strStatusCode = "";
 			// This runs on a worker thread, so every UI update must go through the safe* invoke
 			// helpers.
@@ -1131,7 +1129,7 @@ namespace CALMEVIA
 					Win32Api.SetHandledSerialNum("P02",Win32Api.GetHandledSerialNum("P02")+1);
 					this.safeSetFinishSubmitInfoText(Win32Api.GetHandledSerialNum("P02").ToString());
 				}
-				this.HandleSubmitSuccess(ref text,ref text2,ref text3,ref text4,xmlDocument,ref xmlNodeList);
+				this.HandleSubmitSuccess(ref strErrorInfo,ref strPrintInfo,ref strShouldShock,ref strWavPath,xmlDocument,ref xmlNodeList);
 			}
 			catch(Exception ex)
 			{
@@ -1146,11 +1144,11 @@ namespace CALMEVIA
 		}
 		private void HandleSubmitSuccess(ref string strErrorInfo,ref string strPrintInfo,ref string strShouldShock,ref string strWavPath,XmlDocument xmldoc,ref XmlNodeList xnList)
 		{
-			string text = "";
-			string text2 = "";
-			string text3 = "";
-			string text4 = "";
-			string text5 = "";
+			string strCancelText = "";
+			string strCancelUrl = "";
+			string strOKText = "";
+			string strOKUrl = "";
+			string strText = "";
 			xnList = xmldoc.GetElementsByTagName("errorinfo");
 			foreach (XmlNode xmlNode in xnList)
 			{
@@ -1159,18 +1157,18 @@ namespace CALMEVIA
 				this.safeSetOrderNumberText(strErrorInfo);
 			}
 			xnList = xmldoc.GetElementsByTagName("printinfo");
-			foreach (XmlNode xmlNode2 in xnList)
+			foreach (XmlNode xmlNode in xnList)
 			{
-				strPrintInfo = xmlNode2.InnerText;
+				strPrintInfo = xmlNode.InnerText;
 				if (!(strPrintInfo == "") && bPrint)
 				{
 					Win32Api.PrintInfomation(strPrintInfo, "");
 				}
 			}
 			xnList = xmldoc.GetElementsByTagName("shouldShock");
-			foreach (XmlNode xmlNode3 in xnList)
+			foreach (XmlNode xmlNode in xnList)
 			{
-				strShouldShock = xmlNode3.InnerText;
+				strShouldShock = xmlNode.InnerText;
 				if (strShouldShock == "true")
 				{
 					new Thread(new ThreadStart(Win32Api.VibrateDevice))
@@ -1180,9 +1178,9 @@ namespace CALMEVIA
 				}
 			}
 			xnList = xmldoc.GetElementsByTagName("wavPath");
-			foreach (XmlNode xmlNode4 in xnList)
+			foreach (XmlNode xmlNode in xnList)
 			{
-				strWavPath = xmlNode4.InnerText;
+				strWavPath = xmlNode.InnerText;
 				if (bPlaySound)
 				{
 					string strDetailInfo = "";
@@ -1205,40 +1203,40 @@ namespace CALMEVIA
 			if (xnList.Count != 0)
 			{
 				xnList = xmldoc.GetElementsByTagName("cancelText");
-				foreach (XmlNode xmlNode5 in xnList)
+				foreach (XmlNode xmlNode in xnList)
 				{
-					text = xmlNode5.InnerText;
+					strCancelText = xmlNode.InnerText;
 				}
 				xnList = xmldoc.GetElementsByTagName("cancelUrl");
-				foreach (XmlNode xmlNode6 in xnList)
+				foreach (XmlNode xmlNode in xnList)
 				{
-					text2 = xmlNode6.InnerText;
+					strCancelUrl = xmlNode.InnerText;
 				}
 				xnList = xmldoc.GetElementsByTagName("okText");
-				foreach (XmlNode xmlNode7 in xnList)
+				foreach (XmlNode xmlNode in xnList)
 				{
-					text3 = xmlNode7.InnerText;
+					strOKText = xmlNode.InnerText;
 				}
 				xnList = xmldoc.GetElementsByTagName("okUrl");
-				foreach (XmlNode xmlNode8 in xnList)
+				foreach (XmlNode xmlNode in xnList)
 				{
-					text4 = xmlNode8.InnerText;
+					strOKUrl = xmlNode.InnerText;
 				}
 				xnList = xmldoc.GetElementsByTagName("text");
-				foreach (XmlNode xmlNode9 in xnList)
+				foreach (XmlNode xmlNode in xnList)
 				{
-					text5 = xmlNode9.InnerText;
+					strText = xmlNode.InnerText;
 				}
-				MessageErrorInfoForm messageErrorInfoForm = new MessageErrorInfoForm(text5, "", text3, text);
+				MessageErrorInfoForm messageErrorInfoForm = new MessageErrorInfoForm(strText, "", strOKText, strCancelText);
 				messageErrorInfoForm.Location = new Point(20, 89);
 				messageErrorInfoForm.ShowDialog();
 				if (messageErrorInfoForm.bOK)
 				{
-					if (text4 != "")
+					if (strOKUrl != "")
 					{
 						Thread thread = null;
 						// The popup's chosen URL is passed to the worker thread.
-						thread = new Thread(new ThreadStart(() => this.HttpSubmitRequestThread(text4)));
+						thread = new Thread(new ThreadStart(() => this.HttpSubmitRequestThread(strOKUrl)));
 						thread.IsBackground = true;
 						thread.Start();
 						// Returning right after OK starts the thread. The cancel branch falls
@@ -1248,10 +1246,10 @@ namespace CALMEVIA
 				}
 				else
 				{
-					if (text2 != "")
+					if (strCancelUrl != "")
 					{
 						Thread thread2 = null;
-						thread2 = new Thread(new ThreadStart(() => this.HttpSubmitRequestThread(text2)));
+						thread2 = new Thread(new ThreadStart(() => this.HttpSubmitRequestThread(strCancelUrl)));
 						thread2.IsBackground = true;
 						thread2.Start();
 					}
@@ -1503,13 +1501,13 @@ namespace CALMEVIA
 				strDID=this.pstrDriverID[this.cbDriver.SelectedIndex-1];
 			}
             string strBatchNoKey = strCID + "_0_" + strDID + "_P02";
-			string text = "";
-			string text2 = "";
-			string text3 = "";
-			string text4 = "";
-			string text6 = "&customerid=";
-			string text7 = "&driverid=";
-			this.strParam=PARAM_SEPARATOR+"warehouse_finishimport_submit"+text6+strCID+text7+strDID;
+			string strErrorInfo = "";
+			string strPrintInfo = "";
+			string strShouldShock = "";
+			string strWavPath = "";
+			string strCustomerSeparator = "&customerid=";
+			string strDriverSeparator = "&driverid=";
+			this.strParam=PARAM_SEPARATOR+"warehouse_finishimport_submit"+strCustomerSeparator+strCID+strDriverSeparator+strDID;
 			this.strHttpResponse=Win32Api.HttpSubmitRequest(strBatchNoKey,this.strAuthToken,this.strParam,10000,true);
 			if(this.strHttpResponse.Length==0)
 			{
@@ -1520,7 +1518,7 @@ namespace CALMEVIA
 				xmlDocument=new XmlDocument();
 				xmlDocument.LoadXml(this.strHttpResponse);
 				this.lbOrderNumber.Text="";
-				this.HandleSubmitSuccess(ref text,ref text2,ref text3,ref text4,xmlDocument,ref xmlNodeList);
+				this.HandleSubmitSuccess(ref strErrorInfo,ref strPrintInfo,ref strShouldShock,ref strWavPath,xmlDocument,ref xmlNodeList);
 			}
 			catch(Exception ex)
 			{
