@@ -1739,7 +1739,7 @@ namespace CALMEVIA
             // This string ends with "&cwb=" so that the offline loading form can append each
             // waybill number last. The station, driver and truck rules here match the online
             // submit in the Enter handler.
-            String strDestStationAndDriverAndTruckAndConfirmAndBaleNo = strR + "warehouseexport_submit"
+            String strDestStationAndDriverAndTruckAndConfirm = strR + "warehouseexport_submit"
                                                                         + strB + strDestStationIDsubmit
                                                                         + strD + strDriverIDsubmit
                                                                         + strT + strTruckIDsubmit
@@ -1753,7 +1753,7 @@ namespace CALMEVIA
                                                                                                     strBranchName, 
                                                                                                     "出库封包-脱机版",
                                                                                                     requestHeader,
-                                                                                            strDestStationAndDriverAndTruckAndConfirmAndBaleNo);
+                                                                                            strDestStationAndDriverAndTruckAndConfirm);
             theLoadOffLineDataForm.ShowDialog();
         }
         //检查异步数据
