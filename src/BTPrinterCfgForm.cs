@@ -142,12 +142,12 @@ case Keys.F12 :
 // whether it is shown.
 if(Win32Api.bSIP == false)
 {
-Win32Api.SipShowIM(1);
+Win32Api.SipShowIM(Win32Api.SIPF_ON);
 Win32Api.bSIP = true;
 }
 else
 {
-Win32Api.SipShowIM(0);
+Win32Api.SipShowIM(Win32Api.SIPF_OFF);
 Win32Api.bSIP = false;
 }
         break;
@@ -540,7 +540,7 @@ Win32Api.bSIP = false;
 		private void pBWiFi_Click(object sender, EventArgs e)
 		{
 			// Shows the input panel and records that in Win32Api.bSIP so F11/F12 hide it next.
-			Win32Api.SipShowIM(1);
+			Win32Api.SipShowIM(Win32Api.SIPF_ON);
 			Win32Api.bSIP = true;
 			Win32Api.PostMessage((IntPtr)(0xFFFF), 0x8064u, 1, (IntPtr)(0x0203));
 

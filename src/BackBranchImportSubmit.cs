@@ -839,8 +839,8 @@ namespace CALMEVIA
                 case Keys.F11: case Keys.F12:
                     // The soft keyboard state is a shared flag in Win32Api, so F11 and F12 toggle
                     // it consistently with other screens.
-                    if (Win32Api.bSIP == false) { Win32Api.SipShowIM((int)Win32Api.SIPF.SIPF_ON); Win32Api.bSIP = true; }
-                    else { Win32Api.SipShowIM((int)Win32Api.SIPF.SIPF_OFF); Win32Api.bSIP = false; }
+                    if (Win32Api.bSIP == false) { Win32Api.SipShowIM(Win32Api.SIPF_ON); Win32Api.bSIP = true; }
+                    else { Win32Api.SipShowIM(Win32Api.SIPF_OFF); Win32Api.bSIP = false; }
                     break;
             }
         }
@@ -878,7 +878,7 @@ namespace CALMEVIA
         {
             // The soft keyboard is shown and the shared flag is kept in step before the message is
             // posted.
-            Win32Api.SipShowIM((int)Win32Api.SIPF.SIPF_ON);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             Win32Api.PostMessage((IntPtr)0xFFFF, 0x8064, 1, (IntPtr)0x203);
         }

@@ -476,7 +476,7 @@ namespace CALMEVIA
         {
             // Showing the input panel also sets the shared flag, so the next F11/F12 press hides
             // it instead of showing it again.
-            Win32Api.SipShowIM(1);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
 
             Win32Api.PostMessage(new IntPtr(0xFFFF), 0x8064, 1, new IntPtr(0x0203));
@@ -728,12 +728,12 @@ namespace CALMEVIA
                     // F11 and F12 toggle the input panel and keep the shared flag in step with it.
                     if (Win32Api.bSIP == false)
                     {
-                        Win32Api.SipShowIM(1);
+                        Win32Api.SipShowIM(Win32Api.SIPF_ON);
                         Win32Api.bSIP = true;
                     }
                     else
                     {
-                        Win32Api.SipShowIM(0);
+                        Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                         Win32Api.bSIP = false;
                     }
                     break;

@@ -674,12 +674,12 @@ namespace CALMEVIA
                     // keep it in step with the input panel that SipShowIM actually shows.
                     if (!Win32Api.bSIP)
                     {
-                        Win32Api.SipShowIM((int)Win32Api.SIPF.SIPF_ON);
+                        Win32Api.SipShowIM(Win32Api.SIPF_ON);
                         Win32Api.bSIP = true;
                     }
                     else
                     {
-                        Win32Api.SipShowIM((int)Win32Api.SIPF.SIPF_OFF);
+                        Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                         Win32Api.bSIP = false;
                     }
                     break;
@@ -1166,7 +1166,7 @@ namespace CALMEVIA
 
         private void pBWiFi_Click(object sender, EventArgs e)
         {
-            Win32Api.SipShowIM((int)Win32Api.SIPF.SIPF_ON);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             // This broadcasts message 0x8064 to all top-level windows, using handle 0xFFFF, right
             // after showing the input panel. Its meaning is set by whichever window handles it.

@@ -289,7 +289,7 @@ namespace CALMEVIA
 
         private void pBWiFi_Click(object sender, EventArgs e)
         {
-            Win32Api.SipShowIM(1);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 32868,
                1, (IntPtr)515);
@@ -806,12 +806,12 @@ namespace CALMEVIA
                     // panel is shown, and it is shared with the Wi-Fi icon handler.
                     if (!Win32Api.bSIP)
                     {
-                        Win32Api.SipShowIM(1);
+                        Win32Api.SipShowIM(Win32Api.SIPF_ON);
                         Win32Api.bSIP = true;
                     }
                     else
                     {
-                        Win32Api.SipShowIM(0);
+                        Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                         Win32Api.bSIP = false;
                     }
                     break;

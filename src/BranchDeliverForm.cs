@@ -615,12 +615,12 @@ namespace CALMEVIA
                 case Keys.F12:
                     if (Win32Api.bSIP == false)
                     {
-                        Win32Api.SipShowIM((uint)Win32Api.SIPF_ON);
+                        Win32Api.SipShowIM(Win32Api.SIPF_ON);
                         Win32Api.bSIP = true;
                     }
                     else
                     {
-                        Win32Api.SipShowIM((uint)Win32Api.SIPF_OFF);
+                        Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                         Win32Api.bSIP = false;
                     }
                     return;
@@ -1087,7 +1087,7 @@ namespace CALMEVIA
 
         private void pBWiFi_Click(object sender, EventArgs e)
         {
-            Win32Api.SipShowIM((uint)Win32Api.SIPF_ON);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             // Posting to 0xFFFF broadcasts to all top-level windows; the message and parameter
             // values are passed through unchanged.

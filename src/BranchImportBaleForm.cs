@@ -894,12 +894,12 @@ namespace CALMEVIA
                     // requested. Each press flips it.
                     if (!Win32Api.bSIP)
                     {
-                        Win32Api.SipShowIM((int)Win32Api.SipFlag.SPINPUTMETHOD);
+                        Win32Api.SipShowIM(Win32Api.SIPF_ON);
                         Win32Api.bSIP = true;
                     }
                     else
                     {
-                        Win32Api.SipShowIM((int)Win32Api.SipFlag.SHRDINPUTMETHOD);
+                        Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                         Win32Api.bSIP = false;
                     }
                     break;
@@ -997,7 +997,7 @@ namespace CALMEVIA
             }
             // Opens the combo's drop-down by message, because the arrow image is a separate
             // control.
-            Win32Api.SendMessage(this.cbDriver.Handle, Win32Api.SocketMsg.CB_SHOWDROPDOWN, 1, 0);
+            Win32Api.SendMessage(this.cbDriver.Handle, Win32Api.CB_SHOWDROPDOWN, 1, 0);
         }
         private void cbDriver_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -1066,7 +1066,7 @@ namespace CALMEVIA
 
         private void pBWiFi_Click(object sender, EventArgs e)
         {
-            Win32Api.SipShowIM((int)Win32Api.SipFlag.SPINPUTMETHOD);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             // Broadcasts a custom message to every top-level window, together with showing the
             // soft keyboard.

@@ -98,7 +98,7 @@ namespace CALMEVIA
         private void pBWiFi_Click(object sender, EventArgs e)
         {
             #region
-            Win32Api.SipShowIM(1);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             // This shows the SIP and posts a broadcast message to HWND_BROADCAST (0xFFFF). Its
             // effect depends on whatever window handles message 0x8064.
@@ -392,12 +392,12 @@ namespace CALMEVIA
                 case Keys.F12:
                     if (Win32Api.bSIP == false)
                     {
-                        Win32Api.SipShowIM(1);
+                        Win32Api.SipShowIM(Win32Api.SIPF_ON);
                         Win32Api.bSIP = true;
                     }
                     else
                     {
-                        Win32Api.SipShowIM(0);
+                        Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                         Win32Api.bSIP = false;
                     }
                     break;

@@ -991,12 +991,12 @@ namespace CALMEVIA
                     // in the shared Win32Api.bSIP.
                     if (!Win32Api.bSIP)
                     {
-                        Win32Api.SipShowIM((int)SipShowType.SIPF_ON);
+                        Win32Api.SipShowIM(Win32Api.SIPF_ON);
                         Win32Api.bSIP = true;
                     }
                     else
                     {
-                        Win32Api.SipShowIM((int)SipShowType.SIPF_OFF);
+                        Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                         Win32Api.bSIP = false;
                     }
                     break;
@@ -1149,7 +1149,7 @@ namespace CALMEVIA
 
         private void pBWiFi_Click(object sender, EventArgs e)
         {
-            Win32Api.SipShowIM((int)SipShowType.SIPF_ON);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             // Forces the soft input panel on and records that in bSIP before posting the message.
             Win32Api.PostMessage((System.IntPtr)0x0000FFFF, 0x8064, 1, (System.IntPtr)0x0203);

@@ -512,12 +512,12 @@ namespace CALMEVIA
                         // flag records its state across forms.
                         if (!Win32Api.bSIP)
                         {
-                            Win32Api.SipShowIM(1);
+                            Win32Api.SipShowIM(Win32Api.SIPF_ON);
                             Win32Api.bSIP = true;
                         }
                         else
                         {
-                            Win32Api.SipShowIM(0);
+                            Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                             Win32Api.bSIP = false;
                         }
                     }
@@ -606,7 +606,7 @@ namespace CALMEVIA
 
         private void pBWiFi_Click(object sender, EventArgs e)
         {
-            Win32Api.SipShowIM(1);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             // This posts a broadcast message to all top-level windows after showing the input
             // panel. The constants are passed exactly as they are written.

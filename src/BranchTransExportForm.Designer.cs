@@ -612,12 +612,12 @@ namespace CALMEVIA
                 #region 软件盘
                      if (!Win32Api.bSIP)
                      {
-                         Win32Api.SipShowIM(1);
+                         Win32Api.SipShowIM(Win32Api.SIPF_ON);
                          Win32Api.bSIP = true;
                      }
                      else
                      {
-                         Win32Api.SipShowIM(0);
+                         Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                          Win32Api.bSIP = false;
                      }
                      return;
@@ -1096,7 +1096,7 @@ namespace CALMEVIA
 
         private void pBWiFi_Click(object sender, EventArgs e)
         {
-                Win32Api.SipShowIM(1);
+                Win32Api.SipShowIM(Win32Api.SIPF_ON);
                 Win32Api.bSIP = true;
                 Win32Api.PostMessage((IntPtr)0xffff, 0x8064, 1, (IntPtr)0x203);
         }

@@ -66,7 +66,7 @@ namespace CALMEVIA
         private void pBWiFi_Click(object sender, EventArgs e)
         {
             // 调用系统软键盘
-            Win32Api.SipShowIM(1);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             // This flag is shared with the F11/F12 toggle. Setting it here keeps the next key
             // press hiding the keyboard instead of showing it again.
             Win32Api.bSIP = true;
@@ -544,12 +544,12 @@ namespace CALMEVIA
                         // hide it, so the two can drift if the keyboard is changed elsewhere.
                         if (!Win32Api.bSIP)
                         {
-                            Win32Api.SipShowIM(1);
+                            Win32Api.SipShowIM(Win32Api.SIPF_ON);
                             Win32Api.bSIP = true;
                         }
                         else
                         {
-                            Win32Api.SipShowIM(0);
+                            Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                             Win32Api.bSIP = false;
                         }
                         break;

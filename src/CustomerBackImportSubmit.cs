@@ -541,7 +541,7 @@ namespace CALMEVIA
 
         private void pBWiFi_Click(object sender, EventArgs e)
         {
-            Win32Api.SipShowIM(0x0001);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
 
             // Sends a posted message alongside showing the input panel. The shared bSIP flag
@@ -684,12 +684,12 @@ namespace CALMEVIA
                     // F11 and F12 toggle the input panel and keep the shared flag in step with it.
                     if (Win32Api.bSIP == false)
                     {
-                        Win32Api.SipShowIM(0x0001);
+                        Win32Api.SipShowIM(Win32Api.SIPF_ON);
                         Win32Api.bSIP = true;
                     }
                     else
                     {
-                        Win32Api.SipShowIM(0x0000);
+                        Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                         Win32Api.bSIP = false;
                     }
 

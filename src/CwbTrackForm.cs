@@ -445,12 +445,12 @@ namespace CALMEVIA
                     // state across forms.
                     if (!Win32Api.bSIP)
                     {
-                        Win32Api.SipShowIM(1);
+                        Win32Api.SipShowIM(Win32Api.SIPF_ON);
                         Win32Api.bSIP = true;
                     }
                     else
                     {
-                        Win32Api.SipShowIM(0);
+                        Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                         Win32Api.bSIP = false;
                     }
                     break;
@@ -849,7 +849,7 @@ namespace CALMEVIA
         #region PictureBox WiFi Click
         private void pBWiFi_Click(object sender, EventArgs e)
         {
-            Win32Api.SipShowIM(1);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             // Posts a private message with parameter 515 to the broadcast handle 0xFFFF after
             // showing the input panel; what receives it is outside this form.

@@ -1704,12 +1704,12 @@ namespace CALMEVIA
                     // records its state, so the toggle stays in step across screens.
                     if (Win32Api.bSIP == false)
                     {
-                        Win32Api.SipShowIM(1);
+                        Win32Api.SipShowIM(Win32Api.SIPF_ON);
                         Win32Api.bSIP = true;
                     }
                     else
                     {
-                        Win32Api.SipShowIM(0);
+                        Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                         Win32Api.bSIP = false;
                     }
                     break;
@@ -2341,7 +2341,7 @@ namespace CALMEVIA
 
         private void pBWiFi_Click(object sender, EventArgs e)
         {
-            Win32Api.SipShowIM(1);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             // Broadcasts a custom window message to all top-level windows (HWND_BROADCAST). The
             // message id and parameters are used exactly as they appear here.

@@ -66,7 +66,7 @@ namespace CALMEVIA
         {
             // Shows the soft input panel and records that in bSIP, so the F11/F12 toggle stays in
             // step. The posted message uses fixed values as they stand.
-            Win32Api.SipShowIM(1);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             Win32Api.PostMessage((IntPtr)0xFFFF, 0x8064, 1, (IntPtr)0x203);
         }
@@ -506,12 +506,12 @@ namespace CALMEVIA
                     // 显示/隐藏输入法
                     if (!Win32Api.bSIP)
                     {
-                        Win32Api.SipShowIM(1);
+                        Win32Api.SipShowIM(Win32Api.SIPF_ON);
                         Win32Api.bSIP = true;
                     }
                     else
                     {
-                        Win32Api.SipShowIM(0);
+                        Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                         Win32Api.bSIP = false;
                     }
                     break;

@@ -1312,12 +1312,12 @@ namespace CALMEVIA
                 case Keys.F12:
                     if (!Win32Api.bSIP)
                     {
-                        Win32Api.SipShowIM(1);
+                        Win32Api.SipShowIM(Win32Api.SIPF_ON);
                         Win32Api.bSIP = true;
                     }
                     else
                     {
-                        Win32Api.SipShowIM(0);
+                        Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                         Win32Api.bSIP = false;
                     }
                     break;
@@ -1647,7 +1647,7 @@ namespace CALMEVIA
                 default:
                     break;
             }
-            Win32Api.SipShowIM(1);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             Win32Api.PostMessage((IntPtr)0xffff, 0x8064, 1, (IntPtr)515);
         }

@@ -1089,11 +1089,11 @@ namespace CALMEVIA
 				// last known state.
 				if (!Win32Api.bSIP)
 				{
-					Win32Api.SipShowIM(1);
+					Win32Api.SipShowIM(Win32Api.SIPF_ON);
 					Win32Api.bSIP = true;
 					break;
 				}
-				Win32Api.SipShowIM(0);
+				Win32Api.SipShowIM(Win32Api.SIPF_OFF);
 				Win32Api.bSIP = false;
 				break;
 			}
@@ -1574,7 +1574,7 @@ namespace CALMEVIA
 		}
 		private void pBWiFi_Click(object sender,EventArgs e)
 		{
-			Win32Api.SipShowIM(1);
+			Win32Api.SipShowIM(Win32Api.SIPF_ON);
 			Win32Api.bSIP=true;
 			// This posts a broadcast message (window 0xFFFF) after showing the soft input panel.
 			Win32Api.PostMessage(new IntPtr(65535),32868U,1,new IntPtr(515));

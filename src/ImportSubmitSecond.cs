@@ -591,12 +591,12 @@ namespace CALMEVIA
                     // state.
                     if (Win32Api.bSIP == false)
                     {
-                        Win32Api.SipShowIM(1);
+                        Win32Api.SipShowIM(Win32Api.SIPF_ON);
                         Win32Api.bSIP = true;
                     }
                     else
                     {
-                        Win32Api.SipShowIM(0);
+                        Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                         Win32Api.bSIP = false;
                     }
                     break;
@@ -641,7 +641,7 @@ namespace CALMEVIA
         {
             // Shows the soft input panel and marks it shown in the shared flag before posting the
             // message.
-            Win32Api.SipShowIM(1);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             Win32Api.PostMessage(new IntPtr(0xFFFF), 32868u, 1, new IntPtr(515));
         }

@@ -935,12 +935,12 @@ namespace CALMEVIA
                     {
                         if (!Win32Api.bSIP)
                         {
-                            Win32Api.SipShowIM(1);
+                            Win32Api.SipShowIM(Win32Api.SIPF_ON);
                             Win32Api.bSIP = true;
                         }
                         else
                         {
-                            Win32Api.SipShowIM(0);
+                            Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                             Win32Api.bSIP = false;
                         }
                         break;
@@ -949,12 +949,12 @@ namespace CALMEVIA
                     {
                         if (!Win32Api.bSIP)
                         {
-                            Win32Api.SipShowIM(1);
+                            Win32Api.SipShowIM(Win32Api.SIPF_ON);
                             Win32Api.bSIP = true;
                         }
                         else
                         {
-                            Win32Api.SipShowIM(0);
+                            Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                             Win32Api.bSIP = false;
                         }
                         break;

@@ -793,12 +793,12 @@ namespace CALMEVIA
                     // global Win32Api.bSIP so that other screens stay consistent.
                     if (Win32Api.bSIP == false)
                     {
-                        Win32Api.SipShowIM(1);
+                        Win32Api.SipShowIM(Win32Api.SIPF_ON);
                         Win32Api.bSIP = true;
                     }
                     else
                     {
-                        Win32Api.SipShowIM(0);
+                        Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                         Win32Api.bSIP = false;
                     }
                     break;
@@ -842,7 +842,7 @@ namespace CALMEVIA
         private void pBWiFi_Click(object sender, EventArgs e)
         {
             // Shows the input panel and records that in Win32Api.bSIP before posting the message.
-            Win32Api.SipShowIM(1);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             Win32Api.PostMessage((IntPtr)0xFFFF, 0x8064, 1, (IntPtr)0x203);
             

@@ -386,12 +386,12 @@ namespace CALMEVIA
                         // toggle falls out of step.
                         if (Win32Api.bSIP == false)
                         {
-                            Win32Api.SipShowIM(1);
+                            Win32Api.SipShowIM(Win32Api.SIPF_ON);
                             Win32Api.bSIP = true;
                         }
                         else
                         {
-                            Win32Api.SipShowIM(0);
+                            Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                             Win32Api.bSIP = false;
                         }
                     }

@@ -523,12 +523,12 @@ namespace CALMEVIA
                     // and must stay in step with every SipShowIM call.
                     if (!Win32Api.bSIP)
                     {
-                        Win32Api.SipShowIM(1);
+                        Win32Api.SipShowIM(Win32Api.SIPF_ON);
                         Win32Api.bSIP = true;
                     }
                     else
                     {
-                        Win32Api.SipShowIM(0);
+                        Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                         Win32Api.bSIP = false;
                     }
                     break;
@@ -570,7 +570,7 @@ namespace CALMEVIA
             #region    ==============显示手写输入法=====================================
             // Sets bSIP so that the next F11 or F12 press hides the panel instead of showing it
             // again.
-            Win32Api.SipShowIM(1);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             #endregion
             Win32Api.PostMessage((IntPtr)0xFFFF, 0x8064u, 1, (IntPtr)515);

@@ -281,7 +281,7 @@ namespace CALMEVIA
 			// The refresh and download threads are aborted before Close. Otherwise they could keep
 			// invoking onto a disposed form.
 			thTRDWifi.Abort();
-			Win32Api.SipShowIM(0);
+			Win32Api.SipShowIM(Win32Api.SIPF_OFF);
 			if(thTRDDown!=null)
 				thTRDDown.Abort();
 
@@ -529,7 +529,7 @@ namespace CALMEVIA
 					// thread that has already finished does nothing.
 					thTRDQuit.Abort();
 					thTRDWifi.Abort();
-					Win32Api.SipShowIM(0);
+					Win32Api.SipShowIM(Win32Api.SIPF_OFF);
 					this.Close();
 					break;
 				}
@@ -541,7 +541,7 @@ namespace CALMEVIA
 
 					thTRDQuit.Abort();
 					thTRDWifi.Abort();
-					Win32Api.SipShowIM(0);
+					Win32Api.SipShowIM(Win32Api.SIPF_OFF);
 					this.Close();
 					break;
 				}
@@ -553,12 +553,12 @@ namespace CALMEVIA
 					// other screens see the same state.
 					if(Win32Api.bSIP==false)
 					{
-						Win32Api.SipShowIM(1);
+						Win32Api.SipShowIM(Win32Api.SIPF_ON);
 						Win32Api.bSIP=true;
 					}
 					else
 					{
-						Win32Api.SipShowIM(0);
+						Win32Api.SipShowIM(Win32Api.SIPF_OFF);
 						Win32Api.bSIP=false;
 					}
 					break;
@@ -649,7 +649,7 @@ namespace CALMEVIA
 				
 			thTRDQuit.Abort();
 			thTRDWifi.Abort();
-			Win32Api.SipShowIM(0);
+			Win32Api.SipShowIM(Win32Api.SIPF_OFF);
 			this.Close();
 		}
 
@@ -663,14 +663,14 @@ namespace CALMEVIA
 				return;
 			thTRDQuit.Abort();
 			thTRDWifi.Abort();
-			Win32Api.SipShowIM(0);
+			Win32Api.SipShowIM(Win32Api.SIPF_OFF);
 			this.Close();
 		}
 
 		private void pBWiFi_Click(object sender, System.EventArgs e)
 		{
 			// Shows the input panel and records it in bSIP before posting the message.
-			Win32Api.SipShowIM(1);
+			Win32Api.SipShowIM(Win32Api.SIPF_ON);
 			Win32Api.bSIP=true;
 			Win32Api.PostMessage((IntPtr)0xffff,0x8064,(int)1,(IntPtr)0x203);
 		}

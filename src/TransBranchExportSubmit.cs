@@ -641,12 +641,12 @@ namespace CALMEVIA
                     // flag is kept in Win32Api so other screens see the same state.
                     if (Win32Api.bSIP == false)
                     {
-                        Win32Api.SipShowIM(1);
+                        Win32Api.SipShowIM(Win32Api.SIPF_ON);
                         Win32Api.bSIP = true;
                     }
                     else
                     {
-                        Win32Api.SipShowIM(0);
+                        Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                         Win32Api.bSIP = false;
                     }
                     break;
@@ -1141,7 +1141,7 @@ namespace CALMEVIA
         {
             // The on-screen keyboard is shown and the shared flag is kept in step with it before
             // the message is posted.
-            Win32Api.SipShowIM(1);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             uint uMessage = 32868;
             Win32Api.PostMessage((IntPtr)65535, uMessage, 1, (IntPtr)515);

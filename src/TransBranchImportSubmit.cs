@@ -997,12 +997,12 @@ namespace CALMEVIA
                     // requested, not the actual state of the input panel.
                     if (false == Win32Api.bSIP)
                     {
-                        Win32Api.SipShowIM((uint)Win32Api.SIPF_ON);
+                        Win32Api.SipShowIM(Win32Api.SIPF_ON);
                         Win32Api.bSIP = true;
                     }
                     else
                     {
-                        Win32Api.SipShowIM((uint)Win32Api.SIPF_OFF);
+                        Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                         Win32Api.bSIP = false;
                     }
                     break;
@@ -1224,7 +1224,7 @@ namespace CALMEVIA
 
         private void pBWiFi_Click(object sender, EventArgs e)
         {
-            Win32Api.SipShowIM((uint)Win32Api.SIPF_ON);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             IntPtr WM_SHOW_HIDE_WIRELESS_SETTING = (IntPtr)515;
             // Broadcasts a private message to all top-level windows (HWND_BROADCAST) asking the

@@ -609,12 +609,12 @@ namespace CALMEVIA
                     // it must stay in step with the last SipShowIM call made anywhere in the app.
                     if (Win32Api.bSIP == false)
                     {
-                        Win32Api.SipShowIM(1);
+                        Win32Api.SipShowIM(Win32Api.SIPF_ON);
                         Win32Api.bSIP = true;
                     }
                     else
                     {
-                        Win32Api.SipShowIM(0);
+                        Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                         Win32Api.bSIP = false;
                     }
                     break;
@@ -886,7 +886,7 @@ namespace CALMEVIA
         private void pBWiFi_Click(object sender, EventArgs e)
         {
             //弹出虚拟键盘和系统设置界面
-            Win32Api.SipShowIM(1);
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             Win32Api.PostMessage((IntPtr)0xffff, 0x8064, 1, (IntPtr)0x203);
         }

@@ -880,12 +880,12 @@ namespace CALMEVIA
                         // shown state that the Wi-Fi button also sets.
                         if(!Win32Api.bSIP)
                         {
-                            Win32Api.SipShowIM((int)(Win32Api.SipNavigation.InputPanel));
+                            Win32Api.SipShowIM(Win32Api.SIPF_ON);
                             Win32Api.bSIP = true;
                         }
                         else
                         {
-                            Win32Api.SipShowIM((int)(Win32Api.SipNavigation.ExitInputPanel));
+                            Win32Api.SipShowIM(Win32Api.SIPF_OFF);
                             Win32Api.bSIP = false;
                         }
                         break;
@@ -1568,7 +1568,7 @@ namespace CALMEVIA
         private void pBWiFi_Click(object sender, EventArgs e)
         {
             // The input panel is shown first and the shared SIP flag is kept in step with it.
-            Win32Api.SipShowIM((int)(Win32Api.SipNavigation.InputPanel));
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             Win32Api.PostMessage((IntPtr)0xffff, (uint)0x8064, 1, (IntPtr)0x0203);
         }

@@ -530,12 +530,12 @@ namespace CALMEVIA
                     {
                         if (Win32Api.bSIP == false)
                         {
-                            Win32Api.SipShowIM(1);//0x00000001显示软键盘
+                            Win32Api.SipShowIM(Win32Api.SIPF_ON);//0x00000001显示软键盘
                             Win32Api.bSIP = true;
                         }
                         else
                         {
-                            Win32Api.SipShowIM(0);//0x00000000隐藏软键盘
+                            Win32Api.SipShowIM(Win32Api.SIPF_OFF);//0x00000000隐藏软键盘
                             Win32Api.bSIP = false;
                         }
                     }
@@ -628,7 +628,7 @@ namespace CALMEVIA
         /// </summary>
         private void pBWiFi_Click(object sender, EventArgs e)
         {
-            Win32Api.SipShowIM(1);//0x00000001显示软键盘
+            Win32Api.SipShowIM(Win32Api.SIPF_ON);//0x00000001显示软键盘
             Win32Api.bSIP = true;
             Win32Api.PostMessage((IntPtr)0xFFFF, 0x8064, 1, (IntPtr)0x203);
         }

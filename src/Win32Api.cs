@@ -13,8 +13,6 @@ using JQSDK_ZH;
 
 namespace CALMEVIA
 {
-    public enum SipShowType { SIPF_OFF = 0, SIPF_ON = 1 }
-
     /// <summary>
     /// Shared state, Windows CE system calls, HTTP helpers and the local stores (handled counters,
     /// async upload queue, offline batch files) used by every screen.
@@ -42,11 +40,6 @@ namespace CALMEVIA
         public const int TRUE = 1;
         public const int FALSE = 0;
         public const int HWND_BROADCAST = 0xFFFF;
-
-        public enum SIPF { SIPF_OFF = 0, SIPF_ON = 1 }
-        public enum SipFlag { SHRDINPUTMETHOD = 0, SPINPUTMETHOD = 1 }
-        public enum SipNavigation { ExitInputPanel = 0, InputPanel = 1 }
-        public static class SocketMsg { public const int CB_SHOWDROPDOWN = 0x014F; }
 
         [StructLayout(LayoutKind.Sequential)]
         public class SystemTime
