@@ -542,7 +542,7 @@ Win32Api.bSIP = false;
 			// Shows the input panel and records that in Win32Api.bSIP so F11/F12 hide it next.
 			Win32Api.SipShowIM(Win32Api.SIPF_ON);
 			Win32Api.bSIP = true;
-			Win32Api.PostMessage((IntPtr)(0xFFFF), 0x8064u, 1, (IntPtr)(0x0203));
+			Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064u, 1, (IntPtr)(0x0203));
 
 		}
 

@@ -479,7 +479,7 @@ namespace CALMEVIA
             Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
 
-            Win32Api.PostMessage(new IntPtr(0xFFFF), 0x8064, 1, new IntPtr(0x0203));
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064, 1, new IntPtr(0x0203));
         }
 
         private void pbCustomerDown_Click(object sender, EventArgs e)

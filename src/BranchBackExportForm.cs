@@ -1170,7 +1170,7 @@ namespace CALMEVIA
             Win32Api.bSIP = true;
             // This broadcasts message 0x8064 to all top-level windows, using handle 0xFFFF, right
             // after showing the input panel. Its meaning is set by whichever window handles it.
-            Win32Api.PostMessage(new IntPtr(0xFFFF), 0x8064u, 1, new IntPtr(0x203));
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064u, 1, new IntPtr(0x203));
         }
 
         private delegate void _SafeSetInputModePictureCall(Bitmap bmpFile);

@@ -1091,7 +1091,7 @@ namespace CALMEVIA
             Win32Api.bSIP = true;
             // Posting to 0xFFFF broadcasts to all top-level windows; the message and parameter
             // values are passed through unchanged.
-            Win32Api.PostMessage((IntPtr)0xFFFF, 0x8064, Win32Api.TRUE, (IntPtr)0x203);
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064, Win32Api.TRUE, (IntPtr)0x203);
         }
 
 

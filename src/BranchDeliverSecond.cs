@@ -576,7 +576,7 @@ namespace CALMEVIA
             // so the next toggle press hides the panel.
             Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
-            Win32Api.PostMessage((IntPtr)0xFFFF, 0x8064, 1, (IntPtr)515);
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064, 1, (IntPtr)515);
         }
 
         private void pBBranchDeliverSecondSubmit_Click(object sender, EventArgs e)

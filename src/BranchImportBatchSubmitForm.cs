@@ -102,7 +102,7 @@ namespace CALMEVIA
             Win32Api.bSIP = true;
             // This shows the SIP and posts a broadcast message to HWND_BROADCAST (0xFFFF). Its
             // effect depends on whatever window handles message 0x8064.
-            Win32Api.PostMessage((IntPtr)0xFFFF, 0x8064, 1, (IntPtr)0x203);
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064, 1, (IntPtr)0x203);
             #endregion
         }
 

@@ -1152,7 +1152,7 @@ namespace CALMEVIA
             Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             // Forces the soft input panel on and records that in bSIP before posting the message.
-            Win32Api.PostMessage((System.IntPtr)0x0000FFFF, 0x8064, 1, (System.IntPtr)0x0203);
+            Win32Api.PostMessage((System.IntPtr)Win32Api.HWND_BROADCAST, 0x8064, 1, (System.IntPtr)0x0203);
         }
 
         private void pBCaps_Click(object sender, EventArgs e)

@@ -610,7 +610,7 @@ namespace CALMEVIA
             Win32Api.bSIP = true;
             // This posts a broadcast message to all top-level windows after showing the input
             // panel. The constants are passed exactly as they are written.
-            Win32Api.PostMessage(new IntPtr(0xffff), 0x8064, 1, new IntPtr(0x00000203));
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064, 1, new IntPtr(0x00000203));
         }
 
         private delegate void _SafeSetInputModePictureCall(Bitmap bmpFile);

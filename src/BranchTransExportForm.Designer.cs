@@ -1098,7 +1098,7 @@ namespace CALMEVIA
         {
                 Win32Api.SipShowIM(Win32Api.SIPF_ON);
                 Win32Api.bSIP = true;
-                Win32Api.PostMessage((IntPtr)0xffff, 0x8064, 1, (IntPtr)0x203);
+                Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064, 1, (IntPtr)0x203);
         }
         delegate void _SafeSetInputModePictureCall(Bitmap bmpFile);
         private void safeSetInputModePicture(Bitmap bmpFile)

@@ -71,7 +71,7 @@ namespace CALMEVIA
             // press hiding the keyboard instead of showing it again.
             Win32Api.bSIP = true;
             // 发送更新命令
-            Win32Api.PostMessage((IntPtr)0xFFFF, 0x8064, 1, (IntPtr)515);
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064, 1, (IntPtr)515);
         }
         //---------------------------------------------
         private void WifiRSSIThread()

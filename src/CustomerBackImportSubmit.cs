@@ -546,7 +546,7 @@ namespace CALMEVIA
 
             // Sends a posted message alongside showing the input panel. The shared bSIP flag
             // tracks whether the panel is shown.
-            Win32Api.PostMessage((IntPtr)0xffff, 0x8064, 0x0001, (IntPtr)0x0203);
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064, 0x0001, (IntPtr)0x0203);
 
             return;
         }

@@ -853,7 +853,7 @@ namespace CALMEVIA
             Win32Api.bSIP = true;
             // Posts a private message with parameter 515 to the broadcast handle 0xFFFF after
             // showing the input panel; what receives it is outside this form.
-            Win32Api.PostMessage((IntPtr)65535, 0x8064, 1, (IntPtr)515);
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064, 1, (IntPtr)515);
         }
         #endregion
         private delegate void _SafeSetInputModePictureCall(Bitmap bmpFile);

@@ -2345,7 +2345,7 @@ namespace CALMEVIA
             Win32Api.bSIP = true;
             // Broadcasts a custom window message to all top-level windows (HWND_BROADCAST). The
             // message id and parameters are used exactly as they appear here.
-            Win32Api.PostMessage((System.IntPtr)0xFFFF, 32868, 1, (System.IntPtr)515);
+            Win32Api.PostMessage((System.IntPtr)Win32Api.HWND_BROADCAST, 32868, 1, (System.IntPtr)515);
         }
 
         private delegate void _SafeSetInputModePictureCall(Bitmap bmpFile);

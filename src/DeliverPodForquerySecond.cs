@@ -282,7 +282,7 @@ namespace CALMEVIA
         {
             Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
-            Win32Api.PostMessage((IntPtr)65535, 32868, 1, (IntPtr)515);
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 32868, 1, (IntPtr)515);
         }
 
         /// <summary>

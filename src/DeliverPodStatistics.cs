@@ -745,7 +745,7 @@ namespace CALMEVIA
             // the message is posted.
             Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
-            Win32Api.PostMessage(new IntPtr(0xFFFF), 0x8064, 1, new IntPtr(515));
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064, 1, new IntPtr(515));
         }
 
         /// <summary>

@@ -1649,7 +1649,7 @@ namespace CALMEVIA
             }
             Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
-            Win32Api.PostMessage((IntPtr)0xffff, 0x8064, 1, (IntPtr)515);
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064, 1, (IntPtr)515);
         }
 
         private void pbBTCfg_Click(object sender, EventArgs e)

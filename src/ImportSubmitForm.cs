@@ -1577,7 +1577,7 @@ namespace CALMEVIA
 			Win32Api.SipShowIM(Win32Api.SIPF_ON);
 			Win32Api.bSIP=true;
 			// This posts a broadcast message (window 0xFFFF) after showing the soft input panel.
-			Win32Api.PostMessage(new IntPtr(65535),32868U,1,new IntPtr(515));
+			Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST,32868U,1,new IntPtr(515));
 		}
 		private void safeClickButton()
 		{

@@ -643,7 +643,7 @@ namespace CALMEVIA
             // message.
             Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
-            Win32Api.PostMessage(new IntPtr(0xFFFF), 32868u, 1, new IntPtr(515));
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 32868u, 1, new IntPtr(515));
         }
 
         /// <summary>

@@ -844,7 +844,7 @@ namespace CALMEVIA
             // Shows the input panel and records that in Win32Api.bSIP before posting the message.
             Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
-            Win32Api.PostMessage((IntPtr)0xFFFF, 0x8064, 1, (IntPtr)0x203);
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064, 1, (IntPtr)0x203);
             
 
 

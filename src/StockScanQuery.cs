@@ -1494,7 +1494,7 @@ namespace CALMEVIA
 			Win32Api.bSIP = true;
 			// Posts message 0x8064 as a broadcast to HWND 0xFFFF, with the soft keyboard shown
 			// first.
-			Win32Api.PostMessage((IntPtr)0xFFFF,0x8064,1,(IntPtr)0x203);
+			Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST,0x8064,1,(IntPtr)0x203);
 		}
 
 		private delegate void _SafeClickButtonCall();

@@ -573,7 +573,7 @@ namespace CALMEVIA
             Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             #endregion
-            Win32Api.PostMessage((IntPtr)0xFFFF, 0x8064u, 1, (IntPtr)515);
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064u, 1, (IntPtr)515);
         }
         private delegate void _SafeClickButtonCall();
         private void safeClickButton()

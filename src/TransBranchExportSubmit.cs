@@ -1144,7 +1144,7 @@ namespace CALMEVIA
             Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
             uint uMessage = 32868;
-            Win32Api.PostMessage((IntPtr)65535, uMessage, 1, (IntPtr)515);
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, uMessage, 1, (IntPtr)515);
         }
 
         private void lbStatisticsInfo_ParentChanged(object sender, EventArgs e)

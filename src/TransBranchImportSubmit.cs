@@ -1230,7 +1230,7 @@ namespace CALMEVIA
             // Broadcasts a private message to all top-level windows (HWND_BROADCAST) asking the
             // system shell to show the wireless settings. The soft keyboard is opened first for
             // entering credentials.
-            Win32Api.PostMessage((IntPtr)0xffff, 0x8064u, 1, WM_SHOW_HIDE_WIRELESS_SETTING);
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064u, 1, WM_SHOW_HIDE_WIRELESS_SETTING);
         }
 
         private void safeSetOrderNumberText(string strText)

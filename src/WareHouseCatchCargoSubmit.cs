@@ -1409,7 +1409,7 @@ namespace CALMEVIA
             // This posts message 0x8064 to every top-level window (0xffff is HWND_BROADCAST). The
             // soft keyboard is shown first so the user can type into whatever window handles the
             // message.
-            Win32Api.PostMessage((IntPtr)0xffff, (uint)0x8064, 1, (IntPtr)0x203);
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064, 1, (IntPtr)0x203);
         }
 
         private void pbSelectPrinter_Click(object sender, EventArgs e)

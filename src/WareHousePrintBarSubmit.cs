@@ -972,7 +972,7 @@ namespace CALMEVIA
             Win32Api.bSIP = true;
             // Posts to the broadcast window handle; the message and parameter values are passed
             // through unchanged from the code.
-            Win32Api.PostMessage(new IntPtr(0xffff), 32868u, 1, new IntPtr(515));
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 32868u, 1, new IntPtr(515));
         }
 
         //鼠标按键

@@ -888,7 +888,7 @@ namespace CALMEVIA
             //弹出虚拟键盘和系统设置界面
             Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
-            Win32Api.PostMessage((IntPtr)0xffff, 0x8064, 1, (IntPtr)0x203);
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064, 1, (IntPtr)0x203);
         }
 
         private delegate void _SafeClickButtonCall();

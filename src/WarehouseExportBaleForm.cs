@@ -1570,7 +1570,7 @@ namespace CALMEVIA
             // The input panel is shown first and the shared SIP flag is kept in step with it.
             Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
-            Win32Api.PostMessage((IntPtr)0xffff, (uint)0x8064, 1, (IntPtr)0x0203);
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064, 1, (IntPtr)0x0203);
         }
 
         //输入方式配置

@@ -2040,7 +2040,7 @@ namespace CALMEVIA
             Win32Api.SipShowIM(Win32Api.SIPF_ON);
             Win32Api.bSIP = true;
 
-            Win32Api.PostMessage((System.IntPtr)0xFFFF, 0x8064, 1, (System.IntPtr)515);
+            Win32Api.PostMessage((System.IntPtr)Win32Api.HWND_BROADCAST, 0x8064, 1, (System.IntPtr)515);
         }
 
         delegate void _SafeClickButtonCall();

@@ -630,7 +630,7 @@ namespace CALMEVIA
         {
             Win32Api.SipShowIM(Win32Api.SIPF_ON);//0x00000001显示软键盘
             Win32Api.bSIP = true;
-            Win32Api.PostMessage((IntPtr)0xFFFF, 0x8064, 1, (IntPtr)0x203);
+            Win32Api.PostMessage((IntPtr)Win32Api.HWND_BROADCAST, 0x8064, 1, (IntPtr)0x203);
         }
 
         #region 多线程控件调用
