@@ -547,15 +547,15 @@ namespace CALMEVIA
             // Starting with the placeholder selected makes an untouched combo submit as "no
             // driver".
             cbDriver.SelectedIndex = 0;
-            RegistryKey USDATA;
-            USDATA = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true);                     //以读写方式打开注册表项
+            RegistryKey calmeVia30Regkey;
+            calmeVia30Regkey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true);                     //以读写方式打开注册表项
             // The cast assumes both registry values exist as DWORDs. A missing key or value throws
             // here, and the status thread and quit thread below are then never started.
-            if ((int)USDATA.GetValue("SelectPlaySound") == 1)
+            if ((int)calmeVia30Regkey.GetValue("SelectPlaySound") == 1)
             {
                 bPlaySound = true;
             }
-            if ((int)USDATA.GetValue("SelectPrint") == 1)
+            if ((int)calmeVia30Regkey.GetValue("SelectPrint") == 1)
             {
                 bPrint = true;
             }

@@ -237,17 +237,17 @@ namespace CALMEVIA
             }
             #endregion
 
-            RegistryKey R;
+            RegistryKey calmeVia30Regkey;
 
-            R = Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true);
+            calmeVia30Regkey = Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true);
 
             // Sound and print stay off unless the registry value is exactly 1.
-            if ((int)R.GetValue("SelectPlaySound") == 1)
+            if ((int)calmeVia30Regkey.GetValue("SelectPlaySound") == 1)
             {
                 bPlaySound = true;
             }
 
-            if ((int)R.GetValue("SelectPrint") == 1)
+            if ((int)calmeVia30Regkey.GetValue("SelectPrint") == 1)
             {
                 bPrint = true;
             }

@@ -613,15 +613,14 @@ namespace CALMEVIA
             tBSerialNumber.Focus();
             #region 设置，参数初始化
             {
-                RegistryKey HKML = Registry.LocalMachine;
-                RegistryKey SOFTWARE = HKML.OpenSubKey("Software\\CALMEVIA30", true);
+                RegistryKey calmeVia30Regkey = Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true);
                 // The value is cast directly to int, so each of these values must exist as a
                 // DWORD, and the CALMEVIA30 key must exist, or Load throws.
-                if ((int)SOFTWARE.GetValue("SelectPlaySound") == 1)
+                if ((int)calmeVia30Regkey.GetValue("SelectPlaySound") == 1)
                 {
                     bPlaySound = true;
                 }
-                if ((int)SOFTWARE.GetValue("SelectPrint") == 1)
+                if ((int)calmeVia30Regkey.GetValue("SelectPrint") == 1)
                 {
                     bPrint = true;
                     chbPrint.Checked = true;
@@ -632,7 +631,7 @@ namespace CALMEVIA
                     chbPrint.Checked = false;
                     pbSelectPrinter.Image = CALMEVIA.Properties.Resources.calmevia_import_no_selected;
                 }
-                if ((int)SOFTWARE.GetValue("SelectPrintFee") == 1)
+                if ((int)calmeVia30Regkey.GetValue("SelectPrintFee") == 1)
                 {
                     bPrintFee = true;
                 }

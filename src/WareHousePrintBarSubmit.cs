@@ -324,17 +324,17 @@ namespace CALMEVIA
             }
             // Assumes the CALMEVIA30 key and all three DWORD values exist; a missing key gives a null
             // reference and a missing value a null-cast failure, both thrown from Load.
-            RegistryKey regkeyConfigVal = Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true);
+            RegistryKey calmeVia30Regkey = Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true);
             // Any value other than 1 leaves the flag at its default of false.
-            if ((int)regkeyConfigVal.GetValue("SelectPlaySound") == 1)
+            if ((int)calmeVia30Regkey.GetValue("SelectPlaySound") == 1)
             {
                 bPlaySound = true;
             }
-            if ((int)regkeyConfigVal.GetValue("SelectPrint") == 1)
+            if ((int)calmeVia30Regkey.GetValue("SelectPrint") == 1)
             {
                 bPrint = true;
             }
-            if ((int)regkeyConfigVal.GetValue("SelectPrintFee") == 1)
+            if ((int)calmeVia30Regkey.GetValue("SelectPrintFee") == 1)
             {
                 bPrintFee = true;
             }

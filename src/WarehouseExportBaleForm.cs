@@ -276,15 +276,15 @@ namespace CALMEVIA
             cbTruck.SelectedIndex = 0;
 
             //读取声音和打印设置
-            RegistryKey theSoftKey = Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true);
-            Object theValue = theSoftKey.GetValue("SelectPlaySound");
+            RegistryKey calmeVia30Regkey = Registry.LocalMachine.OpenSubKey("Software\\CALMEVIA30", true);
+            Object theValue = calmeVia30Regkey.GetValue("SelectPlaySound");
             int iValue = (int)theValue;
             // The flags start false, so any value other than 1 leaves sound or printing off.
             if (iValue == 1)
             {
                 bPlaySound = true;
             }
-            theValue = theSoftKey.GetValue("SelectPrint");
+            theValue = calmeVia30Regkey.GetValue("SelectPrint");
             iValue = (int)theValue;
             if (iValue == 1)
             {
