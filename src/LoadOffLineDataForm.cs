@@ -1164,6 +1164,9 @@ namespace CALMEVIA
             {
                 return;
             }
+            // Set before the thread starts, so a quick second press finds it. It blocks a second
+            // upload, manual row uploads and Escape while the thread runs; both the thread's normal
+            // and error exit clear it.
             bRequesting = true;
             thTRDRequest = new Thread(new ThreadStart(this.HttpSubmitRequestThread));
             thTRDRequest.IsBackground = true;
@@ -1185,10 +1188,6 @@ namespace CALMEVIA
             // The combo box's item 0 is the prompt, so file entry n is at array slot n - 1. This
             // needs a real file to be selected, which the click handler checks first.
             strOfflineDataFile = pstrOfflineDataFile[iSelectedFileIndex - 1];
-
-            // This flag blocks a second upload, manual row uploads and Escape while the thread
-            // runs. Both the normal and the error exit clear it.
-            bRequesting = true;
 
             try
             {
