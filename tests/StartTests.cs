@@ -146,7 +146,7 @@ namespace CALMEVIA.Tests
                     key.SetValue("CVersion", "1.0");
                     List<string> states = new List<string>();
                     FormLogin form = Show(states);
-                    Assert.True(Ui.Until(() => states.Contains("升级失败(MD5校验错误)") && Ui.Get<Control>(form, "pBLoginButton").Visible, 20000));
+                    Assert.True(Ui.Until(() => states.Contains("升级失败(MD5校验错误)") && Ui.Get<Control>(form, "pBLoginButton").Visible && !Ui.Get<bool>(form, "bIsUpdating"), 20000));
                     Assert.Equal("1.0", key.GetValue("CVersion"));
                     Assert.Equal(md5, Win32Api.GetMD5HashFromFile(dir + "CALMEVIA30.exe"));
                     Assert.False(File.Exists(dir + "CALMEVIA30.exe.V2.0") || File.Exists(dir + "CALMEVIA30.exe.V1.0"));
