@@ -1,6 +1,7 @@
 #!/bin/bash
 # Builds everything and runs the tests under Mono; needs a display (DISPLAY, e.g. Xvfb). Each test class runs
-# in a process of its own (the program keeps its state in statics), unless xunit options are given.
+# in a process of its own (the program keeps its state in statics), unless xunit options are given, and in the
+# runner's own AppDomain: unloading a test domain aborts its threads, and Mono now and then hung in that at the end.
 set -e
 cd "$(dirname "$0")"
 bash build.sh
@@ -11,7 +12,7 @@ runner=$(dotnet nuget locals global-packages --list | sed 's/^[^/]*//')xunit.run
 status=0
 rm -f /tmp/calmevia-tests-*.xml
 run() {
-    MONO_IOMAP=all mono "$runner" tests/bin/Debug/net48/CALMEVIA.Tests.dll -parallel none -noshadow -xml /tmp/calmevia-tests-$1.xml "${@:2}" || status=1
+    MONO_IOMAP=all mono "$runner" tests/bin/Debug/net48/CALMEVIA.Tests.dll -parallel none -noshadow -noappdomain -xml /tmp/calmevia-tests-$1.xml "${@:2}" || status=1
 }
 if [ $# -gt 0 ]; then
     run 0 "$@"
