@@ -1,7 +1,7 @@
 #!/bin/bash
 # Builds everything and runs the tests under Mono; needs a display (DISPLAY, e.g. Xvfb). Each test class runs
-# in a process of its own (the program keeps its state in statics), unless xunit options are given, and in the
-# runner's own AppDomain: unloading a test domain aborts its threads, and Mono now and then hung in that at the end.
+# in a process of its own (the program keeps its state in statics), unless xunit options are given. Every run stays
+# in the runner's own AppDomain: unloading a test domain aborts its threads, and Mono now and then hung in that at the end.
 set -e
 cd "$(dirname "$0")"
 bash build.sh
